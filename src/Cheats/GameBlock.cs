@@ -1,0 +1,7 @@
+namespace ValviNia.Cheats {
+	public class GameBlock : Block {
+		public override string ParentScene {
+			get { return "Game"; }
+		}
+	}
+}

@@ -1,0 +1,64 @@
+using System;
+using ValviNia.Extensions;
+using ValviNia.Model;
+using Redist.Core;
+using Zenject;
+
+namespace ValviNia.Counters
+{
+    /// <summary>
+    /// Seconds until the next life, recomputed every frame. It is 0 whenever lives are at 5 or
+    /// more.
+    /// </summary>
+    public class LivesCooldownCounter : IChangable, ITickable
+    {
+        public double Amount { get; private set; }
+
+        public event Action OnChange;
+
+        public void Tick()
+        {
+            if (Resource.Get(Resource.Type.Lives) >= 5f)
+            {
+                Amount = 0;
+                FireChangeEvent();
+                return;
+            }
+
+            var lifeTimer = Root.Player.Lives.Timer;
+
+            var dif = lifeTimer - DateTime.UtcNow;
+
+            if (dif.TotalMinutes >= 1800d)
+            {
+                var lifesToGive = 0;
+                for (var i = 0; i < dif.TotalMinutes; i += 1800)
+                {
+                    lifesToGive++;
+                    lifeTimer = lifeTimer.AddSeconds(1800d);
+                }
+
+                Resource.AddModel(Resource.Type.Lives, lifesToGive);
+            }
+
+            // The next life lands 1800 seconds (30 minutes) after the timer.
+            dif = lifeTimer.AddSeconds(1800d) - DateTime.UtcNow;
+
+            Amount = dif.TotalSeconds;
+
+            FireChangeEvent();
+        }
+
+        /// <summary>
+        /// Missing lives times 1800 s, minus the time since the timer. For example, 3 lives and 600
+        /// s elapsed gives 2*1800-600 = 3000.
+        /// </summary>
+        public int GetFullCooldown() => 
+            ((5f - Resource.Get(Resource.Type.Lives)) * 1800f - (int)(DateTime.UtcNow - Root.Player.Lives.Timer).TotalSeconds).ToInt();
+
+        private void FireChangeEvent()
+        {
+            OnChange.InvokeNotNull();
+        }
+    }
+}

@@ -1,0 +1,49 @@
+using System.Collections.Generic;
+using ValviNia.Extensions;
+using ValviNia.Game.Explosions;
+using ValviNia.Game.Field;
+using ValviNia.Game.Items.View;
+using ValviNia.SoundFX;
+
+namespace ValviNia.Game.Destructions.Patterns
+{
+    public class HorizontalFromCenterPattern : FromCenterPattern
+    {
+        public HorizontalFromCenterPattern(DamageVisualizer damageVisualizer, MonoView monoView, ExplosionLine.Pool explosionLines, ExplosionFlash.Pool flashes, Field.Field.View view) : base(damageVisualizer, monoView, explosionLines, flashes, view)
+        {
+        }
+
+        protected override Track.Name Track
+        {
+            get { return ValviNia.SoundFX.Track.Name.HorizontalExplode; }
+        }
+
+        protected override void FindSteps(DestroyNode node)
+        {
+            var offset = node.CachedCell.Position.I;
+            for (var step = 0; step < 7; step++)
+            {
+                var stepNodes = new List<DestroyNode>();
+                foreach (var n in node.Nodes)
+                {
+                    var cell = n.GetCachedCell();
+                    if (cell.Position.I != offset - step && cell.Position.I != offset + step) continue;
+                    stepNodes.Add(n);
+                }
+                if(stepNodes.Count>0) Steps.Enqueue(stepNodes);
+            }
+        }
+
+        protected override void FireExplosion(ItemView item)
+        {
+            var parent = item.transform.parent;
+            var center = Flashes.Spawn();
+            center.transform.SetParent(parent);
+            center.Launch(item.Position);
+
+            var explosion = ExplosionLines.Spawn();
+            explosion.transform.SetParent(parent);
+            explosion.LaunchHorizontal(item.Position.J);
+        }
+    }
+}

@@ -1,0 +1,65 @@
+using System;
+using ValviNia.Extensions;
+using ValviNia.Game.Explosions;
+using ValviNia.Game.Field;
+using ValviNia.SoundFX;
+using ValviNia.SoundFX.Sounds;
+
+namespace ValviNia.Game.Destructions.Patterns
+{
+    public class SuperLongPattern : IDamagePattern
+    {
+        private readonly ExplosionLine.Pool _explosionLines;
+        private readonly Field.Field.View _view;
+        private readonly DamageVisualizer _damageVisualizer;
+        private readonly ExplosionFlash.Pool _flashes;
+
+        public SuperLongPattern(ExplosionLine.Pool explosionLines, DamageVisualizer damageVisualizer,
+            ExplosionFlash.Pool flashes, Field.Field.View view)
+        {
+            _explosionLines = explosionLines;
+            _damageVisualizer = damageVisualizer;
+            _flashes = flashes;
+            _view = view;
+        }
+
+        public void Run(DestroyNode node, Action callback = null)
+        {
+            var visualized = 0;
+            var nodes = node.Nodes;
+            var cell = node.GetCachedCell();
+            var item = _view[cell.Item];
+
+            var parent = item.transform.parent;
+            var center = _flashes.Spawn();
+            center.transform.SetParent(parent);
+            center.Launch(item.Position);
+
+            // With exactly one child, the root's own damage completion is what fires the callback.
+            _damageVisualizer.VisualizeNodeDamage(node, nodes.Count == 1 ? callback : null);
+
+            MatchSound.Add(Track.Name.SuperlongExplode);
+            if (nodes.Count == 0)
+            {
+                callback.InvokeNotNull();
+                return;
+            }
+            foreach (var n in nodes)
+            {
+                var cell2 = n.GetCachedCell();
+                var item2 = _view[cell2.Item];
+
+                var explosion = _explosionLines.Spawn();
+                explosion.transform.SetParent(item2.transform.parent);
+                explosion.Launch(item.Position, item2.Position);
+                _damageVisualizer.SelectPatternAndDamage(n, () =>
+                {
+                    // The last child's completion is never counted. For a single child the target
+                    // is 0, which ++ never equals, so the callback above covers that case.
+                    if (++visualized != nodes.Count - 1) return;
+                    if (callback != null) callback();
+                });
+            }
+        }
+    }
+}

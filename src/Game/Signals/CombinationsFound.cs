@@ -1,0 +1,7 @@
+using ValviNia.Game.Combinations;
+using Zenject;
+
+namespace ValviNia.Game.Signals
+{
+    public class CombinationsFound : Signal<CombinationsContainer, CombinationsFound> {}
+}

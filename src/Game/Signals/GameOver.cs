@@ -1,0 +1,6 @@
+using Zenject;
+
+namespace ValviNia.Game.Signals
+{
+    public class GameOver : Signal<GameOver> {}
+}

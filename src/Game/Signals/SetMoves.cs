@@ -1,0 +1,6 @@
+using Zenject;
+
+namespace ValviNia.Game.Signals
+{
+    public class SetMoves : Signal<int, SetMoves> {}
+}

@@ -1,0 +1,8 @@
+using Zenject;
+
+namespace ValviNia.Signals
+{
+	public class AppLoaded : Signal<AppLoaded>
+	{
+	}
+}

@@ -1,0 +1,8 @@
+using Zenject;
+
+namespace ValviNia.Signals
+{
+	public class ApplicationClose : Signal<ApplicationClose>
+	{
+	}
+}

@@ -1,0 +1,6 @@
+using Zenject;
+
+namespace ValviNia.Signals
+{
+	public class ApplicationPause : Signal<bool, ApplicationPause> { }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+using Zenject;
+
+namespace ValviNia.Signals
+{
+	public class KeyPressed : Signal<KeyCode, KeyPressed> { }
+}

@@ -1,0 +1,10 @@
+using Zenject;
+using ValviNia.IAPs;
+
+namespace ValviNia.Signals
+{
+	public class NeedCoins : Signal<PurchaseId, NeedCoins>
+	{
+
+	}
+}

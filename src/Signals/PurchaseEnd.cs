@@ -1,0 +1,7 @@
+using Zenject;
+using ValviNia.IAPs;
+
+namespace ValviNia.Signals
+{
+	public class PurchaseEnd : Signal<bool, PurchaseId, string, PurchaseEnd> { }
+}

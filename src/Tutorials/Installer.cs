@@ -1,0 +1,8 @@
+using Zenject;
+
+namespace ValviNia.Tutorials
+{
+	public partial class Installer : Installer<Installer>
+	{
+	}
+}
