@@ -6,7 +6,6 @@ namespace ValviNia {
 	using Counters.Views;
 	using TMPro;
 	using UI;
-	using UI.Gifts;
 	using UnityEngine;
 	using UnityEngine.UI;
 	using Zenject;
@@ -27,9 +26,9 @@ namespace ValviNia {
 			Container.Bind<TMP_InputField> ().FromMethod (ComponentInChildren<TMP_InputField>);
 			Container.Bind<TextMeshProUGUI> ().ToSelf ().FromMethod (ComponentInChildren<TextMeshProUGUI>);
 			// Takes whichever camera Unity finds first.
-			Container.Bind<Camera> ().ToSelf().FromMethod (injectContext => FindObjectOfType<Camera> ());
+			Container.Bind<Camera> ().ToSelf().FromMethod (injectContext => Object.FindObjectOfType<Camera> ());
 			// Searches the whole scene at resolve time, so views created later are not included.
-			Container.Bind<CounterViewBase[]> ().FromMethod (ctx => FindObjectsOfType<CounterViewBase> ());
+			Container.Bind<CounterViewBase[]> ().FromMethod (ctx => Object.FindObjectsOfType<CounterViewBase> ());
 			Container.Bind<List<CheatsEditItem>> ().FromMethod (ComponentsInChildren<CheatsEditItem>);
 			Container.Bind<MenuGranny>().FromComponentInHierarchy();
 		}

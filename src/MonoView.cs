@@ -37,7 +37,7 @@ namespace ValviNia
 
 		private void OnGUI()
 		{
-			var e = Event.current;
+			var e = UnityEngine.Event.current;
 			if (e.type != EventType.KeyDown)
 			{
 				return;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using ValviNia.Analytics;
 using ValviNia.Model.Legacy.JSON;
-using ValviNia.Model.Root;
+using static ValviNia.Model.Root;
 using Redist.Core;
 using UnityEngine;
 using Zenject;

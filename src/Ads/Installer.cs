@@ -1,6 +1,5 @@
 namespace ValviNia.Ads
 {
-	using UI.Confirm;
 	using UnityEngine;
 	using Zenject;
 

@@ -2,6 +2,7 @@ namespace ValviNia.Ambient
 {
 	using System.Collections;
 	using DG.Tweening;
+	using Redist.Core;
 	using Rooms;
 	using Rooms.Signals;
 	using Spine;

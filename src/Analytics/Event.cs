@@ -4,7 +4,6 @@ namespace ValviNia.Analytics
 	using ValviNia.Model.Legacy.JSON;
 	using Configurations;
 	using Model;
-	using Ticker.Signal;
 	using UI;
 	using UnityEngine;
 	using Zenject;

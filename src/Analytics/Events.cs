@@ -7,7 +7,7 @@ using ValviNia.UI.Wheel;
 using ValviNia.UI.Windows.Daily;
 using UnityEngine;
 using Zenject;
-using Event = ValviNia.Signals.Event;
+using Event = ValviNia.Analytics.Event;
 
 namespace ValviNia.Analytics
 {
@@ -58,7 +58,7 @@ namespace ValviNia.Analytics
             var gamesPlayed = Root.Player.ClassicPlayed;
             // Classic mode reports the classic count; any other mode reports the rest, e.g. 30
             // games in total with 12 classic gives 18.
-            @event.EventCount = GameParameters.Mode == GameParameters.StarterType.Classic ? gamesPlayed : Root.Player.GamesPlayed - gamesPlayed;
+            @event.EventCount = GameParameters.Mode == GameMode.Classic ? gamesPlayed : Root.Player.GamesPlayed - gamesPlayed;
             Send(@event);
         }
 
@@ -290,7 +290,7 @@ namespace ValviNia.Analytics
             @event.Category = "start game";
             @event.Screen = "level";
             var gamesPlayed = Root.Player.ClassicPlayed;
-            @event.EventCount = GameParameters.Mode == GameParameters.StarterType.Classic ? gamesPlayed : Root.Player.GamesPlayed - gamesPlayed;
+            @event.EventCount = GameParameters.Mode == GameMode.Classic ? gamesPlayed : Root.Player.GamesPlayed - gamesPlayed;
             Send(@event);
         }
 
@@ -309,7 +309,7 @@ namespace ValviNia.Analytics
             @event.Value2 = moves;
             @event.Value3 = GameParameters.Multiplier + 1;
             var gamesPlayed = Root.Player.ClassicPlayed;
-            @event.EventCount = GameParameters.Mode == GameParameters.StarterType.Classic ? gamesPlayed : Root.Player.GamesPlayed - gamesPlayed;
+            @event.EventCount = GameParameters.Mode == GameMode.Classic ? gamesPlayed : Root.Player.GamesPlayed - gamesPlayed;
             Send(@event);
         }
 
@@ -324,7 +324,7 @@ namespace ValviNia.Analytics
             @event.Value2 = moves;
             @event.Value3 = GameParameters.Multiplier + 1;
             var gamesPlayed = Root.Player.ClassicPlayed;
-            @event.EventCount = GameParameters.Mode == GameParameters.StarterType.Classic ? gamesPlayed : Root.Player.GamesPlayed - gamesPlayed;
+            @event.EventCount = GameParameters.Mode == GameMode.Classic ? gamesPlayed : Root.Player.GamesPlayed - gamesPlayed;
             Send(@event);
         }
 

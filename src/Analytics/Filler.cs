@@ -8,7 +8,7 @@ using ValviNia.Model;
 using ValviNia.Rooms;
 using ValviNia.Support;
 using Redist.Core;
-using Event = ValviNia.Signals.Event;
+using Event = ValviNia.Analytics.Event;
 
 namespace ValviNia.Analytics
 {

@@ -1,5 +1,5 @@
 using Zenject;
-using Event = ValviNia.Signals.Event;
+using Event = ValviNia.Analytics.Event;
 
 namespace ValviNia.Analytics
 {

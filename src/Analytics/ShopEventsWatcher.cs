@@ -5,6 +5,7 @@ using ValviNia.IAPs;
 using ValviNia.Model;
 using ValviNia.Signals;
 using ValviNia.UI.Windows.Shop;
+using Redist.Core;
 using Zenject;
 
 namespace ValviNia.Analytics

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 
 namespace ValviNia.Cheats {
-	using Core;
 	using DG.Tweening;
 	using Game;
 	using Game.Destructions;

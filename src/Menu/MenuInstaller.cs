@@ -2,7 +2,6 @@ using ValviNia.Counters.Views;
 using ValviNia.Extensions.Zenject;
 using ValviNia.UI;
 using ValviNia.UI.Windows.Daily;
-using Redist.Utilities.CoroutineManager;
 using UnityEngine;
 using Zenject;
 

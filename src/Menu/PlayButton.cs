@@ -6,7 +6,6 @@ using ValviNia.Model;
 using ValviNia.Rooms;
 using ValviNia.UI.Windows;
 using ValviNia.UI.Windows.Shop;
-using Redist.Tools.GeneralConfigs;
 using UnityEngine;
 using Zenject;
 

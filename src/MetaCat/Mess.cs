@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using ValviNia.Extensions;
 using ValviNia.Languages;
-using ValviNia.Model.Root;
+using static ValviNia.Model.Root;
 using ValviNia.UI.Windows;
 using ValviNia.UI.Windows.Shop;
 using Redist.Core;

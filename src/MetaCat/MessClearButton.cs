@@ -1,5 +1,5 @@
 using ValviNia.Languages;
-using ValviNia.Model.Root;
+using static ValviNia.Model.Root;
 using ValviNia.UI.Windows;
 using ValviNia.UI.Windows.Shop;
 using Redist.Core;

@@ -1,5 +1,5 @@
 using System;
-using ValviNia.Model.Root;
+using static ValviNia.Model.Root;
 using Zenject;
 
 namespace ValviNia.MetaCat

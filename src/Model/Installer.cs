@@ -7,7 +7,7 @@ namespace ValviNia.Model
 	{
 		public override void InstallBindings()
 		{
-			Container.BindInterfacesAndSelfTo<Root.Root>().AsSingle();
+			Container.BindInterfacesAndSelfTo<Root>().AsSingle();
 			// Nodes are bound after Root so they can depend on it.
 			NodesInstaller.Install(Container);
 			Container.BindInterfacesAndSelfTo<Cloud>().AsSingle();

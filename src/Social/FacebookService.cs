@@ -34,6 +34,11 @@ namespace ValviNia.Social
 		#endregion
 		#region Methods
 
+		public void Initialize(Action callback)
+		{
+			callback.InvokeNotNull();
+		}
+
 		public void Login(Action<bool> callback)
 		{
 			FB.LogInWithReadPermissions(null, result =>

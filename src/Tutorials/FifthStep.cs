@@ -1,6 +1,6 @@
 using ValviNia.Ambient;
 using ValviNia.Languages;
-using ValviNia.Model.Root;
+using static ValviNia.Model.Root;
 using ValviNia.Rooms;
 using ValviNia.Rooms.Signals;
 using ValviNia.UI.Windows;

@@ -2,7 +2,7 @@ using System;
 using ValviNia.Game.Combinations;
 using ValviNia.Game.Signals;
 using ValviNia.Languages;
-using ValviNia.Model.Root;
+using static ValviNia.Model.Root;
 using ValviNia.UI.Windows.Settings;
 
 namespace ValviNia.Tutorials

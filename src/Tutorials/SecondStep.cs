@@ -2,7 +2,7 @@ using System;
 using ValviNia.Ambient;
 using ValviNia.Languages;
 using ValviNia.Menu;
-using ValviNia.Model.Root;
+using static ValviNia.Model.Root;
 using ValviNia.Signals;
 using ValviNia.UI.Windows;
 using ValviNia.UI.Windows.Settings;

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ValviNia.Model.Root;
+using static ValviNia.Model.Root;
 using Zenject;
 
 namespace ValviNia.Tutorials

@@ -2,7 +2,7 @@ using System;
 using ValviNia.Languages;
 using ValviNia.Model;
 using ValviNia.Model.CloudSaves;
-using ValviNia.Model.Root;
+using static ValviNia.Model.Root;
 using ValviNia.UI.Windows.Settings;
 using Redist.Core;
 using Zenject;
@@ -46,7 +46,7 @@ namespace ValviNia.Tutorials
 
 		private bool IsPassed()
 		{
-			return Player.Tutorials.StepsPassed.Contains(this.GetType());
+			return Root.Player.Tutorials.StepsPassed.Contains(this.GetType());
 		}
 
 		protected abstract void Init();

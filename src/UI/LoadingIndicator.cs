@@ -1,6 +1,5 @@
 using ValviNia.Extensions;
 using ValviNia.Languages;
-using ValviNia.Levels;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;

@@ -8,6 +8,7 @@ using ValviNia.Signals;
 using ValviNia.SoundFX;
 using ValviNia.UI;
 using DG.Tweening;
+using Mitaro.Obscuring;
 using Redist.Core;
 using TMPro;
 using UnityEngine;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ValviNia.Exceptions;
 using ValviNia.Game.Destructions;
 using ValviNia.Game.Field;
 using ValviNia.Game.Items.Model;

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ValviNia.Extensions.Unity;
-using ValviNia.Extensions.Unity.Bindings.Signal;
 using ValviNia.Extensions.Zenject;
 using ValviNia.Game.Combinations;
 using ValviNia.Game.Counters;
@@ -10,7 +8,6 @@ using ValviNia.Game.Destructions;
 using ValviNia.Game.Items.Model;
 using ValviNia.Game.Items.View;
 using ValviNia.Game.Operations;
-using ValviNia.Game.Operations.Model;
 using ValviNia.Game.Signals;
 using ValviNia.Game.Watchers;
 using ValviNia.Rooms;
@@ -20,6 +17,7 @@ using ValviNia.Tools;
 using ValviNia.UI.Windows;
 using ValviNia.UI.Windows.Rate;
 using ValviNia.UI.Windows.Shop;
+using Redist.Core;
 using UnityEngine;
 using Zenject;
 

@@ -5,7 +5,6 @@ using ValviNia.Game.Items;
 using ValviNia.Game.Items.Model;
 using ValviNia.Game.Items.View;
 using ValviNia.Game.Operations;
-using ValviNia.Game.Operations.Model;
 using ValviNia.Game.Signals;
 using Redist.Core;
 using UnityEngine;

@@ -7,6 +7,7 @@ using ValviNia.Game.Items.Model;
 using ValviNia.Game.Items.View;
 using ValviNia.SoundFX;
 using DG.Tweening;
+using Redist.Core;
 using UnityEngine;
 using Zenject;
 using ValviNia.Game.Destructions;

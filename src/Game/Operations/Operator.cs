@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ValviNia.Game.Parameters;
 
 namespace ValviNia.Game.Operations
 {

@@ -1,6 +1,5 @@
 using ValviNia.Game.Counters;
 using ValviNia.Game.Items.Model;
-using ValviNia.Game.Parameters;
 
 namespace ValviNia.Game.Rewards
 {

@@ -4,7 +4,7 @@ using ValviNia.Configurations;
 using ValviNia.Counters.Views;
 using ValviNia.Extensions;
 using ValviNia.Extensions.Zenject;
-using ValviNia.Model.Root;
+using static ValviNia.Model.Root;
 using ValviNia.Social;
 using ValviNia.Tools;
 using Zenject;
@@ -80,14 +80,14 @@ namespace ValviNia.Model.CloudSaves
 			
 			Internet.GotConnected += InternetOnGotConnected;
 			SocialPlatform.OnLogin += SocialPlatformOnLogin;
-			Root.Root.Saved += RootOnSaved;
+			Root.Saved += RootOnSaved;
 		}
 
 		public void Dispose()
 		{
 			Internet.GotConnected -= InternetOnGotConnected;
 			SocialPlatform.OnLogin -= SocialPlatformOnLogin;
-			Root.Root.Saved -= RootOnSaved;
+			Root.Saved -= RootOnSaved;
 		}
 
 		private void SocialPlatformOnLogin(bool success)
@@ -105,7 +105,7 @@ namespace ValviNia.Model.CloudSaves
 
 			// Empty data means nothing newer to apply; local progress is kept.
 			if (!string.IsNullOrEmpty(data))
-				Root.Root.LoadPlayer(data);
+				Root.LoadPlayer(data);
 
 			LoadDone.InvokeNotNull();
 			// Counter views are restarted after the new player data is in place so they show
@@ -128,6 +128,6 @@ namespace ValviNia.Model.CloudSaves
 			_viewsToUpdateOnLoad.ForEach(v => v.Start());
 		}
 
-		private void RootOnSaved(string data) => Save(Root.Root.Player.TimePlayed, data);
+		private void RootOnSaved(string data) => Save(Root.Player.TimePlayed, data);
 	}
 }

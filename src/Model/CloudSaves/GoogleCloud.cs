@@ -1,6 +1,6 @@
 using System;
 using ValviNia.Extensions;
-using ValviNia.Model.Root;
+using static ValviNia.Model.Root;
 using ValviNia.Social.GPGS;
 
 namespace ValviNia.Model.CloudSaves
@@ -20,7 +20,7 @@ namespace ValviNia.Model.CloudSaves
 				
 				callback.InvokeNotNull(
 					CloudSyncStatus.Success,
-					time > Root.Root.Player.TimePlayed ? serialized : string.Empty);
+					time > Root.Player.TimePlayed ? serialized : string.Empty);
 			});
 		}
 

@@ -1,5 +1,4 @@
 using ValviNia.Model.Legacy.JSON;
-using Distribution;
 using GooglePlayGames;
 
 namespace ValviNia.Social.GPGS

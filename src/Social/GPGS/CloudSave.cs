@@ -1,6 +1,5 @@
 using System;
 using ValviNia.Model.Legacy.JSON;
-using Distribution;
 using GooglePlayGames;
 using GooglePlayGames.BasicApi.SavedGame;
 

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using ValviNia.Analytics.Logging;
 using ValviNia.Configurations;
 using ValviNia.Extensions.Zenject;
 using ValviNia.IAPs;

@@ -2,7 +2,7 @@ using UnityEngine;
 using TMPro;
 using ValviNia.Game.Counters;
 using ValviNia.Game;
-using ValviNia.Model.Root;
+using static ValviNia.Model.Root;
 using Mitaro.Obscuring;
 using Spine.Unity;
 using UnityEngine.UI;

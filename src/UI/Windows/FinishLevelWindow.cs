@@ -3,7 +3,7 @@ using System.Globalization;
 using ValviNia.Achievements;
 using ValviNia.Game.Counters;
 using ValviNia.Game;
-using ValviNia.Model.Root;
+using static ValviNia.Model.Root;
 using ValviNia.Languages;
 using DG.Tweening;
 using Mitaro.Obscuring;

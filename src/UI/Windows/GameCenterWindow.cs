@@ -4,7 +4,6 @@ using ValviNia.Languages;
 using ValviNia.Social;
 using GooglePlayGames;
 using GooglePlayGames.BasicApi;
-using NotForOpenSource;
 using UnityEngine.UI;
 using UnityEngine;
 

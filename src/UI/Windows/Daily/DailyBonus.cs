@@ -2,10 +2,8 @@ using System;
 using ValviNia.Ads;
 using ValviNia.Analytics;
 using ValviNia.Extensions.Zenject;
-using ValviNia.Model.Preference;
-using ValviNia.Model.Root;
+using static ValviNia.Model.Root;
 using ValviNia.Tutorials;
-using Redist.ApplicationUtils;
 using System.Linq;
 using UnityEngine.SceneManagement;
 

@@ -2,8 +2,7 @@ using System;
 using ValviNia.Ads;
 using ValviNia.Analytics;
 using ValviNia.Languages;
-using ValviNia.Model.Preference;
-using ValviNia.Model.Root;
+using static ValviNia.Model.Root;
 using UnityEngine;
 using Zenject;
 

@@ -9,6 +9,7 @@ using ValviNia.Social;
 using ValviNia.SoundFX;
 using ValviNia.Support;
 using DG.Tweening;
+using Redist.Core;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

@@ -4,7 +4,7 @@ using System.Linq;
 using ValviNia.Configurations;
 using ValviNia.Extensions;
 using ValviNia.IAPs;
-using ValviNia.Model.Root;
+using static ValviNia.Model.Root;
 using ValviNia.Rooms;
 using ValviNia.Signals;
 using DG.Tweening;

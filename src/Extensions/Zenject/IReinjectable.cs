@@ -1,0 +1,9 @@
+namespace ValviNia.Extensions.Zenject
+{
+    /// <summary>
+    /// Marks an object that each new container injects again.
+    /// </summary>
+    public interface IReinjectable
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using Zenject;
+
+namespace ValviNia.Languages
+{
+	public class Installer : Installer<Installer>
+	{
+		public override void InstallBindings()
+		{
+		}
+	}
+}

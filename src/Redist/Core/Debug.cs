@@ -1,0 +1,6 @@
+namespace Redist.Core
+{
+	public static class Debug
+	{
+	}
+}
