@@ -28,7 +28,7 @@ namespace ValviNia {
 			// Takes whichever camera Unity finds first.
 			Container.Bind<Camera> ().ToSelf().FromMethod (injectContext => Object.FindObjectOfType<Camera> ());
 			// Searches the whole scene at resolve time, so views created later are not included.
-			Container.Bind<CounterViewBase[]> ().FromMethod (ctx => Object.FindObjectsOfType<CounterViewBase> ());
+			Container.Bind<List<CounterViewBase>> ().FromMethod (ctx => Object.FindObjectsOfType<CounterViewBase> ().ToList ());
 			Container.Bind<List<CheatsEditItem>> ().FromMethod (ComponentsInChildren<CheatsEditItem>);
 			Container.Bind<MenuGranny>().FromComponentInHierarchy();
 		}
@@ -38,15 +38,16 @@ namespace ValviNia {
 		/// </summary>
 		private List<T> ComponentsInChildren<T>(InjectContext injectContext) where T : Component {
 			MonoBehaviour targetComponent = injectContext.ObjectInstance as MonoBehaviour;
-			return targetComponent != null ? targetComponent.GetComponentsInChildren<T> ().ToList () : null;
+			return targetComponent != null ? targetComponent.GetComponentsInChildren<T> (true).ToList () : null;
 		}
 		
 		/// <summary>
-		/// Searches the target and its active children, returning the first match or null.
+		/// Searches the target and its children, inactive ones too since a prefab's copy is injected
+		/// before it is activated, returning the first match or null.
 		/// </summary>
 		private T ComponentInChildren<T>(InjectContext injectContext) where T : Component {
 			MonoBehaviour targetComponent = injectContext.ObjectInstance as MonoBehaviour;
-			return targetComponent != null ? targetComponent.GetComponentInChildren<T> () : null;
+			return targetComponent != null ? targetComponent.GetComponentInChildren<T> (true) : null;
 		}
 	}
 }

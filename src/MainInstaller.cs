@@ -10,6 +10,8 @@ namespace ValviNia
 		public override void InstallBindings()
 		{
 			Rooms.Installer.Install(Container);
+			Tutorials.Installer.Install(Container);
+			Container.BindInterfacesAndSelfTo<AchievementsWatcher>().AsSingle().NonLazy();
 		}
 	}
 }

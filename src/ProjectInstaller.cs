@@ -28,6 +28,10 @@ namespace ValviNia
 			// default-ordered services.
 			Container.BindExecutionOrder<ReInjectableManager>(-10);
 			Container.BindInterfacesAndSelfTo<ReInjectableManager>().AsSingle().CopyIntoAllSubContainers();
+			// The highest execution order runs each container's late initializables after its
+			// other initializables.
+			Container.BindExecutionOrder<LateInitializableManager>(int.MaxValue);
+			Container.BindInterfacesAndSelfTo<LateInitializableManager>().AsSingle().CopyIntoAllSubContainers();
 			// Rebinds IInstantiator to this project container, so instantiation resolves against
 			// project bindings.
 			Container.Rebind<IInstantiator>().FromInstance(Container).AsSingle();
@@ -40,19 +44,30 @@ namespace ValviNia
 			Container.BindExecutionOrder<Internet>(1000);
 			Container.Bind<DeviceIdBridge>().FromNewComponentOnNewGameObject().WithGameObjectName("DeviceIdBridge").AsSingle().NonLazy();
 			Container.BindInterfacesAndSelfTo<DeviceInfo>().AsSingle().NonLazy();
+			Achievements.Installer.Install(Container);
 			Model.Installer.Install(Container);
+			Counters.Installer.Install(Container);
 			Analytics.Installer.Install(Container);
 			Social.Installer.Install(Container);
 			ServerCommunications.Installer.Install(Container);
 			
 			Container.BindInterfacesAndSelfTo<Settings>().AsSingle();
+			Container.BindInterfacesAndSelfTo<MetaCat.PawsWatcher>().AsSingle();
 
 			Languages.Installer.Install(Container);
+			SoundFX.Installer.Install(Container);
 			ValviNia.Signals.Installer.Install(Container);
 			ComponentsInstaller.Install(Container);
+			UI.Windows.Installer.Install(Container);
+			Container.Bind<IAPs.IIAPService>().To<AppStore.StoreService>().AsSingle();
+			Container.BindInterfacesAndSelfTo<IAPs.DefaultShop>().AsSingle();
+			Container.BindInterfacesAndSelfTo<IAPs.PurchaseDelivery>().AsSingle();
 			
 			Container.Bind<Config>().FromResource("Config").AsSingle();
 			Container.Bind<MonoView>().ToSelf().FromNewComponentOnNewGameObject().WithGameObjectName("MonoView").AsSingle().NonLazy();
+			Tools.Installer.Install(Container);
+			Ads.Installer.Install(Container);
+			Notifications.Installer.Install(Container);
 		}
 	}
 }

@@ -107,7 +107,7 @@ namespace ValviNia.Achievements
         /// Adds to progress, which may be negative. For example, with Total 10 and Current 8,
         /// adding 3 gives 11 and unlocks.
         /// </summary>
-        public static void Increment(Achievement.Kind kind, int value)
+        public static void Increment(Achievement.Kind kind, int value = 1)
         {
             if (!_achievements.ContainsKey(kind))
             {

@@ -39,14 +39,20 @@ namespace ValviNia.Ads {
 
 		public void Initialize()
 		{
-			// Subscribes the OnReady delegate as it is at this moment; handlers added to
-			// VideoAds.OnReady later are not forwarded.
-			_provider.OnReady += OnReady;
+			_provider.OnReady += OnProviderReady;
 		}
 
 		public void Dispose()
 		{
-			_provider.OnReady -= OnReady;
+			_provider.OnReady -= OnProviderReady;
+		}
+
+		/// <summary>
+		/// Raises OnReady for whoever listens at the moment the provider gets ready.
+		/// </summary>
+		private static void OnProviderReady()
+		{
+			OnReady?.Invoke();
 		}
 	}
 }

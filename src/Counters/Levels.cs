@@ -219,8 +219,8 @@ namespace ValviNia.Counters
         }
 
         /// <summary>
-        /// Grants every index from PreviousLevel through newLevel, both ends included. For example,
-        /// going from 3 to 5 grants 3, 4 and 5.
+        /// Grants every index after PreviousLevel through newLevel. For example, going from 3 to 5
+        /// grants 4 and 5.
         /// </summary>
         private void OnLevelChanged(int newLevel)
         {
@@ -232,7 +232,7 @@ namespace ValviNia.Counters
             if (dif <= 0)
                 return;
 
-            for (var count = levelBefore; count <= newLevel; count++)
+            for (var count = levelBefore + 1; count <= newLevel; count++)
             {
                GiveReward(count); 
             }

@@ -27,18 +27,20 @@ namespace ValviNia.Counters
 
             var lifeTimer = Root.Player.Lives.Timer;
 
-            var dif = lifeTimer - DateTime.UtcNow;
+            var dif = DateTime.UtcNow - lifeTimer;
 
-            if (dif.TotalMinutes >= 1800d)
+            if (dif.TotalSeconds >= 1800d)
             {
                 var lifesToGive = 0;
-                for (var i = 0; i < dif.TotalMinutes; i += 1800)
+                for (var i = 1800; i <= dif.TotalSeconds; i += 1800)
                 {
                     lifesToGive++;
                     lifeTimer = lifeTimer.AddSeconds(1800d);
                 }
 
-                Resource.AddModel(Resource.Type.Lives, lifesToGive);
+                // Lives come back up to 5 only; the period already running is kept.
+                Resource.AddModel(Resource.Type.Lives, Math.Min(lifesToGive, 5 - Resource.Get(Resource.Type.Lives).ToInt()));
+                Root.Player.Lives.Timer = lifeTimer;
             }
 
             // The next life lands 1800 seconds (30 minutes) after the timer.

@@ -2,6 +2,7 @@ using ValviNia.Counters.Views;
 using ValviNia.Extensions.Zenject;
 using ValviNia.UI;
 using ValviNia.UI.Windows.Daily;
+using TMPro;
 using UnityEngine;
 using Zenject;
 
@@ -15,6 +16,8 @@ namespace ValviNia.Menu
             // Registers the scene's ProgressCounterView for late initialization; FindObjectOfType
             // returns the first active one found.
             Container.Bind<ILateInitializable>().FromInstance(FindObjectOfType<ProgressCounterView>());
+            // The level label's fading clone comes from this pool.
+            Container.BindMemoryPool<TextMeshProUGUI, TextPool>().FromComponentInNewPrefabResource("Prefabs/Pools/ScoresText");
             Container.BindInterfacesAndSelfTo<DailyBonus>().AsSingle();
             Container.Bind<Transform>().WithId("GUIRoot").FromInstance(transform).AsSingle();
             Container.BindInterfacesAndSelfTo<GUIInitializer>().AsSingle().NonLazy();

@@ -92,6 +92,8 @@ namespace ValviNia.Rooms
 				return;
 			}
 			_appLoadedFired = true;
+			SoundFX.Sounds.Enable();
+			SoundFX.Music.Enable();
 
 			// The first room is shown: the preloader fills up, hides, and the app counts as loaded.
 			_preloader.Set(100, () =>

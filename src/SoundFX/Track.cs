@@ -57,9 +57,9 @@ namespace ValviNia.SoundFX
 			SwapSuccess,
 			SwapFail,
 			ItemClick,
-			MoveToCenter4,
+			MatchEffect,
 			ItemFall,
-			MoveToCenter5,
+			FireworkExplode,
 			DailySelect,
 		}
 

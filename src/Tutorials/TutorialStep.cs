@@ -2,6 +2,7 @@ using System;
 using ValviNia.Languages;
 using ValviNia.Model;
 using ValviNia.Model.CloudSaves;
+using ValviNia.Tools;
 using static ValviNia.Model.Root;
 using ValviNia.UI.Windows.Settings;
 using Redist.Core;
@@ -37,8 +38,9 @@ namespace ValviNia.Tutorials
 		public void Initialize()
 		{
 			// While cloud saves are loading or have never been attempted, setup waits for LoadDone
-			// so that passed steps are read from synced data.
-			if (Cloud.Status.IsOneOf(CloudSyncStatus.InProgress, CloudSyncStatus.NeverTried))
+			// so that passed steps are read from synced data. With no connection no load is ever
+			// tried, so the local data is used at once.
+			if (Cloud.Status.IsOneOf(CloudSyncStatus.InProgress, CloudSyncStatus.NeverTried) && Internet.Connected)
 				Cloud.LoadDone += this.InitBase;
 			else
 				this.InitBase();

@@ -74,7 +74,7 @@ namespace ValviNia.UI
         {
             // The sprite assigned in the scene counts as the Russian art; every other language
             // gets _engSprite.
-            var sprite = lang == Language.Russian ? _ruSprite : _engSprite;
+            var sprite = lang == Language.Ru ? _ruSprite : _engSprite;
             _main.sprite = sprite;
             _flare.sprite = sprite;
         }

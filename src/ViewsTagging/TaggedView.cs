@@ -3,6 +3,8 @@ using UnityEngine;
 
 namespace ValviNia.ViewsTagging
 {
+	// Registers ahead of the scene context, whose bindings look the views up.
+	[DefaultExecutionOrder(-10000)]
 	public class TaggedView : MonoBehaviour
 	{
 		/// <summary>

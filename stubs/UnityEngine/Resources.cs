@@ -457,7 +457,10 @@ namespace UnityEngine
 			}
 			if (token is JObject obj && !type.IsGenericType && !type.IsInterface && !type.IsAbstract)
 			{
-				var instance = Activator.CreateInstance(type, true);
+				// Like Unity's serializer: a class without a parameterless constructor is made without one.
+				var instance = type.IsValueType || type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+					? Activator.CreateInstance(type, true)
+					: System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
 				Apply(instance, obj, root);
 				return instance;
 			}

@@ -208,7 +208,9 @@ namespace Zenject
 					{
 						throw new ZenjectException("FromNewComponentSibling for '" + Concrete + "' needs a Component to inject into");
 					}
-					return container.InstantiateComponentInternal(Concrete, owner.gameObject, args, onCreated);
+					// A component of that type already on the object is used instead of a new one.
+					Component existing = owner.GetComponent(Concrete);
+					return existing != null ? existing : container.InstantiateComponentInternal(Concrete, owner.gameObject, args, onCreated);
 				}
 				case FromKind.ComponentInNewPrefabResource:
 					return container.InstantiatePrefabInternal(DiContainer.LoadPrefab(ResourcePath),

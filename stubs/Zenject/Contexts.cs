@@ -108,7 +108,8 @@ namespace Zenject
 
 		public abstract IEnumerable<GameObject> GetRootGameObjects();
 
-		internal void InstallAndInject()
+		// beforeRoots runs once the context's objects are injected, before the NonLazy bindings are made.
+		internal void InstallAndInject(Action beforeRoots = null)
 		{
 			Container.Context = this;
 			// Collected before installing, so objects the installers create are not injected twice.
@@ -130,6 +131,10 @@ namespace Zenject
 			}
 
 			Container.FlushInjectQueue();
+			if (beforeRoots != null)
+			{
+				beforeRoots();
+			}
 			Kernel = new ZenKernel(Container);
 			Kernel.ResolveRoots();
 		}
@@ -190,9 +195,9 @@ namespace Zenject
 			context.Container = new DiContainer();
 			context.Container.DefaultParent = gameObject.transform;
 			context.Container.AddBinding(typeof(Context), typeof(ProjectContext)).SetInstance(context);
-			context.InstallAndInject();
-			// Awake of the project objects runs now, after injection.
-			gameObject.SetActive(true);
+			// Awake of the project objects runs after injection and before the NonLazy bindings, which
+			// may look those objects up (tagged views).
+			context.InstallAndInject(() => gameObject.SetActive(true));
 		}
 
 		public override IEnumerable<GameObject> GetRootGameObjects()

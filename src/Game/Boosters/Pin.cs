@@ -5,7 +5,7 @@ using ValviNia.Game.Destructions;
 using ValviNia.Game.Field;
 using ValviNia.Game.Items.Model;
 using ValviNia.Game.Operations;
-using ValviNia.Game.Operations.DamageOperation;
+using static ValviNia.Game.Operations.DamageOperation;
 using ValviNia.Model;
 using ValviNia.Model.Boosters;
 using Redist.Core;

@@ -61,6 +61,17 @@ namespace ValviNia.Game.Destructions
 			}
 		}
 
+		public void SelectPatternAndDamage(DestroyNode node, Action callback = null)
+		{
+			// Some patterns never call back without children, so an empty node completes here.
+			if (node.IsEmpty())
+			{
+				callback.InvokeNotNull();
+				return;
+			}
+			GetPattern(node).Run(node, callback);
+		}
+
 		private void ChangeSuperType(ItemView item)
 		{
 			item.As<ISuperable>().IfNotNull(s =>
@@ -71,13 +82,13 @@ namespace ValviNia.Game.Destructions
 
 		private void ExplodeItem(ItemView item, Action callback)
 		{
-			item.Explode(view => callback.InvokeNotNull(), plateHidePercentage: 0.3f);
+			item.Explode(view => callback.InvokeNotNull(), breakAnimationOn: 0.3f);
 		}
 
 		private void ExplodeBottom(DestroyNode node)
 		{
 			node.CachedCell.Bottom.With(b => _view[b])
-				.IfNotNull(v => v.Explode(plateHidePercentage:1f));
+				.IfNotNull(v => v.Explode(breakAnimationOn:1f));
 		}
 
 		private IDamagePattern GetPattern(DestroyNode node)

@@ -21,7 +21,7 @@ namespace ValviNia.Game.Explosions
         
         private event System.Action<ExplosionLine> NeedRelease;
 
-        public void LaunchTwoSide(Coords from, float angle, System.Action callback = null)
+        public void LaunchTwoSide(Coords from, float angle = 0f, System.Action callback = null)
         {
             // Deactivating first makes the animator restart when the object is reactivated below.
             gameObject.SetActive(false);

@@ -19,6 +19,8 @@ namespace ValviNia.Game.Field
         private const int WIDTH = 7;
         private const int HEIGHT = 8;
         private const int FIELD_SIZE = Field.WIDTH * Field.HEIGHT;
+        public const int Width = WIDTH;
+        public const int Height = HEIGHT;
 
         private Cell[] _cells;
         

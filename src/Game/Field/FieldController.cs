@@ -36,10 +36,10 @@ namespace ValviNia.Game.Field
         private readonly ViewsStable _viewsStable;
         private readonly Combinator _combinator;
         private readonly Grouper _grouper;
-        private readonly View _fieldView;
-        private readonly AchievementsWatcher _gameAchievementsWatcher;
+        private readonly Field.View _fieldView;
+        private readonly Watchers.AchievementsWatcher _gameAchievementsWatcher;
         private readonly Operator _operator;
-        private readonly Model.Field _field;
+        private readonly Field _field;
         private readonly Hint _hint;
         private readonly GameOver _gameOver;
         private readonly GameStart _gameStart;
@@ -50,7 +50,7 @@ namespace ValviNia.Game.Field
         private bool _win;
 
         public FieldController(SelectableItemMouseDown selectableMouseDown, Operator @operator, SwapComplete swapComplete, SelectableItemMouseEnter selectableMouseEnter, IWinDetector winDetector, Combinator combinator,
-            NewFieldState newFieldState, MovesFinder movesFinder, Model.Field field, Grouper grouper, ILoseDetector loseDetector, Hint hint, View fieldView, ViewDamaged viewDamaged, GameOver gameOver, AchievementsWatcher gameAchievementsWatcher,
+            NewFieldState newFieldState, MovesFinder movesFinder, Field field, Grouper grouper, ILoseDetector loseDetector, Hint hint, Field.View fieldView, ViewDamaged viewDamaged, GameOver gameOver, Watchers.AchievementsWatcher gameAchievementsWatcher,
             ViewsStable viewsStable, GameStart gameStart, RoomExitRequest exitRoom)
         {
             _selectableMouseDown = selectableMouseDown;
@@ -407,7 +407,7 @@ namespace ValviNia.Game.Field
                 _secondSelectedItem = item;
 
                 _operator.GetFactory<SwapOperation.Factory>()
-                    .Create(_secondSelectedItem, _firstSelectedItem)
+                    .Create(_secondSelectedItem, _firstSelectedItem, false)
                     .UpdateModel();
 
                 _operator.VisualizeAll();

@@ -18,8 +18,8 @@ namespace ValviNia.Game.Field
     /// </summary>
     public class Generator
     {
-        private readonly Model.Field _model;
-        private readonly View _view;
+        private readonly Field _model;
+        private readonly Field.View _view;
         private readonly NewFieldState _newFieldState;
         private readonly FieldGenerateComplete _generateComplete;
         private readonly Operator _operator;
@@ -28,7 +28,7 @@ namespace ValviNia.Game.Field
         private readonly List<Spawner> _spawners;
         private readonly Combinator _combinator;
 
-        public Generator(Model.Field model, FieldGenerateComplete generateComplete, DamageDealt damageDealt, Operator @operator, NewFieldState newFieldState, Move.Factory move, DiContainer container, View view, [Inject] List<Spawner> spawners, Combinator combinator)
+        public Generator(Field model, FieldGenerateComplete generateComplete, DamageDealt damageDealt, Operator @operator, NewFieldState newFieldState, Move.Factory move, DiContainer container, Field.View view, [Inject] List<Spawner> spawners, Combinator combinator)
         {
             _move = move;
             _container = container;
@@ -119,8 +119,8 @@ namespace ValviNia.Game.Field
         /// </summary>
         private void FillField()
         {
-            const int width = Model.Field.Width;
-            const int height = Model.Field.Height;
+            const int width = Field.Width;
+            const int height = Field.Height;
             Dictionary<Coords, Vector3> gapIndexes = new Dictionary<Coords, Vector3>();
             List<Move> moveItems = new List<Move>();
 
@@ -189,8 +189,8 @@ namespace ValviNia.Game.Field
 
         private void CreateItems()
         {
-            const int width = Model.Field.Width;
-            const int height = Model.Field.Height;
+            const int width = Field.Width;
+            const int height = Field.Height;
             for (int x = 0; x < width; x++)
             {
                 for (int y = 0; y < height; y++)

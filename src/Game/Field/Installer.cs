@@ -13,9 +13,9 @@ namespace ValviNia.Game.Field
     {
         public override void InstallBindings()
         {
-            Container.BindInterfacesAndSelfTo<Model.Field>()
+            Container.BindInterfacesAndSelfTo<Field>()
                 .AsSingle();
-            Container.BindInterfacesAndSelfTo<View>()
+            Container.BindInterfacesAndSelfTo<Field.View>()
                 .AsSingle();
             Container.BindInterfacesAndSelfTo<Generator>()
                 .AsSingle();

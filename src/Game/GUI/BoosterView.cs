@@ -3,7 +3,7 @@ using System.Globalization;
 using ValviNia.Counters.Views;
 using ValviNia.Game.Boosters;
 using ValviNia.Game.Operations;
-using ValviNia.Game.Operations.BoosterOperation;
+using static ValviNia.Game.Operations.BoosterOperation;
 using ValviNia.Languages;
 using ValviNia.SoundFX;
 using ValviNia.UI.Windows;

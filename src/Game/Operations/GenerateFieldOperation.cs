@@ -40,7 +40,7 @@ namespace ValviNia.Game.Operations
         {
             _operator.AddToVisualization(this);
             // A seed of −1 means a time-based seed. Any other value reproduces the same board.
-            UnityEngine.Random.InitState(_seed == -1 ? Environment.TickCount : _seed);
+            Random.InitState(_seed == -1 ? Environment.TickCount : _seed);
             _generator.GenerateModel();
         }
 
@@ -122,7 +122,7 @@ namespace ValviNia.Game.Operations
         {
             // Stores the state of the random number generator after generation and logs it so the
             // run can be traced.
-            _seed = UnityEngine.Random.Seed;
+            _seed = Random.Seed;
             UnityEngine.Debug.Log("Generate completed with seed " + _seed);
             _generateComplete.Unlisten(OnGenerateComplete);
         }

@@ -193,7 +193,7 @@ namespace ValviNia.Game.Watchers
         private void OnItemChanged(Item item)
         {
             // Only changes that leave the item damaged count; a change back to None is ignored.
-            if (item.State == DamageState.None)
+            if (item.State == ItemState.Initial)
             {
                 return;
             }

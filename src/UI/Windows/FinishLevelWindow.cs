@@ -13,7 +13,8 @@ using UnityEngine.UI;
 using UnityEngine;
 using TMPro;
 using Zenject;
-using Debug = ValviNia.Utils.Debug;
+using Debug = ValviNia.Debug;
+using Mode = ValviNia.Game.GameMode;
 
 using ValviNia.SoundFX;
 

@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using ValviNia.Extensions;
+using ValviNia.Sprites;
+using ValviNia.Support;
 using ValviNia.UI.Windows.Achievements;
 using ValviNia.UI.Windows.Rate;
 using ValviNia.UI.Windows.Settings;
@@ -61,6 +63,13 @@ namespace ValviNia.UI.Windows
             Container.BindInterfacesAndSelfTo<RateWindow.Helper>().AsSingle().NonLazy();
 
             Container.BindFactory<AchievementItem, AchievementItem.Factory>().FromComponentInNewPrefabResource("Prefabs/AchievementItem");
+
+            // The input blocker is a child of the project context, which installs this installer.
+            Container.Bind<GameObject>().WithId("Blocker").FromInstance(ProjectContext.Instance.transform.Find("Blocker").gameObject);
+            // Resource, Mail and SpriteCollection keep their dependencies in static fields.
+            Container.Bind<Resource>().AsSingle().NonLazy();
+            Container.Bind<Mail>().AsSingle().NonLazy();
+            Container.BindInterfacesAndSelfTo<SpriteCollection>().FromResource("SpriteCollection").AsSingle();
         }
 #endregion
 

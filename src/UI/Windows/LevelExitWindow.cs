@@ -28,9 +28,9 @@ namespace ValviNia.UI.Windows
 
         public override void Init(Parameters parameters = null)
         {
-            // In SpentMode the moves counter is reported, otherwise the time counter; that
+            // In Classic mode the moves counter is reported, otherwise the time counter; that
             // optional counter must be injected for the matching mode, or this line throws.
-            Events.ExitLevel(_scoresCounter.Amount.ToInt(), GameParameters.Mode == GameParameters.SpentMode ? _movesCounter.MovesTotal : _timeCounter.TotalTime);
+            Events.ExitLevel(_scoresCounter.Amount.ToInt(), GameParameters.Mode == GameMode.Classic ? _movesCounter.MovesTotal : _timeCounter.TotalTime);
         }
         
         public void InitializeOnPlatform(Config.Platform type)

@@ -6,7 +6,7 @@ using ValviNia.Game.Explosions;
 using ValviNia.Game.Items.Model;
 using ValviNia.Game.Items.View;
 using ValviNia.SoundFX;
-using ValviNia.SoundFX.Sounds;
+using static ValviNia.SoundFX.Sounds;
 using Redist.Core;
 using UnityEngine;
 
@@ -69,7 +69,7 @@ namespace ValviNia.Game.Destructions.Patterns
                     if (++passed < count) return;
                     // Calling SetSuperType with the current type seems meant to refresh the new
                     // special piece once the blast is over.
-                    if (node.TargetSuperType != SuperType.None) node.CachedCell.With(c=>_view[c.Item].Item.As<ISuperable>()).IfNotNull(s=>s.SetSuperType(s.SuperType));
+                    if (node.TargetSuperType != SuperType.Simple) node.CachedCell.With(c=>_view[c.Item].Item.As<ISuperable>()).IfNotNull(s=>s.SetSuperType(s.SuperType));
                     callback.InvokeNotNull();
                 }));
             }

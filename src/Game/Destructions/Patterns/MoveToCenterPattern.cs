@@ -5,7 +5,7 @@ using ValviNia.Extensions;
 using ValviNia.Game.Field;
 using ValviNia.Game.Items.Model;
 using ValviNia.SoundFX;
-using ValviNia.SoundFX.Sounds;
+using static ValviNia.SoundFX.Sounds;
 using Redist.Core;
 using UnityEngine;
 

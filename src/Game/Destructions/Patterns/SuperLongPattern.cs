@@ -3,7 +3,7 @@ using ValviNia.Extensions;
 using ValviNia.Game.Explosions;
 using ValviNia.Game.Field;
 using ValviNia.SoundFX;
-using ValviNia.SoundFX.Sounds;
+using static ValviNia.SoundFX.Sounds;
 
 namespace ValviNia.Game.Destructions.Patterns
 {

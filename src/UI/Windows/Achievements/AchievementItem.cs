@@ -7,7 +7,7 @@ using Zenject;
 using ValviNia.Extensions;
 using ValviNia.Languages;
 using ValviNia.Sprites;
-using Debug = ValviNia.Utils.Debug;
+using Debug = ValviNia.Debug;
 
 
 namespace ValviNia.UI.Windows.Achievements {

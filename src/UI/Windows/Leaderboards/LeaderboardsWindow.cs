@@ -90,7 +90,7 @@ namespace ValviNia.UI.Windows.Leaderboards
             _tabs.ForEach(x => x.transform.SetParent(x.Leaderboard == type ? _selectedTabs : _hiddenTabs, false));
             // Rows from an earlier request that arrive late are still drawn using whichever board
             // is current then.
-            Leaderboards.GetRows(Leaderboards.Convert(type), OnRowsLoaded);
+            Social.Leaderboards.GetRows(Social.Leaderboards.Convert(type), OnRowsLoaded);
         }
 
         void OnRowsLoaded(IEnumerable<LeaderboardInfo> leaderboardInfos)

@@ -1,0 +1,214 @@
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Text;
+using TMPro;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using ValviNia.Configurations;
+using ValviNia.Game.Items.Model;
+using ValviNia.Game.Items.View;
+
+namespace ValviNia.Host
+{
+	/// <summary>
+	/// The player's commands: wait, look, click, tap, swap, key, pause, resume and quit. A test drives
+	/// the game through the same class.
+	/// </summary>
+	public class Commands
+	{
+		public const float FrameTime = 1f / 30;
+
+		private readonly TextWriter _output;
+
+		private Commands(TextWriter output)
+		{
+			_output = output;
+		}
+
+		public bool Quit
+		{
+			get { return Engine.QuitRequested; }
+		}
+
+		/// <summary>
+		/// Registers the scenes, points the save folder and the platform, and loads the first scene
+		/// (build index 0 unless named).
+		/// </summary>
+		public static Commands Start(string data, string platform, string scene, TextWriter output)
+		{
+			if (data != null)
+			{
+				Engine.PersistentDataPath = Path.GetFullPath(data);
+			}
+			Engine.Reset();
+			Scenes.Register();
+			if (platform != null)
+			{
+				Resources.Load<Config>("Config").SelectedPlatform = (Config.Platform)Enum.Parse(typeof(Config.Platform), platform, true);
+			}
+			if (scene == null)
+			{
+				SceneManager.LoadScene(0);
+			}
+			else
+			{
+				SceneManager.LoadScene(scene);
+			}
+			var commands = new Commands(output);
+			commands.Run(1);
+			return commands;
+		}
+
+		public void Execute(string line)
+		{
+			var words = line.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+			if (words.Length == 0)
+			{
+				return;
+			}
+			switch (words[0])
+			{
+				case "wait":
+					Run((int)Math.Ceiling(Number(words[1]) / FrameTime));
+					return;
+				case "look":
+					Look();
+					return;
+				case "click":
+					Click(string.Join(" ", words.Skip(1)));
+					break;
+				case "tap":
+					Tap(new Vector2(Number(words[1]), Number(words[2])));
+					break;
+				case "swap":
+					Swap(new Coords((int)Number(words[1]), (int)Number(words[2])), new Coords((int)Number(words[3]), (int)Number(words[4])));
+					break;
+				case "key":
+					Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true));
+					break;
+				case "pause":
+					Engine.Pause(true);
+					break;
+				case "resume":
+					Engine.Pause(false);
+					break;
+				case "quit":
+					Engine.Quit();
+					return;
+				default:
+					_output.WriteLine("unknown command: " + words[0]);
+					return;
+			}
+			Run(1);
+		}
+
+		public void Run(int frames)
+		{
+			for (var i = 0; i < frames && !Engine.QuitRequested; i++)
+			{
+				Engine.Step(FrameTime);
+			}
+		}
+
+		/// <summary>
+		/// Every active object with its texts and buttons, indented by depth.
+		/// </summary>
+		public string Look()
+		{
+			var text = new StringBuilder();
+			foreach (var gameObject in Engine.AllObjects.Where(o => o.activeInHierarchy))
+			{
+				var line = new string(' ', 2 * Depth(gameObject.transform)) + gameObject.name;
+				var label = gameObject.GetComponent<TMP_Text>();
+				if (label != null && !string.IsNullOrEmpty(label.text))
+				{
+					line += " \"" + label.text + "\"";
+				}
+				var item = gameObject.GetComponent<ItemView>();
+				if (item != null && item.Item != null)
+				{
+					line += " " + item.Item;
+				}
+				var button = gameObject.GetComponent<Button>();
+				if (button != null)
+				{
+					line += button.interactable ? " [button]" : " [button, off]";
+				}
+				text.AppendLine(line);
+			}
+			_output.Write(text);
+			return text.ToString();
+		}
+
+		private void Click(string name)
+		{
+			var target = Engine.AllObjects.LastOrDefault(o => o.activeInHierarchy && o.name == name);
+			if (target == null)
+			{
+				_output.WriteLine("nothing named " + name);
+				return;
+			}
+			Press(target);
+		}
+
+		/// <summary>
+		/// The topmost active object (the last in hierarchy order) whose position is within half a
+		/// unit of the point.
+		/// </summary>
+		private void Tap(Vector2 point)
+		{
+			var target = Engine.AllObjects.LastOrDefault(o => o.activeInHierarchy
+				&& Vector2.Distance((Vector2)o.transform.position, point) <= .5f && o.GetComponent<MonoBehaviour>() != null);
+			if (target == null)
+			{
+				_output.WriteLine("nothing at " + point.x + " " + point.y);
+				return;
+			}
+			Press(target);
+		}
+
+		/// <summary>
+		/// Drags from one board cell into its neighbour, as a finger does.
+		/// </summary>
+		private void Swap(Coords from, Coords to)
+		{
+			var views = Engine.AllObjects.Where(o => o.activeInHierarchy).Select(o => o.GetComponent<ItemView>())
+				.Where(v => v != null && v.Item != null).ToList();
+			var first = views.FirstOrDefault(v => v.Position == from);
+			var second = views.FirstOrDefault(v => v.Position == to);
+			if (first == null || second == null)
+			{
+				_output.WriteLine("no item at " + (first == null ? from : to));
+				return;
+			}
+			Engine.PointerDown(first.gameObject);
+			Engine.PointerEnter(second.gameObject);
+			Engine.PointerUp(second.gameObject);
+		}
+
+		private static void Press(GameObject target)
+		{
+			Engine.PointerDown(target);
+			Engine.PointerUp(target);
+			Engine.Click(target);
+		}
+
+		private static int Depth(Transform transform)
+		{
+			var depth = 0;
+			for (var parent = transform.parent; parent != null; parent = parent.parent)
+			{
+				depth++;
+			}
+			return depth;
+		}
+
+		private static float Number(string word)
+		{
+			return float.Parse(word, CultureInfo.InvariantCulture);
+		}
+	}
+}

@@ -1,0 +1,62 @@
+using Spine.Unity;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using ValviNia.Ambient;
+using ValviNia.Counters.Views;
+using ValviNia.Game;
+using ValviNia.Languages;
+using ValviNia.Menu;
+
+namespace ValviNia.Host
+{
+	public static partial class Scenes
+	{
+		/// <summary>
+		/// The menu: play per mode, shop, wheel and leaderboards buttons, the level progress and the
+		/// granny. The lives, coins and paws buttons come with Prefabs/TopButtons (GUIInitializer).
+		/// </summary>
+		private static void MenuScene()
+		{
+			Room(typeof(MenuInstaller));
+
+			Locking<PlayButton>("PlayClassic", LocalizationItem.ButtonPlay, 0).Set("_mode", GameMode.Classic);
+			Locking<PlayButton>("PlayTimeTrial", LocalizationItem.ButtonTimeTrial, 8).Set("_mode", GameMode.TimeTrial);
+			Locking<WheelButton>("Wheel", LocalizationItem.ButtonWheel, 15);
+			Clickable<OpenShopButton>("Shop");
+			var leaderboards = Clickable<LeaderboardButton>("Leaderboards");
+			leaderboards.Set("_locked", Child<Transform>(leaderboards, "Locked").gameObject)
+				.Set("_unlocked", Child<Transform>(leaderboards, "Unlocked").gameObject);
+
+			var progress = Add<ProgressCounterView>("Progress");
+			var bar = Child<ProgressBar>(progress, "Bar");
+			bar.Set("_image", Child<Image>(bar, "Fill")).Set("_text", Child<TextMeshProUGUI>(bar, "Points"));
+			var reward = Child<RewardView>(progress, "Reward");
+			reward.Set("_image", Child<Image>(reward, "Icon")).Set("_amount", Child<TextMeshProUGUI>(reward, "Amount"))
+				.Set("_lock", Child<Image>(reward, "Lock").gameObject);
+			progress.Set("_progress", bar).Set("_levelText", Child<TextMeshProUGUI>(progress, "Level")).Set("_rewardIcon", reward)
+				.Set("_effect", Child<ParticleEffect>(progress, "Effect"));
+
+
+			T Child<T>(Component parent, string name) where T : Component
+			{
+				var child = new GameObject(name);
+				child.transform.SetParent(parent.transform, false);
+				return child.GetComponent<T>() ?? child.AddComponent<T>();
+			}
+
+			T Clickable<T>(string name) where T : Component
+			{
+				var button = Add<Image>(name).gameObject.AddComponent<Button>();
+				return button.gameObject.AddComponent<T>();
+			}
+
+			T Locking<T>(string name, LocalizationItem text, int opensOnLevel) where T : LockingButton
+			{
+				var button = Clickable<T>(name);
+				Child<TextMeshProUGUI>(button, "Text");
+				return button.Set("_openTextItem", text).Set("_opensOnLevel", opensOnLevel);
+			}
+		}
+	}
+}

@@ -1,0 +1,6 @@
+namespace ValviNia.Game.Field
+{
+    public interface IFieldController
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace ValviNia.Game.Items.Model
+{
+    public interface IDroppable
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace ValviNia.Game.Rewards
+{
+    public interface IRewardTrigger
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace ValviNia.Model.CloudSaves
+{
+	public enum CloudSyncStatus
+	{
+		NeverTried,
+		InProgress,
+		Failed,
+		Success
+	}
+}

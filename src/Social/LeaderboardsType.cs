@@ -1,0 +1,9 @@
+namespace ValviNia.Social
+{
+	public enum LeaderboardsType
+	{
+		Classic,
+		Global,
+		Time
+	}
+}

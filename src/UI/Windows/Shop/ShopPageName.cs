@@ -1,0 +1,13 @@
+namespace ValviNia.UI.Windows.Shop
+{
+    /// <summary>
+    /// In the order of the shop's pages; a page is opened by its index.
+    /// </summary>
+    public enum ShopPageName
+    {
+        Boosters,
+        Coins,
+        Lives,
+        Paws
+    }
+}

@@ -1,0 +1,35 @@
+using System.IO;
+using System.Reflection;
+using ValviNia.Host;
+using ValviNia.Model;
+
+namespace ValviNia.Tests
+{
+	/// <summary>
+	/// Starts the game through the host's command class, as a new process would: the saved player is
+	/// read again from the data folder.
+	/// </summary>
+	public static class Play
+	{
+		public static string NewDataFolder()
+		{
+			return Directory.CreateTempSubdirectory("valvinia").FullName;
+		}
+
+		public static Commands Start(string data = null, string platform = null, string scene = null)
+		{
+			typeof(Root).GetField("_player", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+			return Commands.Start(data ?? NewDataFolder(), platform, scene, TextWriter.Null);
+		}
+
+		/// <summary>
+		/// Boots past the splash and the preloader into the first room.
+		/// </summary>
+		public static Commands ToMenu(string data = null, string platform = null)
+		{
+			var commands = Start(data, platform);
+			commands.Execute("wait 8");
+			return commands;
+		}
+	}
+}
