@@ -119,7 +119,8 @@ namespace ValviNia.Host
 		public string Look()
 		{
 			var text = new StringBuilder();
-			foreach (var gameObject in Engine.AllObjects.Where(o => o.activeInHierarchy))
+			// A board item is one line: its parts are left out.
+			foreach (var gameObject in Engine.AllObjects.Where(o => o.activeInHierarchy && o.GetComponentInParent<ItemView>() == o.GetComponent<ItemView>()))
 			{
 				var line = new string(' ', 2 * Depth(gameObject.transform)) + gameObject.name;
 				var label = gameObject.GetComponent<TMP_Text>();

@@ -1,7 +1,10 @@
 using System.IO;
+using System.Linq;
 using System.Reflection;
+using UnityEngine;
 using ValviNia.Host;
 using ValviNia.Model;
+using Zenject;
 
 namespace ValviNia.Tests
 {
@@ -18,6 +21,8 @@ namespace ValviNia.Tests
 
 		public static Commands Start(string data = null, string platform = null, string scene = null)
 		{
+			// What an earlier test left running is closed first.
+			Engine.Quit();
 			typeof(Root).GetField("_player", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 			return Commands.Start(data ?? NewDataFolder(), platform, scene, TextWriter.Null);
 		}
@@ -30,6 +35,12 @@ namespace ValviNia.Tests
 			var commands = Start(data, platform);
 			commands.Execute("wait 8");
 			return commands;
+		}
+
+		public static DiContainer Container(string scene)
+		{
+			return Engine.LoadedScenes.Single(s => s.name == scene).GetRootGameObjects()
+				.Select(o => o.GetComponent<SceneContext>()).Single(c => c != null).Container;
 		}
 	}
 }

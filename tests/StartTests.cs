@@ -1,0 +1,63 @@
+using ValviNia.Rooms;
+using UnityEngine;
+using Xunit;
+
+namespace ValviNia.Tests
+{
+	public class StartTests
+	{
+		[Fact]
+		public void BootGoesThroughTheSplashAndThePreloaderToTheMenu()
+		{
+			var commands = Play.Start();
+			Assert.Null(RoomManager.Current);
+			commands.Execute("wait 8");
+			Assert.Equal(RoomId.Menu, RoomManager.Current.Id);
+			var screen = commands.Look();
+			Assert.Contains("PlayClassic [button]", screen);
+			Assert.DoesNotContain("Preloader", screen);
+			commands.Execute("quit");
+		}
+
+		[Fact]
+		public void PlayEntersTheGameRoomAndItsExitReturnsToTheMenu()
+		{
+			var commands = Play.ToMenu();
+			commands.Execute("click Close");
+			commands.Execute("click PlayClassic");
+			commands.Execute("wait 5");
+			Assert.Equal(RoomId.Game, RoomManager.Current.Id);
+			Assert.Contains("ItemsRoot", commands.Look());
+
+			commands.Execute("key Escape");
+			commands.Execute("wait 1");
+			Assert.Contains("LevelExitWindow", commands.Look());
+			commands.Execute("click Accept");
+			commands.Execute("wait 2");
+			commands.Execute("click Accept");
+			commands.Execute("wait 3");
+			Assert.Equal(RoomId.Menu, RoomManager.Current.Id);
+			Assert.DoesNotContain("ItemsRoot", commands.Look());
+			commands.Execute("quit");
+		}
+
+		[Fact]
+		public void LeavingTheMenuAsksAndQuitsOnlyOnAccept()
+		{
+			var commands = Play.ToMenu();
+			commands.Execute("click Close");
+			commands.Execute("key Escape");
+			commands.Execute("wait 1");
+			Assert.Contains("InfoWindow", commands.Look());
+			commands.Execute("click Cancel");
+			commands.Execute("wait 1");
+			Assert.False(commands.Quit);
+
+			commands.Execute("key Escape");
+			commands.Execute("wait 1");
+			commands.Execute("click Accept");
+			commands.Execute("wait 1");
+			Assert.True(commands.Quit);
+		}
+	}
+}
