@@ -10,6 +10,7 @@ using UnityEngine.UI;
 using ValviNia.Configurations;
 using ValviNia.Game.Items.Model;
 using ValviNia.Game.Items.View;
+using ValviNia.Rooms;
 
 namespace ValviNia.Host
 {
@@ -34,10 +35,10 @@ namespace ValviNia.Host
 		}
 
 		/// <summary>
-		/// Registers the scenes, points the save folder and the platform, and loads the first scene
-		/// (build index 0 unless named).
+		/// Registers the scenes, points the save folder, the platform and the first room, and loads
+		/// the first scene (build index 0 unless named).
 		/// </summary>
-		public static Commands Start(string data, string platform, string scene, TextWriter output)
+		public static Commands Start(string data, string platform, string scene, TextWriter output, string room = null)
 		{
 			if (data != null)
 			{
@@ -48,6 +49,10 @@ namespace ValviNia.Host
 			if (platform != null)
 			{
 				Resources.Load<Config>("Config").SelectedPlatform = (Config.Platform)Enum.Parse(typeof(Config.Platform), platform, true);
+			}
+			if (room != null)
+			{
+				Resources.Load<Config>("Config").DefaultRoom = (RoomId)Enum.Parse(typeof(RoomId), room, true);
 			}
 			if (scene == null)
 			{

@@ -19,12 +19,12 @@ namespace ValviNia.Tests
 			return Directory.CreateTempSubdirectory("valvinia").FullName;
 		}
 
-		public static Commands Start(string data = null, string platform = null, string scene = null)
+		public static Commands Start(string data = null, string platform = null, string scene = null, string room = null)
 		{
 			// What an earlier test left running is closed first.
 			Engine.Quit();
 			typeof(Root).GetField("_player", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-			return Commands.Start(data ?? NewDataFolder(), platform, scene, TextWriter.Null);
+			return Commands.Start(data ?? NewDataFolder(), platform, scene, TextWriter.Null, room);
 		}
 
 		/// <summary>
