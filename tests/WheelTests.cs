@@ -39,6 +39,14 @@ namespace ValviNia.Tests
 			return played;
 		}
 
+		/// <summary>
+		/// The arrow's angle: sector n of the wheel is at n * 45 degrees.
+		/// </summary>
+		private static float Arrow()
+		{
+			return GameObject.Find("Arrow").transform.localRotation.eulerAngles.z;
+		}
+
 		[Fact]
 		public void ASpinWithSpinsLeftTakesOneGrantsTheDrawnRewardAndCancelLeavesAfterTheGranny()
 		{
@@ -52,6 +60,7 @@ namespace ValviNia.Tests
 			Assert.Equal(turners + 2, Resource.Get(Resource.Type.Turner));
 
 			commands.Execute("wait 4");
+			Assert.Equal(90, Arrow(), 1);
 			Assert.Contains("RouletteWin", granny);
 			var screen = commands.Look();
 			Assert.Contains("You got a reward!", screen);
@@ -79,6 +88,7 @@ namespace ValviNia.Tests
 			Assert.Equal(50, (int)Root.Player.Currency.Coins);
 			Assert.Equal(0, Root.Player.Wheel.Spins);
 			commands.Execute("wait 4");
+			Assert.Equal(315, Arrow(), 1);
 			Assert.Contains("RouletteLose", granny);
 			Assert.Contains("_priceText \"100\"", commands.Look());
 
