@@ -4,6 +4,8 @@ using System.Reflection;
 using UnityEngine;
 using ValviNia.Host;
 using ValviNia.Model;
+using ValviNia.SoundFX;
+using ValviNia.UI.Windows;
 using Zenject;
 
 namespace ValviNia.Tests
@@ -24,6 +26,11 @@ namespace ValviNia.Tests
 			// What an earlier test left running is closed first.
 			Engine.Quit();
 			typeof(Root).GetField("_player", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+			// The window stack, the popup queue and the sounds just played live in statics, as in a process.
+			foreach (var field in new[] { typeof(WindowsManager).GetField("_openedWindows", BindingFlags.NonPublic | BindingFlags.Static),
+				typeof(PopupQueue).GetField("_queue", BindingFlags.NonPublic | BindingFlags.Static), typeof(Sounds).GetField("_currentlyPlaying", BindingFlags.NonPublic | BindingFlags.Static) })
+				field.FieldType.GetMethod("Clear").Invoke(field.GetValue(null), null);
+			typeof(PopupQueue).GetField("_showing", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
 			return Commands.Start(data ?? NewDataFolder(), platform, scene, TextWriter.Null);
 		}
 

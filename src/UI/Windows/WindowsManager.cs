@@ -46,10 +46,10 @@ namespace ValviNia.UI.Windows
 
             if (!_settingsWindow.Hidden)
             {
-                _settingsWindow.Hide();
                 // Records whether settings were opened before hiding them, so closing the last
                 // window can restore that state.
                 _settingsWereOpen = _settingsWindow.Opened;
+                _settingsWindow.Hide();
             }
             
             _mask.Show();

@@ -53,7 +53,7 @@ namespace ValviNia.UI.Windows.Settings
         {
             MoveTo(_moveDown ? _anchorBottom.position.y : _anchorMiddle.position.y);
 
-            Sounds.Play(_moveDown ? SoundFX.Track.Name.SettingsOpen : SoundFX.Track.Name.SettingsClose);
+            Sounds.Play(_moveDown ? SoundFX.Track.Name.SettingsClose : SoundFX.Track.Name.SettingsOpen);
         }
 
         public void Pull(Vector2 direction)

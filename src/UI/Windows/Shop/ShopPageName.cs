@@ -7,7 +7,7 @@ namespace ValviNia.UI.Windows.Shop
     {
         Boosters,
         Coins,
-        Lives,
-        Paws
+        Paws,
+        Lives
     }
 }
