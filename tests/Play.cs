@@ -31,7 +31,8 @@ namespace ValviNia.Tests
 				typeof(PopupQueue).GetField("_queue", BindingFlags.NonPublic | BindingFlags.Static), typeof(Sounds).GetField("_currentlyPlaying", BindingFlags.NonPublic | BindingFlags.Static) })
 				field.FieldType.GetMethod("Clear").Invoke(field.GetValue(null), null);
 			typeof(PopupQueue).GetField("_showing", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
-			return Commands.Start(data ?? NewDataFolder(), platform, scene, TextWriter.Null);
+			// The config asset outlives a start, so the platform is always set (Config.json has Android).
+			return Commands.Start(data ?? NewDataFolder(), platform ?? "Android", scene, TextWriter.Null);
 		}
 
 		/// <summary>
