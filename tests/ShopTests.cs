@@ -84,14 +84,19 @@ namespace ValviNia.Tests
 		}
 
 		[Fact]
-		public void EachButtonOpensItsPageAndPagingStopsAtTheEnds()
+		public void EachButtonOpensItsPageAndDragsSnapToTheNearestPageAndPagingStopsAtTheEnds()
 		{
 			var commands = ToMenu();
 			commands.Execute("click Shop");
 			commands.Execute("wait 1");
 			Assert.Equal(-640, Page());
-			commands.Execute("click Next");
+			var shop = GameObject.Find("ShopWindow(Clone)");
+			Engine.Drag(shop, new Vector2(-400, 0));
 			commands.Execute("wait 1");
+			Assert.Equal(-1280, Page());
+			Engine.Drag(shop, new Vector2(15, 0));
+			commands.Execute("wait 1");
+			Assert.Equal(-1280, Page());
 			commands.Execute("click Next");
 			commands.Execute("wait 1");
 			commands.Execute("click Next");
