@@ -26,7 +26,7 @@ namespace ValviNia.Tests
 			// What an earlier test left running is closed first.
 			Engine.Quit();
 			typeof(Root).GetField("_player", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-			// The window stack, the popup queue and the sounds just played live in statics, as in a process.
+			// The window stack, the popup queue and the sounds just played are statics that a new process starts without.
 			foreach (var field in new[] { typeof(WindowsManager).GetField("_openedWindows", BindingFlags.NonPublic | BindingFlags.Static),
 				typeof(PopupQueue).GetField("_queue", BindingFlags.NonPublic | BindingFlags.Static), typeof(Sounds).GetField("_currentlyPlaying", BindingFlags.NonPublic | BindingFlags.Static) })
 				field.FieldType.GetMethod("Clear").Invoke(field.GetValue(null), null);
