@@ -4,6 +4,8 @@ using System.Reflection;
 using UnityEngine;
 using ValviNia.Host;
 using ValviNia.Model;
+using ValviNia.SoundFX;
+using ValviNia.UI.Windows;
 using Zenject;
 
 namespace ValviNia.Tests
@@ -24,7 +26,13 @@ namespace ValviNia.Tests
 			// What an earlier test left running is closed first.
 			Engine.Quit();
 			typeof(Root).GetField("_player", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-			return Commands.Start(data ?? NewDataFolder(), platform, scene, TextWriter.Null, room);
+			// The window stack, the popup queue and the sounds just played are statics that a new process starts without.
+			foreach (var field in new[] { typeof(WindowsManager).GetField("_openedWindows", BindingFlags.NonPublic | BindingFlags.Static),
+				typeof(PopupQueue).GetField("_queue", BindingFlags.NonPublic | BindingFlags.Static), typeof(Sounds).GetField("_currentlyPlaying", BindingFlags.NonPublic | BindingFlags.Static) })
+				field.FieldType.GetMethod("Clear").Invoke(field.GetValue(null), null);
+			typeof(PopupQueue).GetField("_showing", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+			// The config asset outlives a start, so the platform and the first room are always set (as in Config.json).
+			return Commands.Start(data ?? NewDataFolder(), platform ?? "Android", scene, TextWriter.Null, room ?? "Menu");
 		}
 
 		/// <summary>
