@@ -19,16 +19,18 @@ namespace ValviNia.Host
 		private static void MenuScene()
 		{
 			Room(typeof(MenuInstaller));
+			// The tutorial lifts the second play button and the progress out of the canvas and back.
+			var canvas = new GameObject("Canvas").transform;
 
-			Locking<PlayButton>("PlayClassic", LocalizationItem.ButtonPlay, 0).Set("_mode", GameMode.Classic);
 			Locking<PlayButton>("PlayTimeTrial", LocalizationItem.ButtonTimeTrial, 8).Set("_mode", GameMode.TimeTrial);
+			Locking<PlayButton>("PlayClassic", LocalizationItem.ButtonPlay, 0).Set("_mode", GameMode.Classic);
 			Locking<WheelButton>("Wheel", LocalizationItem.ButtonWheel, 15);
 			Clickable<OpenShopButton>("Shop");
 			var leaderboards = Clickable<LeaderboardButton>("Leaderboards");
 			leaderboards.Set("_locked", Child<Transform>(leaderboards, "Locked").gameObject)
 				.Set("_unlocked", Child<Transform>(leaderboards, "Unlocked").gameObject);
 
-			var progress = Add<ProgressCounterView>("Progress");
+			var progress = Child<ProgressCounterView>(canvas, "Progress");
 			var bar = Child<ProgressBar>(progress, "Bar");
 			bar.Set("_image", Child<Image>(bar, "Fill")).Set("_text", Child<TextMeshProUGUI>(bar, "Points"));
 			var reward = Child<RewardView>(progress, "Reward");
@@ -47,7 +49,7 @@ namespace ValviNia.Host
 
 			T Clickable<T>(string name) where T : Component
 			{
-				var button = Add<Image>(name).gameObject.AddComponent<Button>();
+				var button = Child<Image>(canvas, name).gameObject.AddComponent<Button>();
 				return button.gameObject.AddComponent<T>();
 			}
 
