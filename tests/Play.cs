@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -24,6 +25,12 @@ namespace ValviNia.Tests
 			// What an earlier test left running is closed first.
 			Engine.Quit();
 			typeof(Root).GetField("_player", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+			// A new process would also start without these: the signed-in service, the coroutines' host,
+			// the steps that wait for a cloud load and the open windows.
+			Social.SocialPlatform.Initialized = false;
+			typeof(Extensions.CoroutineExtensions).GetField("_monoView", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+			typeof(Model.CloudSaves.Cloud).GetField("LoadDone", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+			typeof(UI.Windows.WindowsManager).GetField("_openedWindows", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new List<UI.Windows.Window>());
 			return Commands.Start(data ?? NewDataFolder(), platform, scene, TextWriter.Null);
 		}
 
