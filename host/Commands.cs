@@ -5,6 +5,7 @@ using System.Linq;
 using System.Text;
 using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using ValviNia.Configurations;
@@ -14,7 +15,7 @@ using ValviNia.Game.Items.View;
 namespace ValviNia.Host
 {
 	/// <summary>
-	/// The player's commands: wait, look, click, tap, swap, key, pause, resume and quit. A test drives
+	/// The player's commands: wait, look, click, tap, swap, type, key, pause, resume and quit. A test drives
 	/// the game through the same class.
 	/// </summary>
 	public class Commands
@@ -86,6 +87,9 @@ namespace ValviNia.Host
 				case "swap":
 					Swap(new Coords((int)Number(words[1]), (int)Number(words[2])), new Coords((int)Number(words[3]), (int)Number(words[4])));
 					break;
+				case "type":
+					Type(words[1], string.Join(" ", words.Skip(2)));
+					break;
 				case "key":
 					Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true));
 					break;
@@ -133,6 +137,11 @@ namespace ValviNia.Host
 				{
 					line += " " + item.Item;
 				}
+				var input = gameObject.GetComponent<TMP_InputField>();
+				if (input != null)
+				{
+					line += " [input \"" + input.text + "\"]";
+				}
 				var button = gameObject.GetComponent<Button>();
 				if (button != null)
 				{
@@ -156,13 +165,27 @@ namespace ValviNia.Host
 		}
 
 		/// <summary>
-		/// The topmost active object (the last in hierarchy order) whose position is within half a
-		/// unit of the point.
+		/// Enters the text into the named input field, as the keyboard would.
+		/// </summary>
+		private void Type(string name, string text)
+		{
+			var target = Engine.AllObjects.LastOrDefault(o => o.activeInHierarchy && o.name == name);
+			if (target == null || target.GetComponent<TMP_InputField>() == null)
+			{
+				_output.WriteLine("no input named " + name);
+				return;
+			}
+			target.GetComponent<TMP_InputField>().text = text;
+		}
+
+		/// <summary>
+		/// The topmost active object (the last in hierarchy order) that takes pointer events and whose
+		/// position is within half a unit of the point.
 		/// </summary>
 		private void Tap(Vector2 point)
 		{
 			var target = Engine.AllObjects.LastOrDefault(o => o.activeInHierarchy
-				&& Vector2.Distance((Vector2)o.transform.position, point) <= .5f && o.GetComponent<MonoBehaviour>() != null);
+				&& Vector2.Distance((Vector2)o.transform.position, point) <= .5f && o.GetComponent<IEventSystemHandler>() != null);
 			if (target == null)
 			{
 				_output.WriteLine("nothing at " + point.x + " " + point.y);
