@@ -46,8 +46,9 @@ namespace ValviNia.Game.Destructions.Patterns
 
         protected override void FindSteps(DestroyNode node)
         {
-            // A single step, so every child is damaged at once after the first delay.
-            Steps.Enqueue(node.Nodes);
+            // A single step, so every child is damaged at once after the first delay. A square whose
+            // cells were all claimed already queues none, as an empty step would never finish.
+            if (node.Nodes.Count > 0) Steps.Enqueue(node.Nodes);
         }
     }
 }
