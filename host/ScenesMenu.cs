@@ -19,7 +19,8 @@ namespace ValviNia.Host
 		private static void MenuScene()
 		{
 			Room(typeof(MenuInstaller));
-			// The tutorial lifts the second play button and the progress out of the canvas and back.
+			// The menu sits under a canvas: what the tutorial lifts out (the second play button, the
+			// progress) goes back into this scene.
 			var canvas = new GameObject("Canvas").transform;
 
 			Locking<PlayButton>("PlayTimeTrial", LocalizationItem.ButtonTimeTrial, 8).Set("_mode", GameMode.TimeTrial);

@@ -110,8 +110,8 @@ namespace ValviNia.Cheats {
 			// Skips a second load of the same scene, which would otherwise throw on Add.
 			if (_shown.ContainsKey (scene.name)) return;
 			// A block is injected from its own scene's context, whose bindings its items need.
-			IInstantiator instantiator = scene.GetRootGameObjects ().Select (root => root.GetComponent<SceneContext> ()).First (context => context != null).Container;
-			Block item = instantiator.InstantiatePrefabForComponent<Block> (_blocksPrefabs[scene.name], _root);
+			_instantiator = scene.GetRootGameObjects ().Select (root => root.GetComponent<SceneContext> ()).First (context => context != null).Container;
+			Block item = _instantiator.InstantiatePrefabForComponent<Block> (_blocksPrefabs[scene.name], _root);
 			// Only the first block slides the panel to 0.
 			if(_shown.Count == 0) Show ();
 			_shown.Add (scene.name, item);
