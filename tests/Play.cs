@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -26,6 +27,11 @@ namespace ValviNia.Tests
 			// What an earlier test left running is closed first.
 			Engine.Quit();
 			typeof(Root).GetField("_player", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+			// A new process would also start without these: the signed-in service, the coroutines' host
+			// and the steps that wait for a cloud load.
+			Social.SocialPlatform.Initialized = false;
+			typeof(Extensions.CoroutineExtensions).GetField("_monoView", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+			typeof(Model.CloudSaves.Cloud).GetField("LoadDone", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 			// The window stack, the popup queue and the sounds just played are statics that a new process starts without.
 			foreach (var field in new[] { typeof(WindowsManager).GetField("_openedWindows", BindingFlags.NonPublic | BindingFlags.Static),
 				typeof(PopupQueue).GetField("_queue", BindingFlags.NonPublic | BindingFlags.Static), typeof(Sounds).GetField("_currentlyPlaying", BindingFlags.NonPublic | BindingFlags.Static) })
