@@ -10,6 +10,8 @@ using ValviNia.Game.Items.View;
 using ValviNia.Host;
 using ValviNia.Model;
 using ValviNia.UI;
+using ValviNia.Game.Operations;
+using Zenject;
 using Xunit;
 using Object = UnityEngine.Object;
 
@@ -84,11 +86,11 @@ namespace ValviNia.Tests
 			Assert.Equal(SuperType.Cross, item.SuperType);
 
 			commands.Execute("click Collapse");
-			commands.Execute("wait 8");
+			Settle(commands, game);
 			Assert.True(game.Resolve<ScoresCounter>().Amount > 0);
 			var multiplier = GameParameters.Multiplier;
 			commands.Execute("click Win");
-			commands.Execute("wait 5");
+			Settle(commands, game);
 			Assert.Equal(multiplier + 1, GameParameters.Multiplier);
 			Assert.Equal(35 - GameParameters.Multiplier, game.Resolve<MovesCounter>().Amount);
 
@@ -101,6 +103,18 @@ namespace ValviNia.Tests
 			Assert.Null(Object.FindObjectOfType<GameBlock>());
 			Assert.NotNull(Object.FindObjectOfType<MainBlock>());
 			commands.Execute("quit");
+		}
+
+		/// <summary>
+		/// Cascades last as long as the board makes them: waits until nothing is left to show.
+		/// </summary>
+		private static void Settle(Commands commands, DiContainer game)
+		{
+			var @operator = game.Resolve<Operator>();
+			for (var i = 0; i < 60 && (i < 5 || @operator.Visualizing || !@operator.Empty); i++)
+			{
+				commands.Execute("wait 1");
+			}
 		}
 
 		private static void Tap(Commands commands, ItemView view)
