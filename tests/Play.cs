@@ -1,9 +1,11 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using ValviNia.Host;
 using ValviNia.Model;
+using ValviNia.UI.Windows;
 using Zenject;
 
 namespace ValviNia.Tests
@@ -24,6 +26,9 @@ namespace ValviNia.Tests
 			// What an earlier test left running is closed first.
 			Engine.Quit();
 			typeof(Root).GetField("_player", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+			// A popup left showing by the closed game would hold the new game's popups back.
+			typeof(PopupQueue).GetField("_showing", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+			typeof(PopupQueue).GetField("_queue", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new Queue<Popup>());
 			return Commands.Start(data ?? NewDataFolder(), platform, scene, TextWriter.Null);
 		}
 
