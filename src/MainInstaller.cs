@@ -11,7 +11,6 @@ namespace ValviNia
 		{
 			Rooms.Installer.Install(Container);
 			Tutorials.Installer.Install(Container);
-			Container.BindInterfacesAndSelfTo<AchievementsWatcher>().AsSingle().NonLazy();
 		}
 	}
 }

@@ -45,6 +45,7 @@ namespace ValviNia
 			Container.Bind<DeviceIdBridge>().FromNewComponentOnNewGameObject().WithGameObjectName("DeviceIdBridge").AsSingle().NonLazy();
 			Container.BindInterfacesAndSelfTo<DeviceInfo>().AsSingle().NonLazy();
 			Achievements.Installer.Install(Container);
+			Container.BindInterfacesAndSelfTo<AchievementsWatcher>().AsSingle().NonLazy();
 			Model.Installer.Install(Container);
 			Counters.Installer.Install(Container);
 			Analytics.Installer.Install(Container);
