@@ -176,8 +176,9 @@ namespace ValviNia.Host
 		/// </summary>
 		private void Swap(Coords from, Coords to)
 		{
+			// A plate lies under the cell's item: the finger touches the item.
 			var views = Engine.AllObjects.Where(o => o.activeInHierarchy).Select(o => o.GetComponent<ItemView>())
-				.Where(v => v != null && v.Item != null).ToList();
+				.Where(v => v != null && v.Item != null && !(v.Item is Plate)).ToList();
 			var first = views.FirstOrDefault(v => v.Position == from);
 			var second = views.FirstOrDefault(v => v.Position == to);
 			if (first == null || second == null)
