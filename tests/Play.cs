@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using ValviNia.Extensions;
 using ValviNia.Host;
 using ValviNia.Model;
 using ValviNia.UI.Windows;
@@ -26,9 +27,13 @@ namespace ValviNia.Tests
 			// What an earlier test left running is closed first.
 			Engine.Quit();
 			typeof(Root).GetField("_player", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-			// A popup left showing by the closed game would hold the new game's popups back.
+			// What the closed game kept in static fields starts afresh, as in a new process: the popup
+			// queue, the coroutine host, the open windows and the loaded assets.
 			typeof(PopupQueue).GetField("_showing", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
 			typeof(PopupQueue).GetField("_queue", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new Queue<Popup>());
+			typeof(CoroutineExtensions).GetField("_monoView", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+			typeof(WindowsManager).GetField("_openedWindows", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new List<Window>());
+			((IDictionary<string, Object>)typeof(Resources).GetField("_cache", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
 			return Commands.Start(data ?? NewDataFolder(), platform, scene, TextWriter.Null);
 		}
 
