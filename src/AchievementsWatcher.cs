@@ -110,16 +110,16 @@ namespace ValviNia
 				AchievementsManager.Unlock(Achievement.Kind.Comeback);
 			}
 			
-			// Streak rule: the last exit must fall on yesterday's date to continue. Exiting today
-			// or two or more days ago resets all four streak counters.
-			if (Root.Player.LastEnter.Date != DateTime.Today.AddDays(-1))
+			// Streak rule: the last exit must fall on yesterday's date to continue. Exiting two or
+			// more days ago resets all four streak counters; exiting today leaves them as they are.
+			if (Root.Player.LastEnter.Date < DateTime.Today.AddDays(-1))
 			{
 				AchievementsManager.Reset(Achievement.Kind.WeekInCandyWorld);
 				AchievementsManager.Reset(Achievement.Kind.NonStopForAMonth);
 				AchievementsManager.Reset(Achievement.Kind.SixMonthsInCandyWorld);
 				AchievementsManager.Reset(Achievement.Kind.AYearAmongCandies);
 			}
-			else
+			else if (Root.Player.LastEnter.Date < DateTime.Today)
 			{
 				AchievementsManager.Increment(Achievement.Kind.WeekInCandyWorld);
 				AchievementsManager.Increment(Achievement.Kind.NonStopForAMonth);

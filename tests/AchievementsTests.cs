@@ -1,0 +1,185 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.RegularExpressions;
+using GooglePlayGames;
+using ValviNia.Achievements;
+using ValviNia.Game.Field;
+using ValviNia.Game.Items.Model;
+using ValviNia.Game.Operations;
+using ValviNia.Model;
+using ValviNia.UI.Windows;
+using ValviNia.UI.Windows.Achievements;
+using Xunit;
+
+namespace ValviNia.Tests
+{
+	public class AchievementsTests
+	{
+		[Fact]
+		public void AFirstGameLeftAtZeroPointsUnlocksNewRecordAndItsLife()
+		{
+			var commands = Play.ToMenu();
+			commands.Execute("click Close");
+			commands.Execute("click PlayClassic");
+			commands.Execute("wait 5");
+			commands.Execute("key Escape");
+			commands.Execute("wait 1");
+			commands.Execute("click Accept");
+			commands.Execute("wait 2");
+			Assert.True(AchievementsManager.IsUnlocked(Achievement.Kind.NewRecord));
+			commands.Execute("click Accept");
+			commands.Execute("wait 10");
+			// The exit cost a life and the achievement gave one.
+			Assert.Equal(5, Root.Player.Lives.Amount);
+			Assert.Contains("Message \"Achievement unlocked!\"", commands.Look());
+			commands.Execute("quit");
+		}
+
+		[Fact]
+		public void AnUnlockGivesItsRewardOnceAndStaysInTheSaveAndInGooglePlayGames()
+		{
+			var data = Play.NewDataFolder();
+			var commands = Play.ToMenu(data);
+			commands.Execute("click Close");
+			AchievementsManager.Unlock(Achievement.Kind.JustTheBeginning);
+			AchievementsManager.Unlock(Achievement.Kind.JustTheBeginning);
+			AchievementsManager.Increment(Achievement.Kind.JustTheBeginning, 3);
+			commands.Execute("wait 6");
+			Assert.Equal(400, (int)Root.Player.Currency.Coins);
+			Assert.True(PlayGamesPlatform.Instance.GetAchievement(Achievement.Convert(Achievement.Kind.JustTheBeginning)).IsUnlocked);
+			commands.Execute("quit");
+
+			commands = Play.ToMenu(data);
+			commands.Execute("wait 2");
+			Assert.True(AchievementsManager.IsUnlocked(Achievement.Kind.JustTheBeginning));
+			Assert.Equal(400, (int)Root.Player.Currency.Coins);
+			commands.Execute("quit");
+		}
+
+		[Fact]
+		public void FailedSwapsCountTowardTheirAchievementAGoodSwapStartsAgainAndTheTotalUnlocksIt()
+		{
+			var commands = Play.ToMenu();
+			commands.Execute("click Close");
+			commands.Execute("click PlayClassic");
+			commands.Execute("wait 5");
+			commands.Execute("click Close");
+			var failures = (IncrementalAchievement)AchievementsManager.GetAchievement(Achievement.Kind.DoesntWorkLikeThat);
+			Swap(commands, false);
+			Swap(commands, false);
+			Assert.Equal(2, failures.Current);
+			Swap(commands, true);
+			Assert.Equal(0, failures.Current);
+			for (var i = 0; i < failures.Total; i++)
+			{
+				Swap(commands, false);
+			}
+			Assert.True(failures.Unlocked);
+			Assert.Equal(failures.Total, failures.MaxAchieved);
+			commands.Execute("quit");
+		}
+
+		[Fact]
+		public void DayStreaksGrowTheDayAfterTheLastVisitHoldTheSameDayAndStartAgainAfterAGap()
+		{
+			var data = Play.NewDataFolder();
+			Play.ToMenu(data).Execute("quit");
+			Assert.Equal(1, Revisit(data, -1));
+			Assert.Equal(1, Revisit(data, 0));
+			Assert.Equal(2, Revisit(data, -1));
+			Assert.False(AchievementsManager.IsUnlocked(Achievement.Kind.Comeback));
+			Assert.Equal(0, Revisit(data, -2));
+			Assert.Equal(0, Revisit(data, -30));
+			Assert.True(AchievementsManager.IsUnlocked(Achievement.Kind.Comeback));
+		}
+
+		/// <summary>
+		/// Nothing in the game opens the achievements window (the Game Center window's button shows
+		/// Google Play Games' own list), so it is opened by type here.
+		/// </summary>
+		[Fact]
+		public void TheAchievementsWindowListsEveryKindWithItsProgress()
+		{
+			var commands = Play.ToMenu();
+			commands.Execute("click Close");
+			commands.Execute("wait 2");
+			AchievementsManager.Increment(Achievement.Kind.BadLuck);
+			WindowsManager.Open<AchievementsWindow>();
+			commands.Execute("wait 5");
+			var screen = commands.Look();
+			Assert.Equal(53, Regex.Matches(screen, "AchievementItem").Count);
+			Assert.Matches("Title \"Bad Luck\"\n.*\n.*Progress \"33\\.33%\"", screen.Replace("\r", ""));
+			commands.Execute("quit");
+		}
+
+		/// <summary>
+		/// Starts again as if the last visit ended the given number of days ago, and reads the week
+		/// streak.
+		/// </summary>
+		private static int Revisit(string data, int days)
+		{
+			Root.Player.LastEnter = DateTime.Now.AddDays(days);
+			new Root().Dispose();
+			var commands = Play.ToMenu(data);
+			var streak = ((IncrementalAchievement)AchievementsManager.GetAchievement(Achievement.Kind.WeekInCandyWorld)).Current;
+			commands.Execute("quit");
+			return streak;
+		}
+
+		/// <summary>
+		/// Swaps the first two neighbouring simple tiles whose swap makes a line of three, or makes
+		/// none, once the board is still.
+		/// </summary>
+		private static void Swap(Host.Commands commands, bool matching)
+		{
+			while (Play.Container("Game").Resolve<Operator>().Visualizing)
+			{
+				commands.Execute("wait 1");
+			}
+			var field = Play.Container("Game").Resolve<Field>();
+			var colors = new Dictionary<Coords, ItemColor>();
+			for (var j = 0; j < Field.Height; j++)
+			for (var i = 0; i < Field.Width; i++)
+			{
+				var tile = field[i, j].Item as Tile;
+				if (tile != null && tile.SuperType == SuperType.Simple)
+				{
+					colors[new Coords(i, j)] = tile.Color;
+				}
+			}
+			foreach (var a in colors.Keys.ToList())
+			{
+				var b = new Coords(a.I + 1, a.J);
+				if (!colors.ContainsKey(b) || colors[a] == colors[b])
+				{
+					continue;
+				}
+				var swapped = new Dictionary<Coords, ItemColor>(colors) { [a] = colors[b], [b] = colors[a] };
+				if ((Line(swapped, a) || Line(swapped, b)) == matching)
+				{
+					commands.Execute($"swap {a.I} {a.J} {b.I} {b.J}");
+					commands.Execute("wait 4");
+					return;
+				}
+			}
+			throw new InvalidOperationException("no such swap");
+		}
+
+		private static bool Line(Dictionary<Coords, ItemColor> colors, Coords at)
+		{
+			return new[] { new Coords(1, 0), new Coords(0, 1) }.Any(d => Run(colors, at, d.I, d.J) + Run(colors, at, -d.I, -d.J) >= 2);
+		}
+
+		private static int Run(Dictionary<Coords, ItemColor> colors, Coords at, int di, int dj)
+		{
+			var count = 0;
+			ItemColor color;
+			while (colors.TryGetValue(new Coords(at.I + di * (count + 1), at.J + dj * (count + 1)), out color) && color == colors[at])
+			{
+				count++;
+			}
+			return count;
+		}
+	}
+}
