@@ -60,7 +60,11 @@ namespace ValviNia.Tests
 			Assert.Equal(6, Root.Player.Lives.Amount);
 			Assert.True(Root.Player.Wheel.Locked);
 			Assert.Contains("PlayTimeTrial [button]", commands.Look());
-			Assert.Equal(15, Levels.PointsToLevel(Levels.LevelToPoints(15) + 1));
+
+			progress.Points = Levels.LevelToPoints(15) + 1;
+			commands.Execute("wait 1");
+			Assert.False(Root.Player.Wheel.Locked);
+			Assert.Contains("Wheel [button]", commands.Look());
 			commands.Execute("quit");
 		}
 
