@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using ValviNia.Extensions;
 using ValviNia.Host;
 using ValviNia.Model;
 using ValviNia.SoundFX;
@@ -32,12 +33,14 @@ namespace ValviNia.Tests
 			Social.SocialPlatform.Initialized = false;
 			typeof(Extensions.CoroutineExtensions).GetField("_monoView", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 			typeof(Model.CloudSaves.Cloud).GetField("LoadDone", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-			// The window stack, the popup queue and the sounds just played are statics that a new process starts without.
+			// The window stack, the popup queue, the sounds just played and the loaded assets are statics that a new
+			// process starts without.
 			foreach (var field in new[] { typeof(WindowsManager).GetField("_openedWindows", BindingFlags.NonPublic | BindingFlags.Static),
 				typeof(PopupQueue).GetField("_queue", BindingFlags.NonPublic | BindingFlags.Static), typeof(Sounds).GetField("_currentlyPlaying", BindingFlags.NonPublic | BindingFlags.Static) })
 				field.FieldType.GetMethod("Clear").Invoke(field.GetValue(null), null);
 			typeof(PopupQueue).GetField("_showing", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
-			// The config asset outlives a start, so the platform and the first room are always set (as in Config.json).
+			((IDictionary<string, Object>)typeof(Resources).GetField("_cache", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
+			// The platform and the first room default to those of Config.json.
 			return Commands.Start(data ?? NewDataFolder(), platform ?? "Android", scene, TextWriter.Null, room ?? "Menu");
 		}
 
