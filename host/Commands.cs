@@ -45,6 +45,7 @@ namespace ValviNia.Host
 			}
 			Engine.Reset();
 			Scenes.Register();
+			GameServer.Server.Register();
 			if (platform != null)
 			{
 				Resources.Load<Config>("Config").SelectedPlatform = (Config.Platform)Enum.Parse(typeof(Config.Platform), platform, true);

@@ -18,6 +18,8 @@ namespace ValviNia.Analytics
             Container.BindFactory<Event, Event.Factory>().FromFactory<Event.CustomFactory>().NonLazy();
             Container.BindInterfacesAndSelfTo<Filler>().AsSingle().NonLazy();
             Container.BindInterfacesAndSelfTo<Events>().AsSingle().NonLazy();
+            Container.BindInterfacesAndSelfTo<ShopEventsWatcher>().AsSingle().NonLazy();
+            Container.BindInterfacesAndSelfTo<AppsFlyerInitializer>().AsSingle();
         }
     }
 }

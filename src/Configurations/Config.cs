@@ -24,6 +24,8 @@ namespace ValviNia.Configurations {
 		public bool CloudSync = true;
 		public bool Developer;
 		public RoomId DefaultRoom;
+		// Where the game server is reached; empty means the build's own address.
+		public string ServerUrl = string.Empty;
 
 		public enum Build {
 			Test,

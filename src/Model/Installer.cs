@@ -1,4 +1,7 @@
+using ValviNia.Configurations;
 using ValviNia.Model.CloudSaves;
+using Redist.Core;
+using UnityEngine;
 using Zenject;
 
 namespace ValviNia.Model
@@ -13,7 +16,11 @@ namespace ValviNia.Model
 			Container.BindInterfacesAndSelfTo<Cloud>().AsSingle();
 			// GoogleCloud is offered only to Cloud, so other consumers of ICloudService get the
 			// Cloud wrapper.
-			Container.BindInterfacesAndSelfTo<GoogleCloud>().AsSingle().WhenInjectedInto<Cloud>();
+			// The game-room builds keep the cloud save on the game's server.
+			if (Resources.Load<Config>("Config").SelectedPlatform.IsOneOf(Config.Platform.GameRoomFree, Config.Platform.GameRoomPaid))
+				Container.BindInterfacesAndSelfTo<StandaloneCloud>().AsSingle().WhenInjectedInto<Cloud>();
+			else
+				Container.BindInterfacesAndSelfTo<GoogleCloud>().AsSingle().WhenInjectedInto<Cloud>();
 		}
 	}
 }

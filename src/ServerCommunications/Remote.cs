@@ -82,7 +82,9 @@ namespace ValviNia.ServerCommunications
 		{
 			get
 			{
-				return _serverUrls[_config.SelectedPlatform][_config.SelectedBuild];
+				return string.IsNullOrEmpty(_config.ServerUrl)
+					? _serverUrls[_config.SelectedPlatform][_config.SelectedBuild]
+					: _config.ServerUrl;
 			}
 		}
 

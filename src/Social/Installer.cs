@@ -1,5 +1,7 @@
 using ValviNia.Configurations;
 using ValviNia.Social.GPGS;
+using Redist.Core;
+using UnityEngine;
 using Zenject;
 
 namespace ValviNia.Social
@@ -14,6 +16,14 @@ namespace ValviNia.Social
 
             Container.BindInterfacesAndSelfTo<Leaderboards>()
                      .AsSingle();
+
+            // The game-room builds sign in with Facebook and keep their boards on the game's server.
+            if (Resources.Load<Config>("Config").SelectedPlatform.IsOneOf(Config.Platform.GameRoomFree, Config.Platform.GameRoomPaid))
+            {
+                Container.BindInterfacesAndSelfTo<FacebookService>().AsSingle();
+                Container.BindInterfacesAndSelfTo<StandaloneLeaderboardsProvider>().AsSingle();
+                return;
+            }
 
             Container.BindInterfacesAndSelfTo<GoogleService>()
                      .AsSingle()

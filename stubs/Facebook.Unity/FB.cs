@@ -1,6 +1,9 @@
-// Stand-in for the Facebook SDK for Unity (Facebook.Unity): nobody is logged in; a login request reports
-// at once that it was cancelled (no error, no access token).
+// Stand-in for the Facebook SDK for Unity (Facebook.Unity): one local player signs in whenever the device
+// is online (Application.internetReachability); the Graph API's profile request (/me) is answered in
+// process, registered with WWW for the Graph host.
 using System.Collections.Generic;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
 
 namespace Facebook.Unity
 {
@@ -14,33 +17,35 @@ namespace Facebook.Unity
 
 	public class AccessToken
 	{
-		public string TokenString { get; private set; }
+		public string TokenString { get; internal set; }
 	}
 
 	public static class FB
 	{
-		public static bool IsLoggedIn
-		{
-			get { return false; }
-		}
+		private const string GRAPH_HOST = "graph.facebook.com";
+		private const string TOKEN = "local-access-token";
+
+		public static bool IsLoggedIn { get; private set; }
 
 		public static void LogInWithReadPermissions(IEnumerable<string> permissions, FacebookDelegate<ILoginResult> callback)
 		{
+			IsLoggedIn = Application.internetReachability != NetworkReachability.NotReachable;
+			WWW.RegisterHandler(GRAPH_HOST, (url, body) => new JObject
+			{
+				["id"] = "fb0000000001",
+				["name"] = "Local Player",
+				["first_name"] = "Local",
+				["last_name"] = "Player"
+			}.ToString());
 			if (callback != null)
-				callback(new CancelledLogin());
+				callback(new LoginResult { AccessToken = IsLoggedIn ? new AccessToken { TokenString = TOKEN } : null });
 		}
 
-		private class CancelledLogin : ILoginResult
+		private class LoginResult : ILoginResult
 		{
-			public string Error
-			{
-				get { return null; }
-			}
+			public string Error { get; set; }
 
-			public AccessToken AccessToken
-			{
-				get { return null; }
-			}
+			public AccessToken AccessToken { get; set; }
 		}
 	}
 }

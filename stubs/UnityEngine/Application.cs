@@ -40,7 +40,7 @@ namespace UnityEngine
 		public static string persistentDataPath => Engine.PersistentDataPath;
 		public static string identifier => "com.example.candyhouse";
 		public static SystemLanguage systemLanguage => SystemLanguage.English;
-		public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
+		public static NetworkReachability internetReachability => Engine.InternetReachability;
 		public static int targetFrameRate { get; set; } = -1;
 
 		// Sends OnApplicationQuit to all and sets Engine.QuitRequested.

@@ -38,6 +38,8 @@ namespace UnityEngine
 		public static int Frame { get; private set; }
 		public static bool QuitRequested { get; private set; }
 		public static RuntimePlatform Platform { get; set; } = RuntimePlatform.Android;
+		// What Application.internetReachability returns; the host or a test switches it to take the device off line.
+		public static NetworkReachability InternetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
 		public static string PersistentDataPath { get; set; } =
 			Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "ValviNia");
 		// What Input.mousePosition returns (screen pixels); Drag moves it by its delta.
@@ -150,10 +152,11 @@ namespace UnityEngine
 				foreach (var root in _dontDestroy.roots.ToArray()) DestroyNow(root);
 		}
 
-		// A new start in the same process (the host's tests): the quit flag, pending work and tweens are cleared.
+		// A new start in the same process (the host's tests): the quit flag, pending work and tweens are cleared, on line again.
 		public static void Reset()
 		{
 			QuitRequested = false;
+			InternetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 			_sceneOps.Clear();
 			_coroutines.Clear();
 			_toDestroy.Clear();
