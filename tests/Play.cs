@@ -2,6 +2,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using ValviNia.Extensions;
 using ValviNia.Host;
 using ValviNia.Model;
 using Zenject;
@@ -24,6 +25,7 @@ namespace ValviNia.Tests
 			// What an earlier test left running is closed first.
 			Engine.Quit();
 			typeof(Root).GetField("_player", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+			typeof(CoroutineExtensions).GetField("_monoView", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 			return Commands.Start(data ?? NewDataFolder(), platform, scene, TextWriter.Null);
 		}
 

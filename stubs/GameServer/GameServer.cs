@@ -22,7 +22,12 @@ namespace GameServer
 
 		public static void Register()
 		{
-			WWW.RegisterHandler(Host, (url, body) => Handle(JObject.Parse(Encoding.UTF8.GetString(body))).ToString());
+			WWW.RegisterHandler(Host, Handle);
+		}
+
+		public static string Handle(string url, byte[] body)
+		{
+			return Handle(JObject.Parse(Encoding.UTF8.GetString(body))).ToString();
 		}
 
 		private static JObject Handle(JObject request)

@@ -152,11 +152,10 @@ namespace UnityEngine
 				foreach (var root in _dontDestroy.roots.ToArray()) DestroyNow(root);
 		}
 
-		// A new start in the same process (the host's tests): the quit flag, pending work and tweens are cleared, on line again.
+		// A new start in the same process (the host's tests): the quit flag, pending work and tweens are cleared.
 		public static void Reset()
 		{
 			QuitRequested = false;
-			InternetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 			_sceneOps.Clear();
 			_coroutines.Clear();
 			_toDestroy.Clear();
