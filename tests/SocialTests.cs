@@ -9,6 +9,7 @@ using UnityEngine;
 using ValviNia.Configurations;
 using ValviNia.Game.Counters;
 using ValviNia.Model;
+using ValviNia.Rooms;
 using ValviNia.ServerCommunications;
 using ValviNia.Social;
 using Xunit;
@@ -99,18 +100,30 @@ namespace ValviNia.Tests
 		{
 			try
 			{
+				// Off line a game over leaves the level, and its score waits for the sign-in.
 				var data = Play.NewDataFolder();
 				var methods = new List<string>();
 				Engine.InternetReachability = NetworkReachability.NotReachable;
 				var commands = StartNewProcess(data, methods);
 				commands.Execute("wait 8");
+				commands.Execute("click Close");
+				commands.Execute("click PlayClassic");
+				commands.Execute("wait 5");
+				Play.Container("Game").Resolve<ScoresCounter>().Amount = 250;
+				commands.Execute("key Escape");
+				commands.Execute("wait 1");
+				commands.Execute("click Accept");
+				commands.Execute("wait 2");
+				commands.Execute("click Accept");
+				commands.Execute("wait 3");
+				Assert.Equal(RoomId.Menu, RoomManager.Current.Id);
 				Assert.Empty(methods);
+
 				Engine.InternetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 				commands.Execute("wait 2");
 				Assert.Equal(Remote.AuthState.Authenticated, Remote.Auth);
-				Assert.Equal(new[] { "auth", "load_progress" }, methods.Take(2));
-
-				Leaderboards.Post(LeaderboardsType.Classic, 250);
+				Assert.Equal("auth", methods.First());
+				Assert.Contains("load_progress", methods);
 				IEnumerable<LeaderboardInfo> rows = null;
 				Leaderboards.GetRows(Leaderboards.Convert(LeaderboardsType.Classic), r => rows = r ?? rows);
 				commands.Execute("wait 1");

@@ -176,6 +176,9 @@ namespace ValviNia.ServerCommunications
 				throw new ArgumentException();
 			}
 
+			// A message made before the sign-in goes out with the player and session known now.
+			message.Ppid = SocialPlatform.Profile.With(p => p.Id);
+			message.Session = _session;
 			_requests.Enqueue(new Request(message.ToString(), callback));
 			SendNext();
 		}
@@ -183,7 +186,7 @@ namespace ValviNia.ServerCommunications
 		public static T CreateMessage<T>() where T : Message
 		{
 			T message = _instantiator.Instantiate<T>();
-			message.Ppid = SocialPlatform.Profile.Id;
+			message.Ppid = SocialPlatform.Profile.With(p => p.Id);
 			message.Session = _session;
 
 			return message;
