@@ -129,6 +129,16 @@ namespace ValviNia.Tests
 				commands.Execute("wait 1");
 				Assert.Contains(rows, row => row.Points == 250 && row.Name == "Local Player" && row.Rank == 1);
 
+				// A post made off line fails at once and leaves the next one free to go.
+				bool? posted = null;
+				Engine.InternetReachability = NetworkReachability.NotReachable;
+				Leaderboards.Post(LeaderboardsType.Global, 10, success => posted = success);
+				Assert.False(posted);
+				Engine.InternetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+				Leaderboards.Post(LeaderboardsType.Global, 20, success => posted = success);
+				commands.Execute("wait 1");
+				Assert.True(posted);
+
 				Root.Player.Progress.Points = 300;
 				commands.Execute("wait 2");
 				Assert.Contains("save_progress", methods);

@@ -322,7 +322,7 @@ namespace ValviNia.ServerCommunications
 
 		private static void CloseCurrent()
 		{
-			_current.WWW.Dispose();
+			_current.WWW?.Dispose();
 			_current = null;
 		}
 	}

@@ -1,5 +1,6 @@
 using ValviNia.Model.Legacy.JSON;
 using GooglePlayGames;
+using Redist.Core;
 
 namespace ValviNia.Social.GPGS
 {
@@ -18,7 +19,8 @@ namespace ValviNia.Social.GPGS
 
 		public static bool IsUnlocked(string id)
 		{
-			return Get(id).IsUnlocked;
+			// Without a Google sign-in (the game-room builds) nothing is reported unlocked.
+			return Get(id).With(a => a.IsUnlocked);
 		}
 
 		private static GooglePlayGames.BasicApi.Achievement Get(string id)
