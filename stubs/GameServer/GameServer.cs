@@ -2,7 +2,6 @@
 // {"method","ppid","session","params"} in memory, registered with WWW for its host (Config.ServerUrl).
 // auth gives a session; every other method needs that session. Progress is one save per player;
 // a board keeps each player's best points.
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
