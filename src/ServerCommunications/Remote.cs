@@ -82,7 +82,9 @@ namespace ValviNia.ServerCommunications
 		{
 			get
 			{
-				return _serverUrls[_config.SelectedPlatform][_config.SelectedBuild];
+				return string.IsNullOrEmpty(_config.ServerUrl)
+					? _serverUrls[_config.SelectedPlatform][_config.SelectedBuild]
+					: _config.ServerUrl;
 			}
 		}
 
@@ -174,6 +176,9 @@ namespace ValviNia.ServerCommunications
 				throw new ArgumentException();
 			}
 
+			// A message made before the sign-in goes out with the player and session known now.
+			message.Ppid = SocialPlatform.Profile.With(p => p.Id);
+			message.Session = _session;
 			_requests.Enqueue(new Request(message.ToString(), callback));
 			SendNext();
 		}
@@ -181,7 +186,7 @@ namespace ValviNia.ServerCommunications
 		public static T CreateMessage<T>() where T : Message
 		{
 			T message = _instantiator.Instantiate<T>();
-			message.Ppid = SocialPlatform.Profile.Id;
+			message.Ppid = SocialPlatform.Profile.With(p => p.Id);
 			message.Session = _session;
 
 			return message;
@@ -317,7 +322,7 @@ namespace ValviNia.ServerCommunications
 
 		private static void CloseCurrent()
 		{
-			_current.WWW.Dispose();
+			_current.WWW?.Dispose();
 			_current = null;
 		}
 	}
