@@ -176,8 +176,9 @@ namespace ValviNia.Host
 		/// </summary>
 		private void Swap(Coords from, Coords to)
 		{
+			// The item on top is dragged, not the plate under it.
 			var views = Engine.AllObjects.Where(o => o.activeInHierarchy).Select(o => o.GetComponent<ItemView>())
-				.Where(v => v != null && v.Item != null).ToList();
+				.Where(v => v is ISelectable && v.Item != null).ToList();
 			var first = views.FirstOrDefault(v => v.Position == from);
 			var second = views.FirstOrDefault(v => v.Position == to);
 			if (first == null || second == null)

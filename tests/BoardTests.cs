@@ -1,0 +1,176 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using ValviNia.Game;
+using ValviNia.Game.Combinations;
+using ValviNia.Game.Counters;
+using ValviNia.Game.Field;
+using ValviNia.Game.Items.Model;
+using ValviNia.Game.Items.View;
+using ValviNia.Game.Operations;
+using ValviNia.Game.Signals;
+using ValviNia.Host;
+using Xunit;
+
+namespace ValviNia.Tests
+{
+	public class BoardTests
+	{
+		/// <summary>
+		/// Boots a new player into a Classic level and waits until the board has appeared.
+		/// </summary>
+		public static Commands EnterLevel(string data = null, string button = "PlayClassic")
+		{
+			var commands = Play.ToMenu(data);
+			commands.Execute("click Close");
+			commands.Execute("click " + button);
+			commands.Execute("wait 5");
+			return commands;
+		}
+
+		public static T Get<T>()
+		{
+			return Play.Container("Game").Resolve<T>();
+		}
+
+		private static void Swap(Commands commands, Coords a, Coords b)
+		{
+			commands.Execute($"swap {a.I} {a.J} {b.I} {b.J}");
+		}
+
+		internal static void SwapHintedMove(Commands commands)
+		{
+			var move = Get<MovesFinder>().Find();
+			Swap(commands, move[0], move[1]);
+			Settle(commands);
+		}
+
+		/// <summary>
+		/// Waits until the board's animations and cascades have ended (20 s at most).
+		/// </summary>
+		internal static void Settle(Commands commands)
+		{
+			for (var i = 0; i < 40 && (Get<Operator>().Visualizing || !Get<Operator>().Empty || i < 2); i++)
+			{
+				commands.Execute("wait 0.5");
+			}
+		}
+
+		/// <summary>
+		/// Every cell holds a plate or an emptied bottom, an item, and that item's view sits in its cell.
+		/// </summary>
+		private static bool Settled(Field field, Field.View view)
+		{
+			return field.GetAllCells().All(c => c.Item != null && view[c.Item] != null && view[c.Item].gameObject.activeSelf
+				&& (Vector2)view[c.Item].transform.localPosition == (Vector2)c.Position.GetLocalPosition());
+		}
+
+		/// <summary>
+		/// Runs the check on the board with two items exchanged, then puts them back.
+		/// </summary>
+		private static T Exchanged<T>(Field field, Coords a, Coords b, System.Func<T> check)
+		{
+			var items = new[] { field[a].Item, field[b].Item };
+			field[a].Item = items[1].SetPosition(a);
+			field[b].Item = items[0].SetPosition(b);
+			var result = check();
+			field[a].Item = items[0].SetPosition(a);
+			field[b].Item = items[1].SetPosition(b);
+			return result;
+		}
+
+		private static void Recolor(Field field, Field.View view, System.Func<Coords, int> color)
+		{
+			foreach (var cell in field.GetAllCells().Where(c => c.Item is Tile))
+			{
+				((Tile)cell.Item).SetColor((ItemColor)color(cell.Position));
+				((TileView)view[cell.Item]).SetColor((ItemColor)color(cell.Position));
+			}
+		}
+
+		[Fact]
+		public void TheLevelShowsAFullBoardAndAMatchClearsRefillsAndScores()
+		{
+			var commands = EnterLevel();
+			var field = Get<Field>();
+			var view = Get<Field.View>();
+			Assert.Equal(56, field.GetAllCells().Count(c => c.Item != null && c.Bottom is Plate));
+			Assert.True(Settled(field, view));
+			Assert.Equal(56, commands.Look().Split('\n').Count(l => l.Contains("PlateView")));
+
+			var before = field.GetAllItems().ToList();
+			SwapHintedMove(commands);
+			Assert.True(Get<ScoresCounter>().Amount > 0);
+			Assert.True(field.GetAllItems().Except(before).Count() >= 3);
+			Assert.True(field.GetAllCells().Count(c => c.Bottom.State == ItemState.Dead) >= 3);
+			Assert.True(Get<Operator>().Empty);
+			Assert.True(Settled(field, view));
+			commands.Execute("quit");
+		}
+
+		[Fact]
+		public void ASwapWithoutAMatchPutsBothItemsBack()
+		{
+			var commands = EnterLevel();
+			var field = Get<Field>();
+			var combinator = Get<Combinator>();
+			var pair = field.GetAllCells().Where(c => c.Position.I < 6).Select(c => new[] { c.Position, new Coords(c.Position.I + 1, c.Position.J) })
+				.First(p => field[p[0]].Item is Tile && field[p[1]].Item is Tile
+					&& Exchanged(field, p[0], p[1], () => combinator.FindSimpleCombinations().IsEmpty()));
+			var items = pair.Select(c => field[c].Item).ToList();
+
+			Swap(commands, pair[0], pair[1]);
+			Settle(commands);
+			Assert.Equal(items, pair.Select(c => field[c].Item));
+			Assert.Equal(35, Get<MovesCounter>().Amount);
+			Assert.Equal(0, Get<ScoresCounter>().Amount);
+			Assert.True(Settled(field, Get<Field.View>()));
+			commands.Execute("quit");
+		}
+
+		[Fact]
+		public void AnIdleBoardHintsAMoveAndABoardWithoutMovesIsShuffled()
+		{
+			var commands = EnterLevel();
+			var field = Get<Field>();
+			var view = Get<Field.View>();
+			Settle(commands);
+			var move = Get<MovesFinder>().Find();
+			commands.Execute("wait 4.5");
+			Assert.All(move, c => Assert.NotEqual(Vector3.zero, view[field[c].Item].InnerContent.localPosition));
+
+			// Six colours laid out so that no swap makes a line of three.
+			Recolor(field, view, c => (c.I + 2 * c.J) % 6);
+			Assert.Null(Get<MovesFinder>().Find());
+			Get<NewFieldState>().Fire();
+			Get<Operator>().VisualizeAll();
+			Settle(commands);
+			Assert.NotNull(Get<MovesFinder>().Find());
+			Assert.True(Settled(field, view));
+			commands.Execute("quit");
+		}
+
+		[Fact]
+		public void ALineWithALongItemClearsItsWholeRow()
+		{
+			var commands = EnterLevel();
+			var field = Get<Field>();
+			var move = Get<MovesFinder>().Find();
+			var cell = Exchanged(field, move[0], move[1], () => Get<Combinator>().FindSimpleCombinations().Combinations.Values
+				.SelectMany(l => l).SelectMany(l => l.Cells.Append(l.Center)).First(c => c.Position == move[0] || c.Position == move[1]));
+			// The item that moves into the line becomes a horizontal long item, as the cheats do.
+			var item = (Tile)field[cell.Position == move[0] ? move[1] : move[0]].Item;
+			item.SetSuperType(SuperType.HLong);
+			((TileView)Get<Field.View>()[item]).SetSuperType(SuperType.HLong);
+
+			// A paw takes the blow for the plate under it.
+			var row = Exchanged(field, move[0], move[1], () => field.GetRow(cell.Position.J).Where(c => !(c.Item is Paw)).ToList());
+
+			Swap(commands, move[0], move[1]);
+			Settle(commands);
+			Assert.All(row, c => Assert.Equal(ItemState.Dead, c.Bottom.State));
+			Assert.True(Get<ScoresCounter>().Amount >= 2 * row.Count);
+			commands.Execute("quit");
+		}
+	}
+}
