@@ -25,6 +25,9 @@ namespace ValviNia.Tests
 			Engine.Quit();
 			typeof(Root).GetField("_player", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 			typeof(Extensions.CoroutineExtensions).GetField("_monoView", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+			((System.Collections.IList)typeof(UI.Windows.WindowsManager).GetField("_openedWindows", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
+			typeof(UI.Windows.PopupQueue).GetField("_queue", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new System.Collections.Generic.Queue<UI.Windows.Popup>());
+			typeof(UI.Windows.PopupQueue).GetField("_showing", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
 			return Commands.Start(data ?? NewDataFolder(), platform, scene, TextWriter.Null);
 		}
 
