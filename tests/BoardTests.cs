@@ -79,7 +79,15 @@ namespace ValviNia.Tests
 			return result;
 		}
 
-		private static void Recolor(Field field, Field.View view, System.Func<Coords, int> color)
+		/// <summary>
+		/// Six colours laid out so that no swap makes a line of three.
+		/// </summary>
+		internal static int NoMove(Coords c)
+		{
+			return (c.I + 2 * c.J) % 6;
+		}
+
+		internal static void Recolor(Field field, Field.View view, System.Func<Coords, int> color)
 		{
 			foreach (var cell in field.GetAllCells().Where(c => c.Item is Tile))
 			{
@@ -139,8 +147,7 @@ namespace ValviNia.Tests
 			commands.Execute("wait 4.5");
 			Assert.All(move, c => Assert.NotEqual(Vector3.zero, view[field[c].Item].InnerContent.localPosition));
 
-			// Six colours laid out so that no swap makes a line of three.
-			Recolor(field, view, c => (c.I + 2 * c.J) % 6);
+			Recolor(field, view, NoMove);
 			Assert.Null(Get<MovesFinder>().Find());
 			Get<NewFieldState>().Fire();
 			Get<Operator>().VisualizeAll();

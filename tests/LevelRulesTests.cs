@@ -1,5 +1,6 @@
 using System.Linq;
 using ValviNia.Game;
+using ValviNia.Game.Combinations;
 using ValviNia.Game.Counters;
 using ValviNia.Game.Field;
 using ValviNia.Game.Items.Model;
@@ -36,11 +37,14 @@ namespace ValviNia.Tests
 
 			SpendLastMove(commands);
 			Assert.Contains("BuyMovesWindow", commands.Look());
+			// The board may settle without a move while the loss is pending: play goes on shuffled.
+			Recolor(Get<Field>(), Get<Field.View>(), NoMove);
 			commands.Execute("click BuyMoves15");
-			commands.Execute("wait 1");
+			Settle(commands);
 			Assert.Equal(15, Get<MovesCounter>().Amount);
 			Assert.Equal(50, (int)Root.Player.Currency.Coins);
 			Assert.DoesNotContain("BuyMovesWindow", commands.Look());
+			Assert.NotNull(Get<MovesFinder>().Find());
 			commands.Execute("quit");
 		}
 

@@ -21,7 +21,7 @@ namespace ValviNia.Tests
 
 		public static Commands Start(string data = null, string platform = null, string scene = null)
 		{
-			// What an earlier test left running is closed first.
+			// What an earlier test left running is closed first, with the static state a new process would not have.
 			Engine.Quit();
 			typeof(Root).GetField("_player", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 			typeof(Extensions.CoroutineExtensions).GetField("_monoView", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);

@@ -262,8 +262,9 @@ namespace ValviNia.Game.Field
             _lose = false;
             _win = false;
 
-            // Only Classic mode offers extra moves. If moves are bought, nothing more happens here
-            // and play resumes.
+            // Only Classic mode offers extra moves. If moves are bought, play resumes on the field
+            // as OnFieldChanged leaves it: a board that settled without moves while the loss was
+            // pending is shuffled then.
             if (GameParameters.Mode == GameMode.Classic)
             {
                 WindowsManager.Open<BuyMovesWindow>()
@@ -271,6 +272,11 @@ namespace ValviNia.Game.Field
                     {
                         if (!bought)
                             ExitOnLoose();
+                        else
+                        {
+                            OnFieldChanged();
+                            _operator.VisualizeAll();
+                        }
                     });
 
                 return;
