@@ -25,7 +25,7 @@ namespace ValviNia.Tests
 
 		public static Commands Start(string data = null, string platform = null, string scene = null, string room = null)
 		{
-			// What an earlier test left running is closed first.
+			// What an earlier test left running is closed first, with the static state a new process would not have.
 			Engine.Quit();
 			typeof(Root).GetField("_player", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 			// A new process would also start without these: the signed-in service, the coroutines' host
