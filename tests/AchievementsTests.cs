@@ -148,9 +148,10 @@ namespace ValviNia.Tests
 					colors[new Coords(i, j)] = tile.Color;
 				}
 			}
+			// The board always holds a move, across or up.
 			foreach (var a in colors.Keys.ToList())
+			foreach (var b in new[] { new Coords(a.I + 1, a.J), new Coords(a.I, a.J + 1) })
 			{
-				var b = new Coords(a.I + 1, a.J);
 				if (!colors.ContainsKey(b) || colors[a] == colors[b])
 				{
 					continue;
