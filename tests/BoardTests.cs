@@ -143,7 +143,13 @@ namespace ValviNia.Tests
 			var field = Get<Field>();
 			var view = Get<Field.View>();
 			Settle(commands);
+			// A board left without a move is being shuffled first.
 			var move = Get<MovesFinder>().Find();
+			for (var i = 0; move == null && i < 10; i++)
+			{
+				Settle(commands);
+				move = Get<MovesFinder>().Find();
+			}
 			commands.Execute("wait 4.5");
 			Assert.All(move, c => Assert.NotEqual(Vector3.zero, view[field[c].Item].InnerContent.localPosition));
 
@@ -164,7 +170,7 @@ namespace ValviNia.Tests
 			var field = Get<Field>();
 			var move = Get<MovesFinder>().Find();
 			var cell = Exchanged(field, move[0], move[1], () => Get<Combinator>().FindSimpleCombinations().Combinations.Values
-				.SelectMany(l => l).SelectMany(l => l.Cells.Append(l.Center)).First(c => c.Position == move[0] || c.Position == move[1]));
+				.SelectMany(l => l).SelectMany(l => l.Cells.Append(l.Center)).First(c => c != null && (c.Position == move[0] || c.Position == move[1])));
 			// The item that moves into the line becomes a horizontal long item, as the cheats do.
 			var item = (Tile)field[cell.Position == move[0] ? move[1] : move[0]].Item;
 			item.SetSuperType(SuperType.HLong);

@@ -18,7 +18,7 @@ namespace ValviNia.Game.Watchers
     {
         private readonly BoosterUsed _boosterUsed;
         private readonly MovesCounter _movesCounter;
-        private readonly MovesCounter _timeCounter;
+        private readonly TimeCounter _timeCounter;
         private readonly GameStart _gameStart;
         private readonly IWinDetector _winDetector;
 
@@ -26,7 +26,7 @@ namespace ValviNia.Game.Watchers
         /// Both counters are optional; the same type is injected for each, so which one a parameter
         /// receives depends on the bindings.
         /// </summary>
-        public EventsWatcher(BoosterUsed boosterUsed,[InjectOptional] MovesCounter timeCounter,[InjectOptional] MovesCounter movesCounter, GameStart gameStart, IWinDetector winDetector)
+        public EventsWatcher(BoosterUsed boosterUsed,[InjectOptional] TimeCounter timeCounter,[InjectOptional] MovesCounter movesCounter, GameStart gameStart, IWinDetector winDetector)
         {
             _boosterUsed = boosterUsed;
             _timeCounter = timeCounter;
