@@ -94,12 +94,7 @@ namespace ValviNia.Tests
 			Assert.Equal(multiplier + 1, GameParameters.Multiplier);
 			Assert.Equal(35 - GameParameters.Multiplier, game.Resolve<MovesCounter>().Amount);
 
-			commands.Execute("key Escape");
-			commands.Execute("wait 1");
-			commands.Execute("click Accept");
-			commands.Execute("wait 2");
-			commands.Execute("click Accept");
-			commands.Execute("wait 4");
+			Play.LeaveLevel(commands, 4);
 			Assert.Null(Object.FindObjectOfType<GameBlock>());
 			Assert.NotNull(Object.FindObjectOfType<MainBlock>());
 			commands.Execute("quit");

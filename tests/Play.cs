@@ -54,6 +54,19 @@ namespace ValviNia.Tests
 			return commands;
 		}
 
+		/// <summary>
+		/// Leaves the level through its exit dialog and the finish window, then lets the menu come in.
+		/// </summary>
+		public static void LeaveLevel(Commands commands, int seconds)
+		{
+			commands.Execute("key Escape");
+			commands.Execute("wait 1");
+			commands.Execute("click Accept");
+			commands.Execute("wait 2");
+			commands.Execute("click Accept");
+			commands.Execute("wait " + seconds);
+		}
+
 		public static DiContainer Container(string scene)
 		{
 			return Engine.LoadedScenes.Single(s => s.name == scene).GetRootGameObjects()

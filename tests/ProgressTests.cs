@@ -16,12 +16,7 @@ namespace ValviNia.Tests
 			commands.Execute("click PlayClassic");
 			commands.Execute("wait 5");
 			Play.Container("Game").Resolve<ScoresCounter>().Amount = 600;
-			commands.Execute("key Escape");
-			commands.Execute("wait 1");
-			commands.Execute("click Accept");
-			commands.Execute("wait 2");
-			commands.Execute("click Accept");
-			commands.Execute("wait 6");
+			Play.LeaveLevel(commands, 6);
 
 			Assert.Equal(600, Root.Player.Progress.Points);
 			Assert.Equal(3, (int)Root.Player.Progress.Level);

@@ -51,12 +51,7 @@ namespace ValviNia.Tests
 			commands.Execute("click PlayClassic");
 			commands.Execute("wait 5");
 			Play.Container("Game").Resolve<ScoresCounter>().Amount = 250;
-			commands.Execute("key Escape");
-			commands.Execute("wait 1");
-			commands.Execute("click Accept");
-			commands.Execute("wait 2");
-			commands.Execute("click Accept");
-			commands.Execute("wait 3");
+			Play.LeaveLevel(commands, 3);
 			Leaderboards.BecameLeader -= became;
 
 			Assert.Equal(250, (int)Root.Player.TotalPoints);
@@ -110,12 +105,7 @@ namespace ValviNia.Tests
 				commands.Execute("click PlayClassic");
 				commands.Execute("wait 5");
 				Play.Container("Game").Resolve<ScoresCounter>().Amount = 250;
-				commands.Execute("key Escape");
-				commands.Execute("wait 1");
-				commands.Execute("click Accept");
-				commands.Execute("wait 2");
-				commands.Execute("click Accept");
-				commands.Execute("wait 3");
+				Play.LeaveLevel(commands, 3);
 				Assert.Equal(RoomId.Menu, RoomManager.Current.Id);
 				Assert.Empty(methods);
 

@@ -42,12 +42,7 @@ namespace ValviNia.Tests
 
 			Swap(commands);
 			Assert.Null(Shown(commands));
-			commands.Execute("key Escape");
-			commands.Execute("wait 1");
-			commands.Execute("click Accept");
-			commands.Execute("wait 2");
-			commands.Execute("click Accept");
-			commands.Execute("wait 4");
+			Play.LeaveLevel(commands, 4);
 			Assert.Equal(RoomId.Menu, RoomManager.Current.Id);
 			Assert.Null(Shown(commands));
 			commands.Execute("click Close");
