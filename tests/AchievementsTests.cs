@@ -17,21 +17,20 @@ namespace ValviNia.Tests
 	public class AchievementsTests
 	{
 		[Fact]
-		public void AFirstGameLeftAtZeroPointsUnlocksNewRecordAndItsLife()
+		public void NewRecordUnlocksWithItsLifeOnATopScoreAndNotAtZeroPoints()
 		{
-			var commands = Play.ToMenu();
-			commands.Execute("click Close");
+			var commands = BoardTests.EnterLevel();
+			Play.LeaveLevel(commands, 10);
+			Assert.False(AchievementsManager.IsUnlocked(Achievement.Kind.NewRecord));
+			Assert.Equal(4, Root.Player.Lives.Amount);
+
 			commands.Execute("click PlayClassic");
 			commands.Execute("wait 5");
-			commands.Execute("key Escape");
-			commands.Execute("wait 1");
-			commands.Execute("click Accept");
-			commands.Execute("wait 2");
+			BoardTests.SwapHintedMove(commands);
+			Play.LeaveLevel(commands, 10);
 			Assert.True(AchievementsManager.IsUnlocked(Achievement.Kind.NewRecord));
-			commands.Execute("click Accept");
-			commands.Execute("wait 10");
 			// The exit cost a life and the achievement gave one.
-			Assert.Equal(5, Root.Player.Lives.Amount);
+			Assert.Equal(4, Root.Player.Lives.Amount);
 			Assert.Contains("Message \"Achievement unlocked!\"", commands.Look());
 			commands.Execute("quit");
 		}

@@ -10,6 +10,7 @@ using ValviNia.Game.Items.View;
 using ValviNia.Game.Operations;
 using ValviNia.Game.Signals;
 using ValviNia.Host;
+using ValviNia.Model;
 using Xunit;
 
 namespace ValviNia.Tests
@@ -183,6 +184,36 @@ namespace ValviNia.Tests
 			Settle(commands);
 			Assert.All(row, c => Assert.Equal(ItemState.Dead, c.Bottom.State));
 			Assert.True(Get<ScoresCounter>().Amount >= 2 * row.Count);
+			commands.Execute("quit");
+		}
+
+		[Fact]
+		public void ThePinTakesTheMostCommonColourAndLeavesThePaws()
+		{
+			var commands = EnterLevel();
+			// Paws spawn by chance: the board must hold at least two to outnumber Blue together with Red.
+			while (Get<Field>().GetAllItems().OfType<Paw>().Count() < 2)
+			{
+				commands.Execute("quit");
+				commands = EnterLevel();
+			}
+			var model = Root.Player.Boosters.Pin;
+			model.Locked = false;
+			model.WasUnlockShown = true;
+			model.Amount = 1;
+			commands.Execute("wait 3");
+			var field = Get<Field>();
+			// Blue 11, Red 10, the other colours fewer.
+			var tiles = field.GetAllItems().OfType<Tile>().Select(t => t.Position).ToList();
+			Recolor(field, Get<Field.View>(), c => tiles.IndexOf(c) < 11 ? 1 : tiles.IndexOf(c) < 21 ? 0 : 2 + tiles.IndexOf(c) % 4);
+			var items = field.GetAllItems().ToList();
+			Assert.Equal(10, field.GetSameColor(ItemColor.Red).Count());
+
+			commands.Execute("click Pin");
+			Settle(commands);
+			Assert.All(items.OfType<Tile>().Where(t => t.Color == ItemColor.Blue), t => Assert.Equal(ItemState.Dead, t.State));
+			Assert.Contains(items.OfType<Tile>(), t => t.Color == ItemColor.Red && t.State != ItemState.Dead);
+			Assert.Contains(items.OfType<Paw>(), p => p.State != ItemState.Dead);
 			commands.Execute("quit");
 		}
 	}

@@ -52,6 +52,7 @@ namespace ValviNia.Tests
 		public void DecliningTheOfferFinishesAddsTheScoreToProgressAndTakesALife()
 		{
 			var commands = EnterLevel();
+			Root.Player.Progress.ClassicTopScore = 1000;
 			SpendLastMove(commands);
 			var score = Get<ScoresCounter>().Amount;
 			commands.Execute("click Close");
@@ -68,11 +69,13 @@ namespace ValviNia.Tests
 		}
 
 		[Fact]
-		public void LeavingThroughTheExitDialogFinishesAndTakesALife()
+		public void LeavingThroughTheExitDialogFinishesAndTakesALifeOnceWhenTheBackKeyIsPressedTwice()
 		{
 			var commands = EnterLevel();
+			Root.Player.Progress.ClassicTopScore = 1000;
 			SwapHintedMove(commands);
 			var score = Get<ScoresCounter>().Amount;
+			commands.Execute("key Escape");
 			commands.Execute("key Escape");
 			commands.Execute("wait 1");
 			commands.Execute("click Accept");
@@ -83,6 +86,7 @@ namespace ValviNia.Tests
 			Assert.Equal(RoomId.Menu, RoomManager.Current.Id);
 			Assert.Equal(score, Root.Player.Progress.Points);
 			Assert.Equal(4, Root.Player.Lives.Amount);
+			Assert.Single(UnityEngine.Engine.LoadedScenes, s => s.name == "Menu");
 			commands.Execute("quit");
 		}
 

@@ -16,6 +16,8 @@ namespace ValviNia.Tests
 			commands.Execute("click PlayClassic");
 			commands.Execute("wait 5");
 			Play.Container("Game").Resolve<ScoresCounter>().Amount = 600;
+			// Below the record, so New Record gives back no life.
+			Root.Player.Progress.ClassicTopScore = 1000;
 			Play.LeaveLevel(commands, 6);
 
 			Assert.Equal(600, Root.Player.Progress.Points);

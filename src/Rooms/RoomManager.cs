@@ -2,6 +2,7 @@ using System;
 using ValviNia.Configurations;
 using ValviNia.Rooms.Signals;
 using ValviNia.Signals;
+using ValviNia.UI.Windows;
 using UnityEngine;
 using Zenject;
 
@@ -9,7 +10,7 @@ namespace ValviNia.Rooms
 {
 	/// <summary>
 	/// Keeps the current room: starts in Config.DefaultRoom, swaps room scenes and sends Escape
-	/// (Android's back key) to the current room's Exit.
+	/// (Android's back key) to the current room's Exit, once until a window closes or the room changes.
 	/// </summary>
 	public class RoomManager : IInitializable, IDisposable
 	{
@@ -20,19 +21,22 @@ namespace ValviNia.Rooms
 		private readonly RoomChanged _roomChanged;
 		private readonly AppLoaded _appLoaded;
 		private readonly KeyPressed _keyPressed;
+		private readonly WindowClose _windowClose;
 		private readonly Preloader.Preloader _preloader;
 		private readonly Transform _loadingIndicator;
 
 		private bool _appLoadedFired;
+		private bool _exiting;
 
 		public RoomManager(DiContainer container, Config config, RoomChanged roomChanged, AppLoaded appLoaded,
-			KeyPressed keyPressed, Preloader.Preloader preloader, [Inject(Id = "LoadingIndicator")] Transform loadingIndicator)
+			KeyPressed keyPressed, WindowClose windowClose, Preloader.Preloader preloader, [Inject(Id = "LoadingIndicator")] Transform loadingIndicator)
 		{
 			_container = container;
 			_config = config;
 			_roomChanged = roomChanged;
 			_appLoaded = appLoaded;
 			_keyPressed = keyPressed;
+			_windowClose = windowClose;
 			_preloader = preloader;
 			_loadingIndicator = loadingIndicator;
 		}
@@ -58,17 +62,20 @@ namespace ValviNia.Rooms
 		{
 			_instance = this;
 			_keyPressed.Listen(OnKeyPressed);
+			_windowClose.Listen(OnWindowClose);
 			Change(_config.DefaultRoom);
 		}
 
 		public void Dispose()
 		{
 			_keyPressed.Unlisten(OnKeyPressed);
+			_windowClose.Unlisten(OnWindowClose);
 			Current = null;
 		}
 
 		private void Change(RoomId id)
 		{
+			_exiting = false;
 			if (Current != null)
 			{
 				if (Current.Id == RoomId.Menu)
@@ -105,10 +112,16 @@ namespace ValviNia.Rooms
 
 		private void OnKeyPressed(KeyCode key)
 		{
-			if (key == KeyCode.Escape)
+			if (key == KeyCode.Escape && !_exiting)
 			{
+				_exiting = true;
 				Exit();
 			}
+		}
+
+		private void OnWindowClose(Window window)
+		{
+			_exiting = false;
 		}
 	}
 }

@@ -40,6 +40,7 @@ namespace ValviNia.Game.Boosters
                                 .GetSameColor(_field
                                     .GetAllCells()
                                     .Where(c => c.Bottom.With(i => i.State) != ItemState.Dead)
+                                    .Where(c => c.Item is IColorable)
                                     .GroupBy(c => c.Item.As<IColorable>().With(colorable => colorable.Color))
                                     .OrderBy(c => c.Count())
                                     .Last()

@@ -118,7 +118,7 @@ namespace ValviNia.Game.Field
             return i == null ? new List<Cell>() : GetSameColor(i.Color);
         }
 
-        public IEnumerable<Cell> GetSameColor(ItemColor color) => _cells.Where(cell => cell.Item.As<IColorable>().With(c => c.Color) == color);
+        public IEnumerable<Cell> GetSameColor(ItemColor color) => _cells.Where(cell => cell.Item.As<IColorable>().With(c => (ItemColor?) c.Color) == color);
 
         public IEnumerable<Cell> GetColumn(Cell cell, int from = 0) => GetColumn(cell.Position.I, from);
         

@@ -18,7 +18,8 @@ namespace Redist.Core
 		}
 
 		/// <summary>
-		/// Gives default(TResult) for a null instance, e.g. 0 or None for a value-type result.
+		/// Gives default(TResult) for a null instance: 0 for a number, an enum's zero member (for
+		/// ItemColor that is Red, not None), so a nullable result is needed to tell null apart.
 		/// </summary>
 		public static TResult With<TInput, TResult>(this TInput instance, Func<TInput, TResult> evaluator) where TInput : class
 		{

@@ -65,7 +65,7 @@ namespace ValviNia.UI.Windows
 
             // Only a strictly higher score counts, so equalling the record is not a new record.
             _newTopScore = _score > topScore;
-            if (_score == 0) AchievementsManager.Unlock(Achievement.Kind.NewRecord);
+            if (_newTopScore) AchievementsManager.Unlock(Achievement.Kind.NewRecord);
 
             _currentScore.text = _score.ToString(CultureInfo.InvariantCulture);
             
