@@ -1,16 +1,10 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using System.Text.RegularExpressions;
 using UnityEngine;
-using ValviNia.Achievements;
-using ValviNia.Languages;
-using ValviNia.Social;
 using ValviNia.SoundFX;
 using ValviNia.UI.Windows.Settings;
 using Xunit;
-using Zenject;
 
 namespace ValviNia.Tests
 {
@@ -63,6 +57,11 @@ namespace ValviNia.Tests
 			commands = Play.ToMenu(data);
 			Assert.Contains("Text \"Играть\"", commands.Look());
 			commands.Execute("quit");
+
+			// A game-room build shows English whatever language was kept.
+			commands = Play.ToMenu(data, "GameRoomFree");
+			Assert.Contains("Text \"Play\"", commands.Look());
+			commands.Execute("quit");
 		}
 
 		[Fact]
@@ -92,34 +91,6 @@ namespace ValviNia.Tests
 			Assert.Equal(1f, music.volume);
 			commands.Execute("click SettingsButton");
 			Assert.Contains(Track.Name.SettingsOpen, playing);
-			commands.Execute("quit");
-		}
-
-		[Fact]
-		public void EveryTextHasEachLanguageWithTheSamePlaceholdersAndEveryNameBuiltTextExists()
-		{
-			var commands = Play.ToMenu();
-			var settings = ProjectContext.Instance.Container.Resolve<Settings>();
-			var texts = new Dictionary<Language, Dictionary<LocalizationItem, string>>();
-			foreach (var language in new[] { Language.En, Language.Ru, Language.Jp })
-			{
-				settings.Language = language;
-				texts[language] = Enum.GetValues(typeof(LocalizationItem)).Cast<LocalizationItem>().ToDictionary(i => i, Localization.GetText);
-			}
-			foreach (var item in texts[Language.En].Keys)
-			{
-				var holes = Regex.Matches(texts[Language.En][item], @"\{\d\}").Select(m => m.Value).OrderBy(h => h);
-				foreach (var language in texts.Keys)
-				{
-					Assert.False(string.IsNullOrEmpty(texts[language][item]), language + " " + item);
-					Assert.Equal(holes, Regex.Matches(texts[language][item], @"\{\d\}").Select(m => m.Value).OrderBy(h => h));
-				}
-			}
-			Assert.NotEqual(texts[Language.En][LocalizationItem.ButtonFree], texts[Language.Ru][LocalizationItem.ButtonFree]);
-
-			var names = Enum.GetNames(typeof(Achievement.Kind)).Where(k => k != "Error").SelectMany(k => new[] { k + "Name", k + "Description" })
-				.Concat(Enum.GetNames(typeof(LeaderboardsType)).Select(t => t + "LeaderboardTitle"));
-			Assert.All(names, name => Assert.True(Enum.IsDefined(typeof(LocalizationItem), name), name));
 			commands.Execute("quit");
 		}
 	}

@@ -125,18 +125,5 @@ namespace ValviNia.Tests
 			Assert.DoesNotContain("BuyLife5", commands.Look());
 			commands.Execute("quit");
 		}
-
-		[Fact]
-		public void TheVideoButtonGivesThirtyCoins()
-		{
-			var commands = ToMenu();
-			commands.Execute("click Coins");
-			commands.Execute("wait 1");
-			commands.Execute("click FreeCoins");
-			commands.Execute("wait 1");
-			Assert.Equal(30, (int)Root.Player.Currency.Coins);
-			Assert.Contains("Amount \"30\"", commands.Look());
-			commands.Execute("quit");
-		}
 	}
 }

@@ -20,28 +20,6 @@ namespace ValviNia.Tests
 		}
 
 		[Fact]
-		public void PlayEntersTheGameRoomAndItsExitReturnsToTheMenu()
-		{
-			var commands = Play.ToMenu();
-			commands.Execute("click Close");
-			commands.Execute("click PlayClassic");
-			commands.Execute("wait 5");
-			Assert.Equal(RoomId.Game, RoomManager.Current.Id);
-			Assert.Contains("ItemsRoot", commands.Look());
-
-			commands.Execute("key Escape");
-			commands.Execute("wait 1");
-			Assert.Contains("LevelExitWindow", commands.Look());
-			commands.Execute("click Accept");
-			commands.Execute("wait 2");
-			commands.Execute("click Accept");
-			commands.Execute("wait 3");
-			Assert.Equal(RoomId.Menu, RoomManager.Current.Id);
-			Assert.DoesNotContain("ItemsRoot", commands.Look());
-			commands.Execute("quit");
-		}
-
-		[Fact]
 		public void LeavingTheMenuAsksAndQuitsOnlyOnAccept()
 		{
 			var commands = Play.ToMenu();

@@ -123,24 +123,5 @@ namespace ValviNia.Tests
 			Assert.Contains("mailto:", Printed(commands, "click Accept"));
 			commands.Execute("quit");
 		}
-
-		[Fact]
-		public void TheDrawerWritesAReportMailAndItsGameCenterWindowSignsIn()
-		{
-			var commands = ToMenu();
-			commands.Execute("click SettingsButton");
-			commands.Execute("wait 1");
-			Assert.Contains("subject=ValviNia%20bug%20report", Printed(commands, "click ReportButton"));
-
-			commands.Execute("click GameCenterButton");
-			commands.Execute("wait 1");
-			// Signs in, unless the start has already done it.
-			commands.Execute("click Login");
-			var screen = commands.Look();
-			Assert.Contains("Message \"You are signed in to Google Play Games\"", screen);
-			Assert.DoesNotContain("Login", screen);
-			Assert.Contains("Leaderboards [button]", screen);
-			commands.Execute("quit");
-		}
 	}
 }

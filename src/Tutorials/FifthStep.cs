@@ -45,9 +45,9 @@ namespace ValviNia.Tutorials
 
 		protected override void OnViewClick()
 		{
-			// The granny comes back at once, before the base click handling reopens settings and
-			// disposes the step.
-			_granny.Play(0);
+			// The pose starts before the base click handling reopens settings and disposes the
+			// step.
+			_granny.Play((int) Pose.Surprised);
 			base.OnViewClick();
 		}
 

@@ -90,11 +90,6 @@ namespace DG.Tweening
 			return a + (b - a) * f;
 		}
 
-		internal static Vector2 LerpVector2(Vector2 a, Vector2 b, float f)
-		{
-			return new Vector2(a.x + (b.x - a.x) * f, a.y + (b.y - a.y) * f);
-		}
-
 		internal static Vector3 LerpVector3(Vector3 a, Vector3 b, float f)
 		{
 			return new Vector3(a.x + (b.x - a.x) * f, a.y + (b.y - a.y) * f, a.z + (b.z - a.z) * f);

@@ -1,11 +1,9 @@
 // Stand-in for UnityEngine's Application, SystemInfo, Screen, PlayerPrefs (a JSON file under persistentDataPath),
-// Debug (stdout / stderr), WWW (in-process handlers or real HTTP), GUIStyle/GUIUtility and their enums.
+// Debug (stdout / stderr), WWW (in-process handlers), GUIStyle/GUIUtility and their enums.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Net;
-using System.Net.Http;
-using System.Threading.Tasks;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
@@ -99,18 +97,6 @@ namespace UnityEngine
 			Save();
 		}
 
-		public static void DeleteKey(string key)
-		{
-			Values.Remove(key);
-			Save();
-		}
-
-		public static void DeleteAll()
-		{
-			Values.RemoveAll();
-			Save();
-		}
-
 		public static void Save()
 		{
 			var values = Values;
@@ -142,13 +128,11 @@ namespace UnityEngine
 		}
 	}
 
-	// A request is answered by the handler registered for its host (in-process), else by real HTTP in the background.
+	// A request is answered by the handler registered for its host (in-process); any other fails as off line.
 	public class WWW : IDisposable
 	{
 		private static readonly Dictionary<string, Func<string, byte[], string>> _handlers =
 			new Dictionary<string, Func<string, byte[], string>>(StringComparer.OrdinalIgnoreCase);
-		private static readonly HttpClient _http = new HttpClient();
-		private volatile bool _done;
 		private string _text;
 		private string _error;
 
@@ -175,34 +159,14 @@ namespace UnityEngine
 				{
 					_error = e.Message;
 				}
-				_done = true;
 				return;
 			}
-			Task.Run(() => Request(url, postData));
+			_error = "Cannot resolve destination host";
 		}
 
-		private async Task Request(string url, byte[] postData)
-		{
-			try
-			{
-				var content = postData == null ? null : new ByteArrayContent(postData);
-				content?.Headers.TryAddWithoutValidation("Content-Type", "application/x-www-form-urlencoded");
-				using (var response = postData == null ? await _http.GetAsync(url) : await _http.PostAsync(url, content))
-				{
-					_text = await response.Content.ReadAsStringAsync();
-					if (!response.IsSuccessStatusCode) _error = (int)response.StatusCode + " " + response.ReasonPhrase;
-				}
-			}
-			catch (Exception e)
-			{
-				_error = e.Message;
-			}
-			_done = true;
-		}
-
-		public bool isDone => _done;
-		public string text => _done ? _text ?? "" : "";
-		public string error => _done ? _error : null;
+		public bool isDone => true;
+		public string text => _text ?? "";
+		public string error => _error;
 
 		public void Dispose()
 		{

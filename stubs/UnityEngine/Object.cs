@@ -26,11 +26,6 @@ namespace UnityEngine
 			}
 		}
 
-		public int GetInstanceID()
-		{
-			return _id;
-		}
-
 		public override string ToString()
 		{
 			return name + " (" + GetType().FullName + ")";
@@ -73,11 +68,6 @@ namespace UnityEngine
 		public static void Destroy(Object obj)
 		{
 			Engine.DestroyLater(obj);
-		}
-
-		public static void DestroyImmediate(Object obj)
-		{
-			Engine.DestroyNow(obj);
 		}
 
 		public static void DontDestroyOnLoad(Object target)
@@ -403,11 +393,6 @@ namespace UnityEngine
 		public void StopCoroutine(Coroutine routine)
 		{
 			if (routine != null) routine._done = true;
-		}
-
-		public void StopAllCoroutines()
-		{
-			Engine.StopCoroutines(this);
 		}
 	}
 

@@ -37,11 +37,6 @@ namespace UnityEngine.SceneManagement
 		public int buildIndex => _data?.buildIndex ?? -1;
 		public bool isLoaded => _data != null && _data.isLoaded;
 
-		public bool IsValid()
-		{
-			return _data != null;
-		}
-
 		public GameObject[] GetRootGameObjects()
 		{
 			return _data == null ? new GameObject[0] : _data.roots.ToArray();
@@ -72,13 +67,6 @@ namespace UnityEngine.SceneManagement
 	{
 		public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
 		public static event UnityAction<Scene> sceneUnloaded;
-
-		public static int sceneCount => Engine._loaded.Count;
-
-		public static Scene GetSceneAt(int index)
-		{
-			return new Scene(Engine._loaded[index]);
-		}
 
 		public static Scene GetActiveScene()
 		{

@@ -70,11 +70,6 @@ namespace UnityEngine
 			_localScale = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
 		}
 
-		public int GetSiblingIndex()
-		{
-			return _parent != null ? _parent._children.IndexOf(this) : Engine.SceneRoots(_gameObject).IndexOf(_gameObject);
-		}
-
 		public void SetSiblingIndex(int index)
 		{
 			if (_parent != null)

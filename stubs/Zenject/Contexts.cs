@@ -144,11 +144,6 @@ namespace Zenject
 	{
 		static ProjectContext _instance;
 
-		public static bool HasInstance
-		{
-			get { return _instance != null; }
-		}
-
 		// Built on first use from the "ProjectContext" prefab asset (or an empty object if there is none).
 		public static ProjectContext Instance
 		{

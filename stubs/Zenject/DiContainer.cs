@@ -247,11 +247,6 @@ namespace Zenject
 			return Resolve(new InjectContext(this, contractType, identifier));
 		}
 
-		public List<T> ResolveAll<T>()
-		{
-			return ResolveAllInternal(new InjectContext(this, typeof(T), null) { Optional = true }).Cast<T>().ToList();
-		}
-
 		public object Resolve(InjectContext context)
 		{
 			if (++_depth > 300)

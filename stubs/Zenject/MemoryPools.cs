@@ -25,22 +25,6 @@ namespace Zenject
 		Func<object> _create;
 		PoolExpandMethods _expandMethod;
 		int _numTotal;
-		int _numActive;
-
-		public int NumTotal
-		{
-			get { return _numTotal; }
-		}
-
-		public int NumActive
-		{
-			get { return _numActive; }
-		}
-
-		public int NumInactive
-		{
-			get { return _inactiveItems.Count; }
-		}
 
 		void IMemoryPoolSetup.Setup(int initialSize, PoolExpandMethods expandMethod, Func<object> create)
 		{
@@ -87,7 +71,6 @@ namespace Zenject
 				ExpandPool();
 			}
 			TContract item = _inactiveItems.Pop();
-			_numActive++;
 			OnSpawned(item);
 			return item;
 		}
@@ -98,7 +81,6 @@ namespace Zenject
 			{
 				throw new ZenjectException("Tried to return an item to pool '" + GetType() + "' twice");
 			}
-			_numActive--;
 			_inactiveItems.Push(item);
 			OnDespawned(item);
 		}

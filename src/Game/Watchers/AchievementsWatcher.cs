@@ -192,7 +192,7 @@ namespace ValviNia.Game.Watchers
 
         private void OnItemChanged(Item item)
         {
-            // Only changes that leave the item damaged count; a change back to None is ignored.
+            // Only changes that leave the item damaged count; a change back to Initial is ignored.
             if (item.State == ItemState.Initial)
             {
                 return;

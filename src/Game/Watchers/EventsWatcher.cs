@@ -23,8 +23,7 @@ namespace ValviNia.Game.Watchers
         private readonly IWinDetector _winDetector;
 
         /// <summary>
-        /// Both counters are optional; the same type is injected for each, so which one a parameter
-        /// receives depends on the bindings.
+        /// Both counters are optional; one that is not bound comes in as null.
         /// </summary>
         public EventsWatcher(BoosterUsed boosterUsed,[InjectOptional] TimeCounter timeCounter,[InjectOptional] MovesCounter movesCounter, GameStart gameStart, IWinDetector winDetector)
         {
