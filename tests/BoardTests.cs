@@ -203,17 +203,22 @@ namespace ValviNia.Tests
 			model.Amount = 1;
 			commands.Execute("wait 3");
 			var field = Get<Field>();
-			// Blue 11, Red 10, the other colours fewer.
+			// Three cells in a line never share (I + 2J) % 3, so the colour pairs Red/Orange, Blue/Yellow and
+			// Green/Purple leave no line however a pair is split: Red 10, Blue 11, Green 9, the others fewer.
 			var tiles = field.GetAllItems().OfType<Tile>().Select(t => t.Position).ToList();
-			Recolor(field, Get<Field.View>(), c => tiles.IndexOf(c) < 11 ? 1 : tiles.IndexOf(c) < 21 ? 0 : 2 + tiles.IndexOf(c) % 4);
-			var items = field.GetAllItems().ToList();
+			int Pair(Coords c) => (c.I + 2 * c.J) % 3;
+			Recolor(field, Get<Field.View>(), c => Pair(c) + (tiles.Where(t => Pair(t) == Pair(c)).ToList().IndexOf(c) < new[] { 10, 11, 9 }[Pair(c)] ? 0 : 3));
+			var items = field.GetAllItems().Select(i => i.ToString()).ToList();
 			Assert.Equal(10, field.GetSameColor(ItemColor.Red).Count());
+			// Dead items go back to the pool and come again as new ones, so each death is noted as it happens.
+			var dead = new List<string>();
+			Get<ItemModelChanged>().Listen(i => dead.Add(i.State == ItemState.Dead ? i.ToString() : null));
 
 			commands.Execute("click Pin");
 			Settle(commands);
-			Assert.All(items.OfType<Tile>().Where(t => t.Color == ItemColor.Blue), t => Assert.Equal(ItemState.Dead, t.State));
-			Assert.Contains(items.OfType<Tile>(), t => t.Color == ItemColor.Red && t.State != ItemState.Dead);
-			Assert.Contains(items.OfType<Paw>(), p => p.State != ItemState.Dead);
+			Assert.Equal(11, items.Count(i => i.StartsWith("Blue") && dead.Contains(i)));
+			Assert.Contains(items, i => i.StartsWith("Red") && !dead.Contains(i));
+			Assert.Contains(items, i => i.StartsWith("Paw") && !dead.Contains(i));
 			commands.Execute("quit");
 		}
 	}
