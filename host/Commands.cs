@@ -1,27 +1,34 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
 using TMPro;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using ValviNia.Configurations;
 using ValviNia.Game.Items.Model;
 using ValviNia.Game.Items.View;
 using ValviNia.Rooms;
+using ValviNia.UI;
 
 namespace ValviNia.Host
 {
 	/// <summary>
-	/// The player's commands: wait, look, click, tap, swap, type, key, pause, resume and quit. A test drives
-	/// the game through the same class.
+	/// The player's commands: wait, look, click, tap, swap, type, key, pause, resume, offline, online and quit. A
+	/// test drives the game through the same class.
 	/// </summary>
 	public class Commands
 	{
 		public const float FrameTime = 1f / 30;
+
+		// How a command that takes arguments is written.
+		private static readonly Dictionary<string, string> Usage = new Dictionary<string, string>
+		{
+			{ "wait", "wait SECONDS" }, { "tap", "tap X Y" }, { "swap", "swap X1 Y1 X2 Y2" }, { "type", "type NAME [TEXT]" }, { "key", "key KEYCODE" }
+		};
 
 		private readonly TextWriter _output;
 
@@ -76,6 +83,11 @@ namespace ValviNia.Host
 			{
 				return;
 			}
+			if (Usage.TryGetValue(words[0], out var usage) && words.Length < usage.Split(' ').Count(w => !w.StartsWith("[")))
+			{
+				_output.WriteLine("usage: " + usage);
+				return;
+			}
 			switch (words[0])
 			{
 				case "wait":
@@ -105,6 +117,12 @@ namespace ValviNia.Host
 				case "resume":
 					Engine.Pause(false);
 					break;
+				case "offline":
+					Engine.InternetReachability = NetworkReachability.NotReachable;
+					break;
+				case "online":
+					Engine.InternetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+					break;
 				case "quit":
 					Engine.Quit();
 					return;
@@ -124,7 +142,7 @@ namespace ValviNia.Host
 		}
 
 		/// <summary>
-		/// Every active object with its texts and buttons, indented by depth.
+		/// Every active object with its texts, buttons and sounds, indented by depth.
 		/// </summary>
 		public string Look()
 		{
@@ -152,6 +170,12 @@ namespace ValviNia.Host
 				if (button != null)
 				{
 					line += button.interactable ? " [button]" : " [button, off]";
+				}
+				var audio = gameObject.GetComponent<AudioSource>();
+				if (audio != null)
+				{
+					line += " [" + (audio.clip != null ? audio.clip.name : "no clip") + ", volume "
+						+ audio.volume.ToString("0.##", CultureInfo.InvariantCulture) + (audio.isPlaying ? ", playing]" : "]");
 				}
 				text.AppendLine(line);
 			}
@@ -185,13 +209,13 @@ namespace ValviNia.Host
 		}
 
 		/// <summary>
-		/// The topmost active object (the last in hierarchy order) that takes pointer events and whose
-		/// position is within half a unit of the point.
+		/// The window mask while it is shown (it covers the screen), otherwise the topmost active object
+		/// (the last in hierarchy order) with a collider within half a unit of the point: UI objects have none.
 		/// </summary>
 		private void Tap(Vector2 point)
 		{
-			var target = Engine.AllObjects.LastOrDefault(o => o.activeInHierarchy
-				&& Vector2.Distance((Vector2)o.transform.position, point) <= .5f && o.GetComponent<IEventSystemHandler>() != null);
+			var target = Mask() ?? Engine.AllObjects.LastOrDefault(o => o.activeInHierarchy
+				&& Vector2.Distance((Vector2)o.transform.position, point) <= .5f && o.GetComponent<Collider2D>() != null);
 			if (target == null)
 			{
 				_output.WriteLine("nothing at " + point.x + " " + point.y);
@@ -205,6 +229,14 @@ namespace ValviNia.Host
 		/// </summary>
 		private void Swap(Coords from, Coords to)
 		{
+			var mask = Mask();
+			if (mask != null)
+			{
+				Engine.PointerDown(mask);
+				Engine.PointerEnter(mask);
+				Engine.PointerUp(mask);
+				return;
+			}
 			// The item on top is dragged, not the plate under it.
 			var views = Engine.AllObjects.Where(o => o.activeInHierarchy).Select(o => o.GetComponent<ItemView>())
 				.Where(v => v is ISelectable && v.Item != null).ToList();
@@ -218,6 +250,11 @@ namespace ValviNia.Host
 			Engine.PointerDown(first.gameObject);
 			Engine.PointerEnter(second.gameObject);
 			Engine.PointerUp(second.gameObject);
+		}
+
+		private static GameObject Mask()
+		{
+			return Engine.AllObjects.FirstOrDefault(o => o.activeInHierarchy && o.GetComponent<WindowMask>() != null);
 		}
 
 		private static void Press(GameObject target)

@@ -7,14 +7,16 @@ using ValviNia.Counters.Views;
 using ValviNia.Game;
 using ValviNia.Languages;
 using ValviNia.Menu;
+using ValviNia.SoundFX;
 
 namespace ValviNia.Host
 {
 	public static partial class Scenes
 	{
 		/// <summary>
-		/// The menu: play per mode, shop, wheel and leaderboards buttons, the level progress and the
-		/// granny. The lives, coins and paws buttons come with Prefabs/TopButtons (GUIInitializer).
+		/// The menu: play per mode, shop, wheel and leaderboards buttons, the level progress, the granny and
+		/// the kitchen's tappable decorations. The lives, coins and paws buttons come with Prefabs/TopButtons
+		/// (GUIInitializer).
 		/// </summary>
 		private static void MenuScene()
 		{
@@ -40,6 +42,17 @@ namespace ValviNia.Host
 			progress.Set("_progress", bar).Set("_levelText", Child<TextMeshProUGUI>(progress, "Level")).Set("_rewardIcon", reward)
 				.Set("_effect", Child<ParticleEffect>(progress, "Effect"));
 
+			// The kitchen's decorations stand apart in the room; each plays its sound and animation when tapped.
+			Ambient("Lamp", Track.Name.Lamp, -1.5f, 3.5f);
+			Ambient("Picture", Track.Name.Picture, 1.5f, 3f);
+			Ambient("Chair", Track.Name.Chair, -1.8f, -2.5f);
+			Ambient("Gaspar", Track.Name.Gaspar, 1.8f, -3f);
+
+			void Ambient(string name, Track.Name track, float x, float y)
+			{
+				// AmbientItem brings its collider and skeleton ([RequireComponent]).
+				Add<AmbientItem>(name).Set("_track", track).transform.position = new Vector3(x, y, 0);
+			}
 
 			T Child<T>(Component parent, string name) where T : Component
 			{

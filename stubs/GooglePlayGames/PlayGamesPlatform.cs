@@ -1,7 +1,8 @@
 // Stand-in for GooglePlayGames.PlayGamesPlatform (Google Play Games plugin, a sign-in service). One local
 // player (LocalStore.PlayerId / PlayerName) signs in whenever the device is online
 // (Application.internetReachability). Scores (the player's best per board) and unlocked achievements
-// are kept in persistentDataPath/gpgs/scores.json and achievements.json. Callbacks run at once.
+// are kept in persistentDataPath/gpgs/scores.json and achievements.json. Callbacks run at once. Google's
+// achievements and leaderboard screens are written to the log.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -136,15 +137,33 @@ namespace GooglePlayGames
 			return new Achievement { IsUnlocked = LocalStore.Read<List<string>>(ACHIEVEMENTS).Contains(achievementId) };
 		}
 
-		// No UI is shown here; the callback reports as if the player closed it.
+		// Google's screen is written to the log, "[gpgs] ..." lines: the board's rows, rank, player and score; the
+		// callback then reports as if the player closed it.
 		public void ShowLeaderboardUI(string leaderboardId, LeaderboardTimeSpan span, Action<UIStatus> callback)
 		{
+			if (_authenticated)
+				LoadScores(leaderboardId, LeaderboardStart.TopScores, 25, LeaderboardCollection.Public, span, data =>
+				{
+					Debug.Log("[gpgs] leaderboard " + leaderboardId + " (" + span + ")" + (data.Scores.Length == 0 ? ": no scores" : ""));
+					foreach (var score in data.Scores)
+						Debug.Log("[gpgs]   " + score.rank + ". " + LocalStore.PlayerName + " " + score.value);
+				});
+
 			if (callback != null)
 				callback(_authenticated ? UIStatus.Valid : UIStatus.NotAuthorized);
 		}
 
+		// The achievements the service holds, each with its state (only unlocked ones are kept).
 		public void ShowAchievementsUI(Action<UIStatus> callback)
 		{
+			if (_authenticated)
+			{
+				var unlocked = LocalStore.Read<List<string>>(ACHIEVEMENTS);
+				Debug.Log("[gpgs] achievements" + (unlocked.Count == 0 ? ": none unlocked" : ""));
+				foreach (var id in unlocked)
+					Debug.Log("[gpgs]   " + id + " unlocked");
+			}
+
 			if (callback != null)
 				callback(_authenticated ? UIStatus.Valid : UIStatus.NotAuthorized);
 		}

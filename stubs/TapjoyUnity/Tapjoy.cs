@@ -1,7 +1,7 @@
 // Stand-in for the Tapjoy SDK (TapjoyUnity, rewarded video ads). Connect succeeds while the device is
 // online (Application.internetReachability) and raises OnConnectSuccess at once; a placement's content is
-// ready once requested while connected; showing it plays the video through at once (OnVideoStart, then
-// OnVideoComplete).
+// ready once requested while connected and online; showing it plays the video through at once
+// (OnVideoStart, then OnVideoComplete).
 using System;
 using UnityEngine;
 
@@ -43,7 +43,7 @@ namespace TapjoyUnity
 
 		public void RequestContent()
 		{
-			_contentReady = Tapjoy.Connected;
+			_contentReady = Tapjoy.Connected && Application.internetReachability != NetworkReachability.NotReachable;
 		}
 
 		public bool IsContentAvailable()

@@ -1,7 +1,9 @@
 // Stand-in for Unity's Android bridge (a device stand-in): calls do nothing, return defaults (an object result is a
 // new do-nothing AndroidJavaObject) and are written to the log, one line each: "[android] com.x.Y.method(args)".
+// The id plugin's GetAndroidID is answered with the device's own id, made once per data folder.
 using System;
 using System.Globalization;
+using System.IO;
 using System.Linq;
 
 namespace UnityEngine
@@ -59,7 +61,20 @@ namespace UnityEngine
 		private static T Result<T>(string call, object[] args)
 		{
 			var text = Log(call, args);
+			if (typeof(T) == typeof(string) && call.EndsWith(".GetAndroidID")) return (T)(object)AndroidId();
 			return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)Handle(text) : default;
+		}
+
+		// Settings.Secure.ANDROID_ID: 16 hex digits, kept in the data folder so that every start reads the same.
+		private static string AndroidId()
+		{
+			var file = Path.Combine(Application.persistentDataPath, "android_id");
+			if (!File.Exists(file))
+			{
+				Directory.CreateDirectory(Application.persistentDataPath);
+				File.WriteAllText(file, new System.Random().NextInt64().ToString("x16"));
+			}
+			return File.ReadAllText(file);
 		}
 
 		private static string Log(string call, object[] args)

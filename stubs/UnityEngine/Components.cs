@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine's rendering, audio, animation and 2D physics types: plain holders of their values
 // (nothing is drawn, played or simulated). Animator states and Animation clips last a placeholder 1 s of game time.
+// An AudioSource writes each sound it starts to the log, one line each: "[audio] clip name".
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -118,6 +119,7 @@ namespace UnityEngine
 		{
 			_playing = true;
 			_started = Engine._time;
+			if (_clip != null) Debug.Log("[audio] " + _clip.name);
 		}
 
 		public void Stop()
@@ -127,6 +129,7 @@ namespace UnityEngine
 
 		public void PlayOneShot(AudioClip clip, float volumeScale)
 		{
+			if (clip != null) Debug.Log("[audio] " + clip.name);
 		}
 	}
 
