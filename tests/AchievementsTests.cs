@@ -65,6 +65,7 @@ namespace ValviNia.Tests
 			commands.Execute("click PlayClassic");
 			commands.Execute("wait 5");
 			commands.Execute("click Close");
+			commands.Execute("wait 1");
 			var failures = (IncrementalAchievement)AchievementsManager.GetAchievement(Achievement.Kind.DoesntWorkLikeThat);
 			Swap(commands, false);
 			Swap(commands, false);

@@ -25,6 +25,12 @@ namespace ValviNia.Tests
 			commands.Execute("click Close");
 			commands.Execute("click " + button);
 			commands.Execute("wait 5");
+			// A new player's first game opens the rules (the tutorial's FAQ step); its mask takes the pointer until closed.
+			if (Object.FindObjectOfType<UI.Windows.FaqWindow>() != null)
+			{
+				commands.Execute("click Close");
+				commands.Execute("wait 1");
+			}
 			return commands;
 		}
 

@@ -137,10 +137,20 @@ namespace ValviNia.Tests
 		}
 
 		[Fact]
-		public void TheReportButtonComposesTheSupportMail()
+		public void TheReportButtonComposesTheSupportMailOnlyOnLine()
 		{
 			var commands = Play.ToMenu();
 			commands.Execute("click Close");
+			Engine.InternetReachability = NetworkReachability.NotReachable;
+			try
+			{
+				Assert.DoesNotContain("mailto:", Log(() => commands.Execute("click ReportButton")));
+				Assert.Contains("Message \"No internet connection\"", commands.Look());
+			}
+			finally
+			{
+				Engine.InternetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+			}
 			var log = Log(() => commands.Execute("click ReportButton"));
 			Assert.Contains("[url] mailto:android.support@studio.example?subject=ValviNia%20bug%20report&body=Id%3A%20", log);
 			Assert.Contains("Version%3A%201.0-1%0ADevice%3A%20Stand-in%20Device", log);

@@ -114,7 +114,10 @@ namespace ValviNia.Tests
 			commands.Execute("click Close");
 			Root.Player.Progress.Points = 5000;
 			commands.Execute("quit");
-			commands = EnterLevel(data, "PlayTimeTrial");
+			commands = Play.ToMenu(data);
+			commands.Execute("click Close");
+			commands.Execute("click PlayTimeTrial");
+			commands.Execute("wait 5");
 			Assert.Equal(GameMode.TimeTrial, GameParameters.Mode);
 			// The tutorial's FAQ window (and the daily bonus, not taken yet) hold the clock while open.
 			Assert.Contains("FaqWindow", commands.Look());
