@@ -6,7 +6,6 @@ using GooglePlayGames;
 using ValviNia.Achievements;
 using ValviNia.Game.Field;
 using ValviNia.Game.Items.Model;
-using ValviNia.Game.Operations;
 using ValviNia.Model;
 using ValviNia.UI.Windows;
 using ValviNia.UI.Windows.Achievements;
@@ -133,10 +132,8 @@ namespace ValviNia.Tests
 		/// </summary>
 		private static void Swap(Host.Commands commands, bool matching)
 		{
-			while (Play.Container("Game").Resolve<Operator>().Visualizing)
-			{
-				commands.Execute("wait 1");
-			}
+			BoardTests.Settle(commands);
+			BoardTests.Move(commands);
 			var field = Play.Container("Game").Resolve<Field>();
 			var colors = new Dictionary<Coords, ItemColor>();
 			for (var j = 0; j < Field.Height; j++)

@@ -45,9 +45,23 @@ namespace ValviNia.Tests
 			commands.Execute($"swap {a.I} {a.J} {b.I} {b.J}");
 		}
 
-		internal static void SwapHintedMove(Commands commands)
+		/// <summary>
+		/// The move the game hints at; a board left without a move is being shuffled first.
+		/// </summary>
+		internal static List<Coords> Move(Commands commands)
 		{
 			var move = Get<MovesFinder>().Find();
+			for (var i = 0; move == null && i < 10; i++)
+			{
+				Settle(commands);
+				move = Get<MovesFinder>().Find();
+			}
+			return move;
+		}
+
+		internal static void SwapHintedMove(Commands commands)
+		{
+			var move = Move(commands);
 			Swap(commands, move[0], move[1]);
 			Settle(commands);
 		}
@@ -150,13 +164,7 @@ namespace ValviNia.Tests
 			var field = Get<Field>();
 			var view = Get<Field.View>();
 			Settle(commands);
-			// A board left without a move is being shuffled first.
-			var move = Get<MovesFinder>().Find();
-			for (var i = 0; move == null && i < 10; i++)
-			{
-				Settle(commands);
-				move = Get<MovesFinder>().Find();
-			}
+			var move = Move(commands);
 			commands.Execute("wait 4.5");
 			Assert.All(move, c => Assert.NotEqual(Vector3.zero, view[field[c].Item].InnerContent.localPosition));
 
@@ -175,7 +183,7 @@ namespace ValviNia.Tests
 		{
 			var commands = EnterLevel();
 			var field = Get<Field>();
-			var move = Get<MovesFinder>().Find();
+			var move = Move(commands);
 			var cell = Exchanged(field, move[0], move[1], () => Get<Combinator>().FindSimpleCombinations().Combinations.Values
 				.SelectMany(l => l).SelectMany(l => l.Cells.Append(l.Center)).First(c => c != null && (c.Position == move[0] || c.Position == move[1])));
 			// The item that moves into the line becomes a horizontal long item, as the cheats do.
