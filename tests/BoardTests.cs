@@ -46,6 +46,16 @@ namespace ValviNia.Tests
 		}
 
 		/// <summary>
+		/// Opens a booster with one unit, its unlock already shown.
+		/// </summary>
+		internal static void GiveOne(Model.Boosters.Data booster)
+		{
+			booster.Locked = false;
+			booster.WasUnlockShown = true;
+			booster.Amount = 1;
+		}
+
+		/// <summary>
 		/// The move the game hints at; a board left without a move is being shuffled first.
 		/// </summary>
 		internal static List<Coords> Move(Commands commands)
@@ -211,10 +221,7 @@ namespace ValviNia.Tests
 				commands.Execute("quit");
 				commands = EnterLevel();
 			}
-			var model = Root.Player.Boosters.Pin;
-			model.Locked = false;
-			model.WasUnlockShown = true;
-			model.Amount = 1;
+			GiveOne(Root.Player.Boosters.Pin);
 			commands.Execute("wait 3");
 			var field = Get<Field>();
 			// Three cells in a line never share (I + 2J) % 3, so the colour pairs Red/Orange, Blue/Yellow and

@@ -156,9 +156,7 @@ namespace ValviNia.Tests
 			var boosters = Root.Player.Boosters;
 			foreach (var data in new[] { boosters.Pin, boosters.Turner, boosters.Blender })
 			{
-				data.Locked = false;
-				data.WasUnlockShown = true;
-				data.Amount = 1;
+				GiveOne(data);
 			}
 			commands.Execute("wait 3");
 			var field = Get<Field>();
