@@ -7,16 +7,19 @@ using ValviNia.Counters.Views;
 using ValviNia.Game;
 using ValviNia.Languages;
 using ValviNia.Menu;
+using ValviNia.Rooms;
 using ValviNia.SoundFX;
+using ValviNia.UI.Windows;
+using ValviNia.UI.Windows.Achievements;
 
 namespace ValviNia.Host
 {
 	public static partial class Scenes
 	{
 		/// <summary>
-		/// The menu: play per mode, shop, wheel and leaderboards buttons, the level progress, the granny and
-		/// the kitchen's tappable decorations. The lives, coins and paws buttons come with Prefabs/TopButtons
-		/// (GUIInitializer).
+		/// The menu: play per mode, shop, wheel, leaderboards, achievements and cat room buttons, the level
+		/// progress, the granny and the kitchen's tappable decorations. The lives, coins and paws buttons
+		/// come with Prefabs/TopButtons (GUIInitializer).
 		/// </summary>
 		private static void MenuScene()
 		{
@@ -32,6 +35,9 @@ namespace ValviNia.Host
 			var leaderboards = Clickable<LeaderboardButton>("Leaderboards");
 			leaderboards.Set("_locked", Child<Transform>(leaderboards, "Locked").gameObject)
 				.Set("_unlocked", Child<Transform>(leaderboards, "Unlocked").gameObject);
+			// The scene's own click lists open the achievements window and go to the cat room.
+			Child<Image>(canvas, "Achievements").gameObject.AddComponent<Button>().onClick.AddListener(() => WindowsManager.Open<AchievementsWindow>());
+			Child<Image>(canvas, "Cat").gameObject.AddComponent<Button>().onClick.AddListener(() => RoomManager.GoTo(RoomId.Cat));
 
 			var progress = Child<ProgressCounterView>(canvas, "Progress");
 			var bar = Child<ProgressBar>(progress, "Bar");

@@ -7,8 +7,6 @@ using ValviNia.Achievements;
 using ValviNia.Game.Field;
 using ValviNia.Game.Items.Model;
 using ValviNia.Model;
-using ValviNia.UI.Windows;
-using ValviNia.UI.Windows.Achievements;
 using Xunit;
 
 namespace ValviNia.Tests
@@ -94,8 +92,8 @@ namespace ValviNia.Tests
 		}
 
 		/// <summary>
-		/// Nothing in the game opens the achievements window (the Game Center window's button shows
-		/// Google Play Games' own list), so it is opened by type here.
+		/// The menu's Achievements button opens the window: a row for every enabled kind, an
+		/// incremental one with its progress.
 		/// </summary>
 		[Fact]
 		public void TheAchievementsWindowListsEveryKindWithItsProgress()
@@ -104,7 +102,7 @@ namespace ValviNia.Tests
 			commands.Execute("click Close");
 			commands.Execute("wait 2");
 			AchievementsManager.Increment(Achievement.Kind.BadLuck);
-			WindowsManager.Open<AchievementsWindow>();
+			commands.Execute("click Achievements");
 			commands.Execute("wait 5");
 			var screen = commands.Look();
 			Assert.Equal(53, Regex.Matches(screen, "AchievementItem").Count);

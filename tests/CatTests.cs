@@ -4,8 +4,6 @@ using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
 using Spine.Unity;
-using UnityEngine;
-using ValviNia.Configurations;
 using ValviNia.MetaCat;
 using ValviNia.Model;
 using ValviNia.Rooms;
@@ -18,7 +16,7 @@ namespace ValviNia.Tests
 	{
 		/// <summary>
 		/// A first run writes the save (mess seen days ago, the mess already there, the paws), then the
-		/// game starts again in the Cat room.
+		/// game starts again and the menu's Cat button enters the room.
 		/// </summary>
 		private static Host.Commands ToCat(int daysMissed, int paws, params MessId[] mess)
 		{
@@ -29,9 +27,9 @@ namespace ValviNia.Tests
 			Root.Player.Currency.Paws = paws;
 			commands.Execute("quit");
 
-			commands = Play.Start(data, null, null, "Cat");
+			commands = Play.ToMenu(data);
+			commands.Execute("click Cat");
 			commands.Execute("wait 8");
-			Resources.Load<Config>("Config").DefaultRoom = RoomId.Menu;
 			Assert.Equal(RoomId.Cat, RoomManager.Current.Id);
 			return commands;
 		}

@@ -23,7 +23,7 @@ namespace ValviNia.Tests
 			return Directory.CreateTempSubdirectory("valvinia").FullName;
 		}
 
-		public static Commands Start(string data = null, string platform = null, string scene = null, string room = null)
+		public static Commands Start(string data = null, string platform = null, string scene = null)
 		{
 			// What an earlier test left running is closed first, with the static state a new process would not have.
 			Engine.Quit();
@@ -40,8 +40,8 @@ namespace ValviNia.Tests
 				field.FieldType.GetMethod("Clear").Invoke(field.GetValue(null), null);
 			typeof(PopupQueue).GetField("_showing", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
 			((IDictionary<string, Object>)typeof(Resources).GetField("_cache", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
-			// The platform and the first room default to those of Config.json.
-			return Commands.Start(data ?? NewDataFolder(), platform ?? "Android", scene, TextWriter.Null, room ?? "Menu");
+			// The platform defaults to that of Config.json.
+			return Commands.Start(data ?? NewDataFolder(), platform ?? "Android", scene, TextWriter.Null);
 		}
 
 		/// <summary>
