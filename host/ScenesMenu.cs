@@ -36,8 +36,8 @@ namespace ValviNia.Host
 			leaderboards.Set("_locked", Child<Transform>(leaderboards, "Locked").gameObject)
 				.Set("_unlocked", Child<Transform>(leaderboards, "Unlocked").gameObject);
 			// The scene's own click lists open the achievements window and go to the cat room.
-			Child<Image>(canvas, "Achievements").gameObject.AddComponent<Button>().onClick.AddListener(() => WindowsManager.Open<AchievementsWindow>());
-			Child<Image>(canvas, "Cat").gameObject.AddComponent<Button>().onClick.AddListener(() => RoomManager.GoTo(RoomId.Cat));
+			Clickable<Button>("Achievements").onClick.AddListener(() => WindowsManager.Open<AchievementsWindow>());
+			Clickable<Button>("Cat").onClick.AddListener(() => RoomManager.GoTo(RoomId.Cat));
 
 			var progress = Child<ProgressCounterView>(canvas, "Progress");
 			var bar = Child<ProgressBar>(progress, "Bar");
@@ -70,7 +70,7 @@ namespace ValviNia.Host
 			T Clickable<T>(string name) where T : Component
 			{
 				var button = Child<Image>(canvas, name).gameObject.AddComponent<Button>();
-				return button.gameObject.AddComponent<T>();
+				return button.GetComponent<T>() ?? button.gameObject.AddComponent<T>();
 			}
 
 			T Locking<T>(string name, LocalizationItem text, int opensOnLevel) where T : LockingButton
