@@ -6,6 +6,7 @@ using GooglePlayGames;
 using ValviNia.Achievements;
 using ValviNia.Game.Field;
 using ValviNia.Game.Items.Model;
+using ValviNia.Game.Signals;
 using ValviNia.Model;
 using Xunit;
 
@@ -74,6 +75,33 @@ namespace ValviNia.Tests
 			}
 			Assert.True(failures.Unlocked);
 			Assert.Equal(failures.Total, failures.MaxAchieved);
+			commands.Execute("quit");
+		}
+
+		/// <summary>
+		/// The Pin clears the most common colour, green here: (I + 2J) % 6 leaves no line, nor does
+		/// it with Red's cells taken by Green.
+		/// </summary>
+		[Fact]
+		public void EachDamagedColourFeedsItsOwnAchievement()
+		{
+			var commands = BoardTests.EnterLevel();
+			BoardTests.GiveOne(Root.Player.Boosters.Pin);
+			commands.Execute("wait 3");
+			BoardTests.Recolor(BoardTests.Get<Field>(), BoardTests.Get<Field.View>(), c => BoardTests.NoMove(c) == 0 ? 2 : BoardTests.NoMove(c));
+			var damaged = new List<ItemColor>();
+			BoardTests.Get<ItemModelChanged>().Listen(i =>
+			{
+				if (i is Tile t && i.State != ItemState.Initial) damaged.Add(t.Color);
+			});
+			commands.Execute("click Pin");
+			BoardTests.Settle(commands);
+			Assert.True(damaged.Count(c => c == ItemColor.Green) > 10);
+			foreach (var (color, kind) in new[] { (ItemColor.Green, Achievement.Kind.StPatricksDay), (ItemColor.Orange, Achievement.Kind.OrangeSky),
+				(ItemColor.Yellow, Achievement.Kind.YellowCandyRoad) })
+			{
+				Assert.Equal(damaged.Count(c => c == color), ((IncrementalAchievement)AchievementsManager.GetAchievement(kind)).Current);
+			}
 			commands.Execute("quit");
 		}
 

@@ -1,7 +1,9 @@
 using System.Collections.Generic;
 using System.Linq;
+using TMPro;
 using UnityEngine;
 using ValviNia.Game;
+using ValviNia.Game.Approval;
 using ValviNia.Game.Combinations;
 using ValviNia.Game.Counters;
 using ValviNia.Game.Field;
@@ -40,7 +42,7 @@ namespace ValviNia.Tests
 			return Play.Container("Game").Resolve<T>();
 		}
 
-		private static void Swap(Commands commands, Coords a, Coords b)
+		internal static void Swap(Commands commands, Coords a, Coords b)
 		{
 			commands.Execute($"swap {a.I} {a.J} {b.I} {b.J}");
 		}
@@ -208,6 +210,44 @@ namespace ValviNia.Tests
 			Settle(commands);
 			Assert.All(row, c => Assert.Equal(ItemState.Dead, c.Bottom.State));
 			Assert.True(Get<ScoresCounter>().Amount >= 2 * row.Count);
+			commands.Execute("quit");
+		}
+
+		[Fact]
+		public void ALineOfThreeIsAMatchWithAPawAboveItsEnd()
+		{
+			var commands = EnterLevel();
+			// Paws spawn by chance.
+			while (!Get<Field>().GetAllItems().OfType<Paw>().Any())
+			{
+				commands.Execute("quit");
+				commands = EnterLevel();
+			}
+			var field = Get<Field>();
+			Recolor(field, Get<Field.View>(), NoMove);
+			Assert.False(field.HasCombinations());
+			var end = field.GetAllCells().Select(c => c.Position)
+				.First(p => p.I >= 2 && p.J >= 1 && Enumerable.Range(0, 3).All(n => field[p.I - n, p.J].Item is Tile));
+			foreach (var n in Enumerable.Range(0, 3))
+			{
+				((Tile)field[end.I - n, end.J].Item).SetColor((ItemColor)NoMove(end));
+			}
+			var paw = field.GetAllItems().OfType<Paw>().First();
+			Assert.True(Exchanged(field, paw.Position, new Coords(end.I, end.J - 1), field.HasCombinations));
+			commands.Execute("quit");
+		}
+
+		[Fact]
+		public void APraiseTextShownAgainFlashesItsOutline()
+		{
+			var commands = EnterLevel();
+			var approval = Get<ApprovalView>();
+			approval.Show(1);
+			commands.Execute("wait 2");
+			// The pool hands out the text that its last showing faded.
+			approval.Show(1);
+			commands.Execute("wait 0.6");
+			Assert.Equal(255, approval.GetComponentsInChildren<TextMeshProUGUI>().Single().outlineColor.a);
 			commands.Execute("quit");
 		}
 

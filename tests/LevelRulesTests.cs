@@ -96,6 +96,9 @@ namespace ValviNia.Tests
 			var commands = EnterLevel();
 			var field = Get<Field>();
 			GameParameters.Multiplier = 33;
+			// A cell whose item has no view is cleared too.
+			var view = Get<Field.View>();
+			view.RemoveItem(view[field[0, 0].Item]);
 			// The cheats' win button: the field counts as cleared.
 			Get<IWinDetector>().Win();
 			commands.Execute("wait 8");
@@ -107,6 +110,26 @@ namespace ValviNia.Tests
 			commands.Execute("click Close");
 			commands.Execute("wait 2");
 			Assert.Contains("BuyMovesWindow", commands.Look());
+			commands.Execute("quit");
+		}
+
+		[Fact]
+		public void ALossWhileAWinWaitsIsIgnoredAndTheWinRenewsTheField()
+		{
+			var commands = EnterLevel();
+			var move = Move(commands);
+			Swap(commands, move[0], move[1]);
+			// The win comes while the swap is shown, so it waits for the next refill.
+			Get<IWinDetector>().Win();
+			Settle(commands);
+			// A loss, as declining the zero-replays offer gives, while the board is still.
+			Get<ILoseDetector>().Lose();
+			commands.Execute("wait 1");
+			Assert.DoesNotContain("BuyMovesWindow", commands.Look());
+
+			SwapHintedMove(commands);
+			Assert.Equal(1, GameParameters.Multiplier);
+			Assert.Equal(34, Get<MovesCounter>().Amount);
 			commands.Execute("quit");
 		}
 

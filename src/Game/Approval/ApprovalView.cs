@@ -93,7 +93,7 @@ namespace ValviNia.Game.Approval
             private void Reset(TextMeshProUGUI item)
             {
                 var col = item.outlineColor;
-                item.outlineColor = new Color32(col.r, col.g, col.b, col.a);
+                item.outlineColor = new Color32(col.r, col.g, col.b, 255);
                 item.SetAlpha(1);
                 item.transform.SetScale(0);
                 item.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, -19));

@@ -15,14 +15,15 @@ namespace ValviNia.Game.Counters
 		
 		public event Action OnWin;
 		private readonly FieldGenerateComplete _generateComplete;
+		private readonly ItemModelChanged _itemModelDamaged;
 
 		private int _platesDestroyed;
 
 		public ItemsCounter(ItemModelChanged itemModelDamaged, FieldGenerateComplete generateComplete)
 		{
 			_generateComplete = generateComplete;
-			// This subscribes in the constructor, not in Initialize, and Dispose never
-			// unsubscribes it.
+			_itemModelDamaged = itemModelDamaged;
+			// This subscribes in the constructor, not in Initialize; Dispose unsubscribes it.
 			itemModelDamaged.Listen(OnModelChanged);
 		}
 
@@ -39,7 +40,7 @@ namespace ValviNia.Game.Counters
 		public void Dispose()
 		{
 			_generateComplete.Unlisten(OnGenerateComplete);
-
+			_itemModelDamaged.Unlisten(OnModelChanged);
 		}
 
 		private void OnGenerateComplete()

@@ -124,7 +124,7 @@ namespace ValviNia.Game.Field
         
         /// <summary>
         /// With from at 0, the column is walked from 0 upward. Otherwise cells are returned in
-        /// pairs moving outward from from, and the start cell is returned twice when j is 0.
+        /// pairs moving outward from from, the start cell first and once.
         /// </summary>
         public IEnumerable<Cell> GetColumn(int i, int from = 0)
         {
@@ -135,7 +135,7 @@ namespace ValviNia.Game.Field
                     yield return this[i, from + j];
                 }
 
-                if (from != 0 && AreCoordsCorrect(i, from - j))
+                if (from != 0 && j != 0 && AreCoordsCorrect(i, from - j))
                 {
                     yield return this[i, from - j];
                 }
@@ -153,7 +153,7 @@ namespace ValviNia.Game.Field
                     yield return this[from + i, j];
                 }
                 
-                if (from != 0 && AreCoordsCorrect(from - i, j))
+                if (from != 0 && i != 0 && AreCoordsCorrect(from - i, j))
                 {
                     yield return this[from - i, j];
                 }
@@ -294,15 +294,9 @@ namespace ValviNia.Game.Field
             {
                 if (AreCoordsCorrect(i, j - n))
                 {
-                    // Any non-matchable cell in either direction ends the whole scan, including
-                    // for the other direction.
-                    if (!(this[i, j - n].Item is IMatchable next))
-                    {
-                        break;
-                    }
-                    
-                    // Matching is checked both ways, because CanMatch may not be symmetric.
-                    if (matchable.CanMatch(next) && next.CanMatch(matchable))
+                    // A non-matchable cell only goes uncounted, so the other direction is still
+                    // scanned. Matching is checked both ways, because CanMatch may not be symmetric.
+                    if (this[i, j - n].Item is IMatchable next && matchable.CanMatch(next) && next.CanMatch(matchable))
                     {
                         same++;
                     }
@@ -310,12 +304,7 @@ namespace ValviNia.Game.Field
 
                 if (AreCoordsCorrect(i - n, j))
                 {
-                    if (!(this[i - n, j].Item is IMatchable next))
-                    {
-                        break;
-                    }
-                    
-                    if (matchable.CanMatch(next) && next.CanMatch(matchable))
+                    if (this[i - n, j].Item is IMatchable next && matchable.CanMatch(next) && next.CanMatch(matchable))
                     {
                         samePair++;
                     }

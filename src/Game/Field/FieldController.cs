@@ -173,7 +173,7 @@ namespace ValviNia.Game.Field
         private void OnLose()
         {
             _lose = !_win;
-            if (_operator.Empty)
+            if (_lose && _operator.Empty)
                 LoseSequence();
         }
 

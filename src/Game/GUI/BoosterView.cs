@@ -74,7 +74,7 @@ namespace ValviNia.Game.GUI
 				.Join(clone.DOFade(0f, 1f))
 				.AppendCallback(() =>
 				{
-					Destroy(clone);
+					Destroy(clone.gameObject);
 					// WasUnlocked is set only after the animation ends, so a screen closed before
 					// then plays it again next time.
 					Counter.WasUnlocked = true;

@@ -63,8 +63,8 @@ namespace ValviNia.Game.Operations
                     cell.Bottom.IfNotNull(i => Disappear(_view[i]));
                     Disappear(_view[cell.Item], () =>
                     {
-                        // Only item callbacks are counted; bottoms are not. If any cell has no
-                        // item view, the count never reaches 56 and the callbacks never fire.
+                        // Only item callbacks are counted; bottoms are not. A cell with no item
+                        // view counts at once.
                         if (++_visualized < ITEMS_COUNT) return;
                         FireFinalCallback();
                         callback.InvokeNotNull();
@@ -78,7 +78,10 @@ namespace ValviNia.Game.Operations
         private void Disappear(ItemView item, Action callback = null)
         {
             if (item == null)
+            {
+                callback.InvokeNotNull();
                 return;
+            }
 
             // The fade starts one step after the scale so that each diagonal shrinks before it
             // fades. Each diagonal starts 0.05 s after the previous one.

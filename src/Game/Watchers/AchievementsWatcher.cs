@@ -328,16 +328,14 @@ namespace ValviNia.Game.Watchers
                 case ItemColor.Blue:
                     AchievementsManager.Increment(Achievement.Kind.UnderTheSea, 1);
                     break;
-                // Achievement names do not line up with colours here; changing the mapping changes
-                // which achievement each colour feeds.
                 case ItemColor.Green:
-                    AchievementsManager.Increment(Achievement.Kind.OrangeSky, 1);
+                    AchievementsManager.Increment(Achievement.Kind.StPatricksDay, 1);
                     break;
                 case ItemColor.Orange:
-                    AchievementsManager.Increment(Achievement.Kind.YellowCandyRoad, 1);
+                    AchievementsManager.Increment(Achievement.Kind.OrangeSky, 1);
                     break;
                 case ItemColor.Yellow:
-                    AchievementsManager.Increment(Achievement.Kind.StPatricksDay, 1);
+                    AchievementsManager.Increment(Achievement.Kind.YellowCandyRoad, 1);
                     break;
                 case ItemColor.Purple:
                     AchievementsManager.Increment(Achievement.Kind.PurpleMagic, 1);

@@ -50,8 +50,9 @@ namespace ValviNia.Game.Watchers
 
         private void OnWin()
         {
-            // Compares against 0.1 instead of zero because Amount is compared as a float.
-            if (Math.Abs(_movesCounter.Amount) < 0.1f)
+            // Compares against 0.1 instead of zero because Amount is compared as a float. A level
+            // without a moves counter has no moves to run out of.
+            if (_movesCounter != null && Math.Abs(_movesCounter.Amount) < 0.1f)
             {
                 AchievementsManager.Unlock(Achievement.Kind.Bingo);
             }
