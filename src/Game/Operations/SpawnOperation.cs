@@ -55,8 +55,8 @@ namespace ValviNia.Game.Operations
                 _generator.SpawnView(pair.Value).BecomeVisible().SetLocalPosition(pair.Key);
             }
             // Unlike other operations, this completes at once without waiting for any animation.
-            callback?.Invoke();
             FireFinalCallback();
+            callback?.Invoke();
         }
 
         public class Factory : Zenject.Factory<Dictionary<Coords, Vector3>, SpawnOperation> {}
