@@ -123,6 +123,17 @@ namespace ValviNia.Tests
 			commands.Execute("wait 1");
 			Assert.Equal(-1280, Page());
 			Assert.DoesNotContain("BuyLife5", commands.Look());
+
+			// Sent to the Lives page with no lives left, the shop opens on the first page and pages on from it.
+			commands.Execute("click Close");
+			commands.Execute("wait 1");
+			Resource.AddModel(Resource.Type.Lives, -5);
+			commands.Execute("click PlayClassic");
+			commands.Execute("wait 1");
+			Assert.Equal(0, Page());
+			commands.Execute("click Next");
+			commands.Execute("wait 1");
+			Assert.Equal(-640, Page());
 			commands.Execute("quit");
 		}
 	}

@@ -76,6 +76,8 @@ namespace ValviNia.Tests
 			popup.SetText("first").Show();
 			Resource.ShowView(Resource.Type.Coins, 5);
 			popup.SetText("second").Show();
+			// A second Show of the same entry queues nothing more.
+			popup.Show();
 
 			commands.Execute("wait 0.5");
 			Assert.Equal(0, ((RectTransform)popup.transform).anchoredPosition.y);
@@ -90,6 +92,11 @@ namespace ValviNia.Tests
 			commands.Execute("wait 2");
 			Assert.Equal(0, ((RectTransform)popup.transform).anchoredPosition.y);
 			Assert.Contains("Message \"second\"", commands.Look());
+
+			commands.Execute("wait 2");
+			popup.SetText("third").Show();
+			commands.Execute("wait 0.5");
+			Assert.Contains("Message \"third\"", commands.Look());
 			commands.Execute("quit");
 		}
 

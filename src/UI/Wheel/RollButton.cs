@@ -116,7 +116,7 @@ namespace ValviNia.UI.Wheel
         private void ShowRewardPopup(Wheel.Reward reward)
         {
             Resource.Type resource;
-            // Coins rewards show an amount of 1 here even though Wheel grants 150 or 300.
+            // An amount of one unless the case sets the larger amount that Wheel grants.
             var amount = 1;
             switch (reward)
             {
@@ -145,8 +145,12 @@ namespace ValviNia.UI.Wheel
                     resource = Resource.Type.Lives;
                     break;
                 case Wheel.Reward.Coins:
+                    resource = Resource.Type.Coins;
+                    amount = 150;
+                    break;
                 case Wheel.Reward.CoinsX2:
                     resource = Resource.Type.Coins;
+                    amount = 300;
                     break;
                 default:
                     throw new ArgumentOutOfRangeException(nameof(reward), reward, null);

@@ -25,7 +25,7 @@ namespace ValviNia.UI.Windows {
             Events.PaidAdStart(VideoAds.PluginName, this);
             VideoAds.Show(success => {
                 Events.PaidAdFinish(VideoAds.PluginName, this, success ? "fully viewed" : "failed");
-                Events.PaidAdDailyReward(VideoAds.PluginName);
+                if (success) Events.PaidAdDailyReward(VideoAds.PluginName);
                 // On success, DailyWindow re-enables the unopened boxes.
                 Close(success);
             });

@@ -43,8 +43,8 @@ namespace ValviNia.UI.Windows
         }
 
         /// <summary>
-        /// Show bakes the current entry and queues this popup globally; each Show adds one queue
-        /// slot for one entry.
+        /// Show bakes the current entry and queues this popup globally; each Show that bakes an
+        /// entry adds one queue slot for it.
         /// </summary>
         public void Show()
         {
@@ -57,9 +57,8 @@ namespace ValviNia.UI.Windows
             if(toBake != null)
             {
                 toBake.Baked = true;
+                PopupQueue.Add(this);
             }
-
-            PopupQueue.Add(this);
         }
 
         public virtual void ShowNext(Action callback = null)

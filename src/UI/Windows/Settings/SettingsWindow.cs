@@ -154,7 +154,9 @@ namespace ValviNia.UI.Windows.Settings
 
         private void OnCopyButtonClick()
         {
-            GUIUtility.systemCopyBuffer = GetId();
+            // Before login there is no ID to copy, only the placeholder.
+            var id = GetId();
+            if (id != "PLACEHERE") GUIUtility.systemCopyBuffer = id;
         }
 
         private void OnReportClick()
@@ -208,8 +210,9 @@ namespace ValviNia.UI.Windows.Settings
                         return SocialPlatform.Profile.Id;
 
                     // Until login the text holds a placeholder that the login handler replaces;
-                    // every call made before login adds another handler.
-                    SocialPlatform.OnLogin += b => { _infoText.text = _infoText.text.Replace("PLACEHERE", SocialPlatform.Profile.Id); };
+                    // the handler is added once however often this is called before login.
+                    SocialPlatform.OnLogin -= OnLogin;
+                    SocialPlatform.OnLogin += OnLogin;
                     
                     return "PLACEHERE";
 
@@ -217,6 +220,11 @@ namespace ValviNia.UI.Windows.Settings
                     // Platforms not listed here throw an exception.
                     throw new ArgumentOutOfRangeException();
             }
+        }
+
+        private void OnLogin(bool success)
+        {
+            _infoText.text = _infoText.text.Replace("PLACEHERE", SocialPlatform.Profile.Id);
         }
 
         private void OnFaqClick()

@@ -49,8 +49,8 @@ namespace ValviNia.UI.Windows.Shop
         protected override SoundFX.Track.Name OpenSound => SoundFX.Track.Name.ShopOpen;
 
         /// <summary>
-        /// Page index into _pages, not a ShopPageName; Init overwrites it from the parameters' Page
-        /// cast to int.
+        /// Page index into _pages, not a ShopPageName; Init sets it to the index of the parameters'
+        /// Page, or of the first page when that page is left out.
         /// </summary>
         private int _currentPage = 1;
         private bool _allInScreen;
@@ -74,7 +74,7 @@ namespace ValviNia.UI.Windows.Shop
 
         public ShopWindow OnPage(ShopPageName page)
         {
-            MoveTo((int) page);
+            MoveTo(Array.FindIndex(_pages, p => p.Name == page));
             return this;
         }
 
@@ -100,6 +100,7 @@ namespace ValviNia.UI.Windows.Shop
             // _allInScreen set by CheckScreen.
             InitPages();
             CheckScreen();
+            _currentPage = Math.Max(Array.FindIndex(_pages, p => (int) p.Name == _currentPage), 0);
             MoveTo(_currentPage);
         }
 
