@@ -75,6 +75,24 @@ namespace ValviNia.Tests
 		}
 
 		[Fact]
+		public void AVideoAskedForBeforeTapjoyConnectsFailsAtOnce()
+		{
+			Engine.InternetReachability = NetworkReachability.NotReachable;
+			try
+			{
+				var commands = Play.ToMenu();
+				bool? shown = null;
+				VideoAds.Show(success => shown = success);
+				Assert.False(shown);
+				commands.Execute("quit");
+			}
+			finally
+			{
+				Engine.InternetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+			}
+		}
+
+		[Fact]
 		public void AnUnpaidCoinPackIsReportedAsClickedAndCancelled()
 		{
 			var commands = Play.ToMenu();

@@ -114,10 +114,11 @@ namespace ValviNia.Tests
 				Assert.Equal(Remote.AuthState.Authenticated, Remote.Auth);
 				Assert.Equal("auth", methods.First());
 				Assert.Contains("load_progress", methods);
-				IEnumerable<LeaderboardInfo> rows = null;
-				Leaderboards.GetRows(Leaderboards.Convert(LeaderboardsType.Classic), r => rows = r ?? rows);
+				// The rows come in one answer.
+				var answers = new List<IEnumerable<LeaderboardInfo>>();
+				Leaderboards.GetRows(Leaderboards.Convert(LeaderboardsType.Classic), answers.Add);
 				commands.Execute("wait 1");
-				Assert.Contains(rows, row => row.Points == 250 && row.Name == "Local Player" && row.Rank == 1);
+				Assert.Contains(Assert.Single(answers), row => row.Points == 250 && row.Name == "Local Player" && row.Rank == 1);
 
 				// A post made off line fails at once and leaves the next one free to go.
 				bool? posted = null;
@@ -138,6 +139,32 @@ namespace ValviNia.Tests
 				commands = StartNewProcess(data, methods);
 				commands.Execute("wait 8");
 				Assert.Equal(300, (int)Root.Player.Progress.Points);
+				commands.Execute("quit");
+			}
+			finally
+			{
+				Engine.InternetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+				Resources.Load<Config>("Config").SelectedPlatform = Config.Platform.Android;
+				ForgetSignIn();
+			}
+		}
+
+		[Fact]
+		public void WithTheServerDownAGameRoomBuildStillAnswersAPost()
+		{
+			try
+			{
+				// The device comes on line while the game's server fails every request.
+				Engine.InternetReachability = NetworkReachability.NotReachable;
+				var commands = StartNewProcess(Play.NewDataFolder(), new List<string>());
+				WWW.RegisterHandler(Server.Host, (url, body) => throw new System.Net.WebException("Service Unavailable"));
+				Engine.InternetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+				commands.Execute("wait 8");
+				Assert.Equal(Remote.AuthState.Unauthenticated, Remote.Auth);
+
+				bool? posted = null;
+				Leaderboards.Post(LeaderboardsType.Classic, 10, success => posted = success);
+				Assert.False(posted);
 				commands.Execute("quit");
 			}
 			finally

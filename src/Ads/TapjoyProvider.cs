@@ -53,11 +53,11 @@ namespace ValviNia.Ads
 				return;
 			}
 			
-			// Without content it asks for more and fails this show at once; _placement is created
-			// only after a successful connect.
-			if (!_placement.IsContentAvailable())
+			// Without content it asks for more and fails this show at once; before a successful
+			// connect there is no placement to ask.
+			if (_placement == null || !_placement.IsContentAvailable())
 			{
-				_placement.RequestContent();
+				_placement?.RequestContent();
 				callback?.Invoke(false);
 				return;
 			}
@@ -93,6 +93,7 @@ namespace ValviNia.Ads
 			TJPlacement.OnVideoStart -= OnVideoStart;
 			TJPlacement.OnVideoComplete -= OnVideoComplete;
 			TJPlacement.OnVideoError -= OnVideoError;
+			Internet.GotConnected -= InternetOnGotConnected;
 		}
 		
 		/// <summary>

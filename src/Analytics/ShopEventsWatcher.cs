@@ -262,13 +262,14 @@ namespace ValviNia.Analytics
                     Events.ZeroReplaysTransaction(_shop.GetPrice(PurchaseId.GameMultiplierReset).ToInt(), purchaseId.ToString(), id);
                     break;
             }
+
+            Root.Player.Purchases.ReasonsForAnalytics.RemoveAll(x => x.Key == purchaseId);
         }
 
         void OnPurchaseStart(PurchaseId id)
         {
             // Records the shop window's reason against this purchase and resets it to None, so a
-            // later purchase does not inherit it. Entries for one id pile up until a report
-            // removes them.
+            // later purchase does not inherit it. The entry is removed when the purchase ends.
             Root.Player.Purchases.ReasonsForAnalytics.Add(new System.Collections.Generic.KeyValuePair<PurchaseId, PurchaseId>(id, UI.Windows.Shop.ShopWindow.Reason));
             UI.Windows.Shop.ShopWindow.Reason = PurchaseId.None;
             switch (id)

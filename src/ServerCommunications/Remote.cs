@@ -135,7 +135,11 @@ namespace ValviNia.ServerCommunications
 
 		public static void Send(Message message, Action<bool, string> callback)
 		{
-			if (Auth == AuthState.Unauthenticated) return;
+			if (Auth == AuthState.Unauthenticated)
+			{
+				callback.InvokeNotNull(false, string.Empty);
+				return;
+			}
 
 			if (Auth == AuthState.NeverTried)
 			{
@@ -273,6 +277,7 @@ namespace ValviNia.ServerCommunications
 			}
 			else
 			{
+				OnAuth(false, "LOGIN ERROR");
 				_callback.InvokeNotNull(false);
 				_callback = null;
 			}

@@ -103,10 +103,12 @@ namespace ValviNia.Social
 			if (www.isDone && String.IsNullOrEmpty(www.error))
 			{
 				callback.InvokeNotNull(true, www.text);
+				www.Dispose();
 				yield break;
 			}
 
 			callback.InvokeNotNull(false, www.error);
+			www.Dispose();
 		}
 
 		private string PrepareRequest(string query, params string[] args)

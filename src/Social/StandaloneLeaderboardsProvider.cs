@@ -72,10 +72,6 @@ namespace ValviNia.Social
                 return;
             }
 
-            // On success the callback runs twice, first with null and then with the parsed rows,
-            // so callers must accept null.
-            callback.InvokeNotNull(null);
-
             // Each row is read from the data array using the ppid, points, place and name keys.
             callback.InvokeNotNull(new JSON(result).ToArray<JSON>("data").Select(json => new LeaderboardInfo
             {

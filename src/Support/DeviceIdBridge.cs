@@ -55,7 +55,7 @@ namespace ValviNia.Support
 
 		public void Dispose()
 		{
-			_javaObject.Dispose();
+			_javaObject?.Dispose();
 		}
 
 		public string GetAndroidID()

@@ -51,9 +51,7 @@ namespace ValviNia.Social.GPGS
                 // now ranks first.
                 GooglePlayGames.PlayGamesPlatform.Instance.LoadScores(Convert(id), LeaderboardStart.TopScores, 2, LeaderboardCollection.Public, LeaderboardTimeSpan.Weekly, data =>
                 {
-                    // Indexes row 0 directly, so an empty result throws here before the null check
-                    // is reached.
-                    var topScore = data.Scores[0];
+                    var topScore = data.Scores.FirstOrDefault();
 
                     if (topScore == null)
                         return;
