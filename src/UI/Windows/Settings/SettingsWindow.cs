@@ -224,7 +224,9 @@ namespace ValviNia.UI.Windows.Settings
 
         private void OnLogin(bool success)
         {
-            _infoText.text = _infoText.text.Replace("PLACEHERE", SocialPlatform.Profile.Id);
+            // A failed login leaves no profile, and the placeholder stays.
+            if (success)
+                _infoText.text = _infoText.text.Replace("PLACEHERE", SocialPlatform.Profile.Id);
         }
 
         private void OnFaqClick()
