@@ -78,8 +78,10 @@ namespace ValviNia.Tests
 			commands.Execute("click SettingsButton");
 			Assert.Contains(Track.Name.SettingsOpen, playing);
 			commands.Execute("click SoundButton");
+			// Music switched off while a priority sound ducks it stays silent after the duck.
+			Music.Mute(2);
 			commands.Execute("click MusicButton");
-			commands.Execute("wait 1");
+			commands.Execute("wait 3");
 			Assert.Equal(0f, music.volume);
 			Assert.True(music.isPlaying);
 			commands.Execute("click SettingsButton");

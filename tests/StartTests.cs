@@ -1,4 +1,6 @@
+using System.Reflection;
 using ValviNia.Rooms;
+using ValviNia.UI;
 using UnityEngine;
 using Xunit;
 
@@ -16,6 +18,15 @@ namespace ValviNia.Tests
 			var screen = commands.Look();
 			Assert.Contains("PlayClassic [button]", screen);
 			Assert.DoesNotContain("Preloader", screen);
+			// The loading indicator, shown for a second as a slower room load would, stops its gradient sweep when hidden.
+			var indicator = Resources.FindObjectsOfTypeAll<LoadingIndicator>()[0];
+			indicator.gameObject.SetActive(true);
+			commands.Execute("wait 1");
+			indicator.gameObject.SetActive(false);
+			var flare = (Material)typeof(LoadingIndicator).GetField("_material", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(indicator);
+			var offset = flare.GetTextureOffset("_GradientTex").x;
+			commands.Execute("wait 3");
+			Assert.Equal(offset, flare.GetTextureOffset("_GradientTex").x);
 			commands.Execute("quit");
 		}
 

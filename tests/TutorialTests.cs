@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using ValviNia.Counters.Views;
 using ValviNia.Game.Items.Model;
@@ -22,6 +23,11 @@ namespace ValviNia.Tests
 			var data = Play.NewDataFolder();
 			var commands = Play.ToMenu(data);
 			Assert.DoesNotContain("TutorialStepView", commands.Look());
+			// The view fades its text in on each show, as the scene's view does its graphics.
+			var stepView = Resources.FindObjectsOfTypeAll<TutorialStepView>()[0];
+			var text = stepView.GetComponentInChildren<TMPro.TextMeshProUGUI>(true);
+			typeof(TutorialStepView).GetField("_graphicsToFade", BindingFlags.NonPublic | BindingFlags.Instance)
+				.SetValue(stepView, new UnityEngine.UI.Graphic[] { text });
 			commands.Execute("click Close");
 			commands.Execute("wait 1");
 			Assert.Equal(LocalizationItem.TutorialFirstStep, Shown(commands));
@@ -48,6 +54,7 @@ namespace ValviNia.Tests
 			commands.Execute("click Close");
 			commands.Execute("wait 2");
 			Assert.Equal(LocalizationItem.TutorialFifthStep, Shown(commands));
+			Assert.Equal(1f, text.color.a);
 			Assert.Equal(view, Object.FindObjectOfType<ProgressCounterView>().transform.parent);
 
 			commands.Execute("click _button");

@@ -59,7 +59,10 @@ namespace ValviNia.Tests
 			Assert.Equal(1, Root.Player.Wheel.Spins);
 			Assert.Equal(turners + 2, Resource.Get(Resource.Type.Turner));
 
-			commands.Execute("wait 4");
+			// The granny rolls on past a loop of her roll, and the buttons stay hidden until the result.
+			commands.Execute("wait 2");
+			Assert.Equal(0, GameObject.Find("CancelButton").transform.localScale.x, 2);
+			commands.Execute("wait 2");
 			Assert.Equal(90, Arrow(), 1);
 			Assert.Contains("RouletteWin", granny);
 			var screen = commands.Look();

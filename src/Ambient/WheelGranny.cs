@@ -51,9 +51,9 @@ namespace ValviNia.Ambient
 
 		protected override void OnTrackComplete(TrackEntry trackEntry)
 		{
-			// The looping idle's own completions are ignored, or each loop would schedule another
-			// periodic.
-			if (trackEntry.animation.Name == IDLE)
+			// The looping idle's and roll's own completions are ignored, or each loop would schedule
+			// another periodic and a spin would turn idle before its result.
+			if (trackEntry.animation.Name == IDLE || trackEntry.animation.Name == ROLL)
 				return;
 
 			base.OnTrackComplete(trackEntry);

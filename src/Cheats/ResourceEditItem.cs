@@ -32,7 +32,7 @@ namespace ValviNia.Cheats {
 
 		private void OnButton () {
 			float result;
-			if (!float.TryParse (_input.text, out result)) {
+			if (!float.TryParse (_input.text, NumberStyles.Float, CultureInfo.InvariantCulture, out result)) {
 				return;
 			}
 			// Zero is allowed, while negative and unparsable input is ignored.

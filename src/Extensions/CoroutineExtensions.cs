@@ -13,10 +13,10 @@ namespace ValviNia.Extensions
         private static MonoView _monoView;
 
         /// <summary>
-        /// ?? uses plain C# null, so a destroyed MonoView stays cached. While none exists, every
-        /// access searches the scene again.
+        /// Unity's != treats a destroyed MonoView as null, so the scene is searched again for a new
+        /// one. While none exists, every access searches the scene again.
         /// </summary>
-        private static MonoView MonoView => _monoView ?? (_monoView = Object.FindObjectOfType<MonoView>());
+        private static MonoView MonoView => _monoView != null ? _monoView : (_monoView = Object.FindObjectOfType<MonoView>());
                 
         public static Coroutine Start(this IEnumerator enumerator) => MonoView.StartCoroutine(enumerator);
 

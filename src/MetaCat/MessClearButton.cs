@@ -55,8 +55,8 @@ namespace ValviNia.MetaCat
 			text.ForceMeshUpdate();
 			var rect = text.transform.As<RectTransform>();
 			var size = rect.sizeDelta;
-			// Width is set to the half-width from extents, height kept.
-			size.Set(text.bounds.extents.x, rect.sizeDelta.y);
+			// Width is set to the rendered text's width, height kept.
+			size.Set(text.bounds.size.x, rect.sizeDelta.y);
 			rect.sizeDelta = size;
 		}
 

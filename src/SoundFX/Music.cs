@@ -72,11 +72,15 @@ namespace ValviNia.SoundFX
         }
 
         /// <summary>
-        /// Fades the volume over 0.1 s instead of stopping playback.
+        /// Fades the volume over 0.1 s instead of stopping playback. A running duck is killed
+        /// first, so its last step cannot fade the music back in.
         /// </summary>
         private static void SettingsOnChanged()
         {
             var music = _settings.Music;
+
+            if (_sequense != null)
+                _sequense.Kill();
 
             SetVolume(music ? DEFAULT_VOLUME : 0f, 0.1f);
         }

@@ -70,7 +70,10 @@ namespace ValviNia.Tutorials
 
             foreach (var graphic in _graphicsToFade)
             {
-                graphic.DOFade(0, .3f);
+                // The alpha is put back once faded out, so the next Show's From() fades in to it
+                // rather than from zero to zero.
+                var alpha = graphic.color.a;
+                graphic.DOFade(0, .3f).OnComplete(() => graphic.SetAlpha(alpha));
             }
         }
 

@@ -42,7 +42,11 @@ namespace ValviNia.UI
         private void Play(float delay)
         {
             // Each pass resets the gradient to 0.5, waits, sweeps it to -2 over 1.5 s, then starts
-            // again after a 1 s pause, looping until disabled.
+            // again after a 1 s pause, looping until disabled. A pass still running is killed first,
+            // so Start and each scale-in keep one loop only, the one that OnDisable kills.
+            if (_sequense != null)
+                _sequense.Kill();
+
             _sequense = DOTween.Sequence()
                 .AppendCallback(() => { OffsetX = .5f; })
                 .AppendInterval(delay)

@@ -148,6 +148,13 @@ namespace ValviNia.Counters.Views
                 if (!levelUp)
                 {
                     _updating = false;
+                    // Points that arrived during this pass get a pass of their own.
+                    if (toScore < Root.Player.Progress.Points)
+                    {
+                        UpdateProgress(toScore);
+                        return;
+                    }
+
                     // Without a level-up the chain ends here, and _viewsStable is told the view is
                     // idle.
                     _viewsStable.Fire();

@@ -12,7 +12,7 @@ namespace ValviNia.Extensions.Zenject
         private readonly Config _config;
         
         /// <summary>
-        /// The list is optional, so it may be null when nothing is bound.
+        /// The list is optional, so it is empty when nothing is bound.
         /// </summary>
         public PlatformDependentInitializer([Inject(Optional = true, Source = InjectSources.Local)] List<IPlatformDependent> dependents, Config config)
         {
