@@ -127,6 +127,21 @@ namespace ValviNia.Tests
 			}
 		}
 
+		/// <summary>
+		/// The cells moved to the first place where each holds a tile (paws lie where they spawned) and none is taken, or null.
+		/// </summary>
+		private static Coords[] Place(Field field, Coords[] taken, params (int I, int J)[] cells)
+		{
+			return field.GetAllCells().Select(o => cells.Select(c => new Coords(o.Position.I + c.I, o.Position.J + c.J)).ToArray())
+				.FirstOrDefault(p => p.All(c => Field.AreCoordsCorrect(c.I, c.J) && field[c].Item is Tile && !taken.Contains(c)));
+		}
+
+		private static void MakeSuper(Field.View view, Cell cell, SuperType type)
+		{
+			((Tile)cell.Item).SetSuperType(type);
+			((TileView)view[cell.Item]).SetSuperType(type);
+		}
+
 		[Fact]
 		public void TheLevelShowsAFullBoardAndAMatchClearsRefillsAndScores()
 		{
@@ -209,6 +224,96 @@ namespace ValviNia.Tests
 			Assert.All(row, c => Assert.Equal(ItemState.Dead, c.Bottom.State));
 			Assert.True(Get<ScoresCounter>().Amount >= 2 * row.Count);
 			commands.Execute("quit");
+		}
+
+		[Fact]
+		public void ACrossTakesEveryRunThatCrossesItsColumnAndNoOtherCrossesRuns()
+		{
+			var commands = EnterLevel();
+			var field = Get<Field>();
+			Settle(commands);
+			// A Red Z (a column run crossed by a row run at each end) and a Blue L, on four colours laid out without lines.
+			var z = Place(field, new Coords[0], (0, 0), (1, 0), (2, 0), (2, 1), (2, 2), (3, 2), (4, 2));
+			var l = Place(field, z, (0, 0), (0, 1), (0, 2), (1, 2), (2, 2));
+			Recolor(field, Get<Field.View>(), c => z.Contains(c) ? 0 : l.Contains(c) ? 1 : 2 + (c.I + 2 * c.J) % 4);
+
+			var crosses = Get<Combinator>().FindSimpleCombinations().Combinations[CombinationType.Cross];
+			Assert.Equal(z.Concat(l).OrderBy(c => c.J * 7 + c.I),
+				crosses.SelectMany(c => c.Cells.Append(c.Center)).Select(c => c.Position).OrderBy(c => c.J * 7 + c.I));
+			Get<NewFieldState>().Fire();
+			Get<Operator>().VisualizeAll();
+			Settle(commands);
+			Assert.All(z.Concat(l), c => Assert.Equal(ItemState.Dead, field[c].Bottom.State));
+			commands.Execute("quit");
+		}
+
+		[Fact]
+		public void ALineWhoseItemsTheBlastsTookStillEnds()
+		{
+			// Two Red rows of four, each ending in a cross item, and a Blue column of four beside them: the crosses take every
+			// item of the column but its centre, and no paw lies next to the column to be taken by it.
+			var shape = new[] { (0, 0), (1, 0), (2, 0), (3, 0), (0, 4), (1, 4), (2, 4), (3, 4), (4, 0), (4, 1), (4, 2), (4, 3), (3, 2), (5, 0), (5, 1), (5, 2), (5, 3) };
+			var commands = EnterLevel();
+			Coords[] cells;
+			while ((cells = Place(Get<Field>(), new Coords[0], shape)) == null)
+			{
+				commands.Execute("quit");
+				commands = EnterLevel();
+			}
+			var field = Get<Field>();
+			var view = Get<Field.View>();
+			Recolor(field, view, c => cells.Take(8).Contains(c) ? 0 : cells.Skip(8).Take(4).Contains(c) ? 1 : 2 + (c.I + 2 * c.J) % 4);
+			MakeSuper(view, field[cells[3]], SuperType.Cross);
+			MakeSuper(view, field[cells[7]], SuperType.Cross);
+
+			Get<NewFieldState>().Fire();
+			Get<Operator>().VisualizeAll();
+			Settle(commands);
+			Assert.False(Get<Operator>().Visualizing);
+			Assert.True(Get<Operator>().Empty);
+			Assert.True(Settled(field, view));
+			commands.Execute("quit");
+		}
+
+		[Fact]
+		public void ASuperLongItemEndsOnceTheLastItemItSetsOffHasBlownUp()
+		{
+			// A super-long item swapped with a Red horizontal long item below it in column 0, first the only Red tile, then
+			// with a second one in column 3: each Red tile becomes a horizontal long item, and the one in column 0 sweeps
+			// its row the longest. No paw lies next to the pair, to be set off by it too.
+			foreach (var reds in new[] { 1, 2 })
+			{
+				var commands = EnterLevel();
+				Cell[] pair;
+				while ((pair = Enumerable.Range(0, 7).Select(j => new[] { Get<Field>()[0, j], Get<Field>()[0, j + 1] })
+					.FirstOrDefault(p => p.SelectMany(c => Get<Field>().GetNear(c).Append(c)).All(c => c.Item is Tile))) == null)
+				{
+					commands.Execute("quit");
+					commands = EnterLevel();
+				}
+				var field = Get<Field>();
+				var view = Get<Field.View>();
+				Recolor(field, view, c => 1 + (c.I + 2 * c.J) % 5);
+				var row = field.GetRow(pair[0].Position.J).Skip(1).Where(c => c.Item is Tile).Select(c => c.Item).ToList();
+				MakeSuper(view, pair[0], SuperType.SuperLong);
+				foreach (var cell in field.GetAllCells().Where(c => c.Item is Tile && c.Position.I == 3 && c.Position.J != pair[0].Position.J
+					&& c.Position.J != pair[1].Position.J).Take(reds - 1).Append(pair[1]))
+				{
+					((Tile)cell.Item).SetColor(ItemColor.Red);
+					((TileView)view[cell.Item]).SetColor(ItemColor.Red);
+				}
+				MakeSuper(view, pair[1], SuperType.HLong);
+
+				// When the blast reports back, every tile of the long row has played its explosion up to its own report.
+				var early = new List<bool>();
+				System.Action<int> check = _ => early.Add(row.Any(i => view[i].GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).normalizedTime < 0.3f));
+				Get<ViewDamaged>().Listen(check);
+				Swap(commands, pair[0].Position, pair[1].Position);
+				Settle(commands);
+				Get<ViewDamaged>().Unlisten(check);
+				Assert.False(early[0]);
+				commands.Execute("quit");
+			}
 		}
 
 		[Fact]

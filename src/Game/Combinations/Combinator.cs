@@ -356,15 +356,15 @@ namespace ValviNia.Game.Combinations
         }
 
         /// <summary>
-        /// Joins each horizontal run with the vertical runs that cross it into Cross combinations;
-        /// any run left over is then sorted by length into Simple, long or SuperLong.
+        /// Joins each horizontal run with the vertical runs that cross it, and the other horizontal
+        /// runs that cross those, into Cross combinations; any run left over is then sorted by
+        /// length into Simple, long or SuperLong.
         /// </summary>
         private CombinationsContainer FindFiguresInCombinations(
             List<List<Cell>> horizontalLists, List<List<Cell>> verticalLists)
         {
             var container = new CombinationsContainer();
             var addedToCrossCombinations = new List<List<Cell>>();
-            var toRemove = new List<List<Cell>>();
 
             foreach (var horizontalList in horizontalLists)
             {
@@ -373,6 +373,7 @@ namespace ValviNia.Game.Combinations
                 if (addedToCrossCombinations.Contains(horizontalList))
                     continue;
 
+                var toRemove = new List<List<Cell>>();
                 var isCross = false;
                 Cell center = null;
                 foreach (var item in horizontalList)
@@ -380,18 +381,23 @@ namespace ValviNia.Game.Combinations
                     var crossCombinations = verticalLists.Where(combination => combination.Contains(item)).ToList();
                     foreach (var crossCombination in crossCombinations)
                     {
-                        foreach (var cellInCrossCombination in crossCombination)
-                        {
-                            var cells = horizontalLists.Where(combination => combination.Contains(cellInCrossCombination));
-                            foreach (var verticalList in cells)
-                            {
-                                if (!addedToCrossCombinations.Contains(verticalList))
-                                    addedToCrossCombinations.Add(verticalList);
-                            }
-                        }
                         // A run of 5 or more gives a SuperLong instead, so no cross is built from
                         // it.
                         if (horizontalList.Count >= 5 || crossCombinations.Any(list => list.Count >= 5)) break;
+                        // Every horizontal run under 5 that crosses this vertical one joins the
+                        // cross, unless an earlier cross took it.
+                        foreach (var cellInCrossCombination in crossCombination)
+                        {
+                            var cells = horizontalLists.Where(combination => combination.Contains(cellInCrossCombination) && combination.Count < 5);
+                            foreach (var verticalList in cells)
+                            {
+                                if (!addedToCrossCombinations.Contains(verticalList))
+                                {
+                                    addedToCrossCombinations.Add(verticalList);
+                                    toRemove.Add(verticalList);
+                                }
+                            }
+                        }
 
                         isCross = true;
                         center = item;

@@ -63,7 +63,7 @@ namespace ValviNia.Game.Destructions
 
 		public void SelectPatternAndDamage(DestroyNode node, Action callback = null)
 		{
-			// Some patterns never call back without children, so an empty node completes here.
+			// An empty node has nothing to show, so it completes here.
 			if (node.IsEmpty())
 			{
 				callback.InvokeNotNull();

@@ -21,7 +21,7 @@ namespace ValviNia.Game.Destructions.Patterns
         private readonly Field.Field.View _view;
 
         /// <summary>
-        /// Never cleared. Moves from an earlier Run are kept and are moved and offset again.
+        /// Cleared at each Run, so moves from an earlier Run are not moved and offset again.
         /// </summary>
         private List<Move> _moves = new List<Move>();
         private DestroyNode _node;
@@ -42,6 +42,7 @@ namespace ValviNia.Game.Destructions.Patterns
         {
             _node = node;
             Callback = callback;
+            _moves.Clear();
             MatchSound.Add(_node.TargetSuperType == SuperType.SuperLong
                 ? Track.Name.FireworkExplode
                 : Track.Name.MatchEffect);
@@ -78,6 +79,8 @@ namespace ValviNia.Game.Destructions.Patterns
         {
             int visualized = 0;
             _damageVisualizer.VisualizeNodeDamage(_node);
+            // Without children nothing reports back below, so the callback fires here.
+            if (_node.Nodes.Count == 0) Callback.InvokeNotNull();
             foreach (var node in _node.Nodes)
             {
                 _damageVisualizer.SelectPatternAndDamage(node, () =>

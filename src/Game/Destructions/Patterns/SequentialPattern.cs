@@ -28,9 +28,14 @@ namespace ValviNia.Game.Destructions.Patterns
         {
             _nodes = node.Nodes.ToQueue();
             int visualized = 0;
+            // With no children nothing reports back, so the callback fires at once.
+            if (node.Nodes.Count == 0)
+            {
+                callback.InvokeNotNull();
+                return;
+            }
             _monoView.StartCoroutine(VisualizeNext(0.02f, () =>
             {
-                // With no children the callback never fires.
                 if (++visualized == node.Nodes.Count)
                 {
                     callback.InvokeNotNull();

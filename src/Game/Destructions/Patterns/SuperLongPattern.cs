@@ -35,8 +35,7 @@ namespace ValviNia.Game.Destructions.Patterns
             center.transform.SetParent(parent);
             center.Launch(item.Position);
 
-            // With exactly one child, the root's own damage completion is what fires the callback.
-            _damageVisualizer.VisualizeNodeDamage(node, nodes.Count == 1 ? callback : null);
+            _damageVisualizer.VisualizeNodeDamage(node);
 
             MatchSound.Add(Track.Name.SuperlongExplode);
             if (nodes.Count == 0)
@@ -54,9 +53,8 @@ namespace ValviNia.Game.Destructions.Patterns
                 explosion.Launch(item.Position, item2.Position);
                 _damageVisualizer.SelectPatternAndDamage(n, () =>
                 {
-                    // The last child's completion is never counted. For a single child the target
-                    // is 0, which ++ never equals, so the callback above covers that case.
-                    if (++visualized != nodes.Count - 1) return;
+                    // The callback waits for every child, the last one included.
+                    if (++visualized != nodes.Count) return;
                     if (callback != null) callback();
                 });
             }

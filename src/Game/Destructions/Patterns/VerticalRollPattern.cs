@@ -31,6 +31,13 @@ namespace ValviNia.Game.Destructions.Patterns
         {
             Callback = callback;
             _group = node;
+            _visualized = 0;
+            // With no nodes nothing reports back, so the callback fires at once.
+            if (_group.Nodes.Count == 0)
+            {
+                Callback?.Invoke();
+                return;
+            }
             // Row 7 is the last row of the eight-row field, so the sweep starts at the bottom.
             StartVisualizeCoroutine(7);
         }
