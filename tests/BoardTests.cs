@@ -37,6 +37,20 @@ namespace ValviNia.Tests
 			return commands;
 		}
 
+		/// <summary>
+		/// Enters new levels until chance gives a board that the test can use.
+		/// </summary>
+		private static Commands EnterLevelUntil(System.Func<bool> usable)
+		{
+			var commands = EnterLevel();
+			while (!usable())
+			{
+				commands.Execute("quit");
+				commands = EnterLevel();
+			}
+			return commands;
+		}
+
 		public static T Get<T>()
 		{
 			return Play.Container("Game").Resolve<T>();
@@ -214,9 +228,7 @@ namespace ValviNia.Tests
 			var cell = Exchanged(field, move[0], move[1], () => Get<Combinator>().FindSimpleCombinations().Combinations.Values
 				.SelectMany(l => l).SelectMany(l => l.Cells.Append(l.Center)).First(c => c != null && (c.Position == move[0] || c.Position == move[1])));
 			// The item that moves into the line becomes a horizontal long item, as the cheats do.
-			var item = (Tile)field[cell.Position == move[0] ? move[1] : move[0]].Item;
-			item.SetSuperType(SuperType.HLong);
-			((TileView)Get<Field.View>()[item]).SetSuperType(SuperType.HLong);
+			MakeSuper(Get<Field.View>(), field[cell.Position == move[0] ? move[1] : move[0]], SuperType.HLong);
 
 			// A paw takes the blow for the plate under it.
 			var row = Exchanged(field, move[0], move[1], () => field.GetRow(cell.Position.J).Where(c => !(c.Item is Paw)).ToList());
@@ -255,13 +267,8 @@ namespace ValviNia.Tests
 			// Two Red rows of four, each ending in a cross item, and a Blue column of four beside them: the crosses take every
 			// item of the column but its centre, and no paw lies next to the column to be taken by it.
 			var shape = new[] { (0, 0), (1, 0), (2, 0), (3, 0), (0, 4), (1, 4), (2, 4), (3, 4), (4, 0), (4, 1), (4, 2), (4, 3), (3, 2), (5, 0), (5, 1), (5, 2), (5, 3) };
-			var commands = EnterLevel();
-			Coords[] cells;
-			while ((cells = Place(Get<Field>(), new Coords[0], shape)) == null)
-			{
-				commands.Execute("quit");
-				commands = EnterLevel();
-			}
+			Coords[] cells = null;
+			var commands = EnterLevelUntil(() => (cells = Place(Get<Field>(), new Coords[0], shape)) != null);
 			var field = Get<Field>();
 			var view = Get<Field.View>();
 			Recolor(field, view, c => cells.Take(8).Contains(c) ? 0 : cells.Skip(8).Take(4).Contains(c) ? 1 : 2 + (c.I + 2 * c.J) % 4);
@@ -285,14 +292,9 @@ namespace ValviNia.Tests
 			// its row the longest. No paw lies next to the pair, to be set off by it too.
 			foreach (var reds in new[] { 1, 2 })
 			{
-				var commands = EnterLevel();
-				Cell[] pair;
-				while ((pair = Enumerable.Range(0, 7).Select(j => new[] { Get<Field>()[0, j], Get<Field>()[0, j + 1] })
-					.FirstOrDefault(p => p.SelectMany(c => Get<Field>().GetNear(c).Append(c)).All(c => c.Item is Tile))) == null)
-				{
-					commands.Execute("quit");
-					commands = EnterLevel();
-				}
+				Cell[] pair = null;
+				var commands = EnterLevelUntil(() => (pair = Enumerable.Range(0, 7).Select(j => new[] { Get<Field>()[0, j], Get<Field>()[0, j + 1] })
+					.FirstOrDefault(p => p.SelectMany(c => Get<Field>().GetNear(c).Append(c)).All(c => c.Item is Tile))) != null);
 				var field = Get<Field>();
 				var view = Get<Field.View>();
 				Recolor(field, view, c => 1 + (c.I + 2 * c.J) % 5);
@@ -321,13 +323,8 @@ namespace ValviNia.Tests
 		[Fact]
 		public void ALineOfThreeIsAMatchWithAPawAboveItsEnd()
 		{
-			var commands = EnterLevel();
 			// Paws spawn by chance.
-			while (!Get<Field>().GetAllItems().OfType<Paw>().Any())
-			{
-				commands.Execute("quit");
-				commands = EnterLevel();
-			}
+			var commands = EnterLevelUntil(() => Get<Field>().GetAllItems().OfType<Paw>().Any());
 			var field = Get<Field>();
 			Recolor(field, Get<Field.View>(), NoMove);
 			Assert.False(field.HasCombinations());
@@ -359,13 +356,8 @@ namespace ValviNia.Tests
 		[Fact]
 		public void ThePinTakesTheMostCommonColourAndLeavesThePaws()
 		{
-			var commands = EnterLevel();
 			// Paws spawn by chance: the board must hold at least two to outnumber Blue together with Red.
-			while (Get<Field>().GetAllItems().OfType<Paw>().Count() < 2)
-			{
-				commands.Execute("quit");
-				commands = EnterLevel();
-			}
+			var commands = EnterLevelUntil(() => Get<Field>().GetAllItems().OfType<Paw>().Count() >= 2);
 			GiveOne(Root.Player.Boosters.Pin);
 			commands.Execute("wait 3");
 			var field = Get<Field>();
