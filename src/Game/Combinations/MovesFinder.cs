@@ -48,10 +48,9 @@ namespace ValviNia.Game.Combinations
 
         private Item CheckMovesForItem(Items.Model.Item item)
         {
-            var result =
+            return
                 CheckSuperMovesForItem(item) ??
                 CheckSimpleMovesForItem(item);
-            return result;
         }
 
         private Items.Model.Item CheckSimpleMovesForItem(Items.Model.Item item)

@@ -1,4 +1,3 @@
-using Redist.Core;
 using ValviNia.Game.Items.Model;
 using ValviNia.Game.Items.View;
 using Zenject;
@@ -20,7 +19,7 @@ namespace ValviNia.Game.Items
 			// beyond the board size, since views being removed and views spawning can exist at
 			// once.
 			Container.BindMemoryPool<ItemView, ItemView.Pool>()
-				.WithInitialSize(84d.ToInt())
+				.WithInitialSize(84)
 				.WithId(ItemType.Tile)
 				.FromComponentInNewPrefabResource("Prefabs/Items/TileView")
 				.UnderTransform(root);
@@ -46,7 +45,7 @@ namespace ValviNia.Game.Items
 			
 			Container.Bind<Spawner>()
 				.FromSubContainerResolve()
-				.ByMethod(subContainer => BindSpawner<Tile, TileSpawner>(subContainer, 112.ToInt()))
+				.ByMethod(subContainer => BindSpawner<Tile, TileSpawner>(subContainer, 112))
 				.AsSingle();
 			
 			Container.Bind<Spawner>()
