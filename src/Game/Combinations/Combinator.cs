@@ -302,16 +302,14 @@ namespace ValviNia.Game.Combinations
             var matches = new List<List<Cell>>();
             if (direction == CombinationDirection.Horizontal)
             {
-                // Rows are scanned with a fixed 8 and columns with a fixed 7, so these counts must
-                // match the field size.
-                for (int i = 0; i < 8; i++)
+                for (int i = 0; i < Constants.FIELD_HEIGHT; i++)
                 {
                     MatchesFromLine(_field.GetRow(i).ToArray(), matches);
                 }
             }
             else
             {
-                for (int i = 0; i < 7; i++)
+                for (int i = 0; i < Constants.FIELD_WIDTH; i++)
                 {
                     MatchesFromLine(_field.GetColumn(i).ToArray(), matches);
                 }
@@ -383,12 +381,12 @@ namespace ValviNia.Game.Combinations
                     {
                         // A run of 5 or more gives a SuperLong instead, so no cross is built from
                         // it.
-                        if (horizontalList.Count >= 5 || crossCombinations.Any(list => list.Count >= 5)) break;
+                        if (horizontalList.Count >= Constants.SUPER_LONG_COUNT || crossCombinations.Any(list => list.Count >= Constants.SUPER_LONG_COUNT)) break;
                         // Every horizontal run under 5 that crosses this vertical one joins the
                         // cross, unless an earlier cross took it.
                         foreach (var cellInCrossCombination in crossCombination)
                         {
-                            var cells = horizontalLists.Where(combination => combination.Contains(cellInCrossCombination) && combination.Count < 5);
+                            var cells = horizontalLists.Where(combination => combination.Contains(cellInCrossCombination) && combination.Count < Constants.SUPER_LONG_COUNT);
                             foreach (var verticalList in cells)
                             {
                                 if (!addedToCrossCombinations.Contains(verticalList))
@@ -446,20 +444,20 @@ namespace ValviNia.Game.Combinations
                 else
                 {
                     // Length 3 gives Simple, 4 gives a long, and 5 or more gives SuperLong.
-                    if (horizontalList.Count < 4)
+                    if (horizontalList.Count < Constants.LONG_COUNT)
                         AddItemsToContainer(horizontalList, container, CombinationType.Simple);
                     else
                         AddItemsToContainer(horizontalList, container,
-                            horizontalList.Count < 5 ? CombinationType.HLong : CombinationType.SuperLong);
+                            horizontalList.Count < Constants.SUPER_LONG_COUNT ? CombinationType.HLong : CombinationType.SuperLong);
                 }
             }
             foreach (var verticalList in verticalLists)
             {
-                if (verticalList.Count < 4)
+                if (verticalList.Count < Constants.LONG_COUNT)
                     AddItemsToContainer(verticalList, container, CombinationType.Simple, true);
                 else
                     AddItemsToContainer(verticalList, container,
-                        verticalList.Count < 5 ? CombinationType.VLong : CombinationType.SuperLong,
+                        verticalList.Count < Constants.SUPER_LONG_COUNT ? CombinationType.VLong : CombinationType.SuperLong,
                         true);
             }
             return container;

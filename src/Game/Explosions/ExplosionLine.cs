@@ -48,7 +48,7 @@ namespace ValviNia.Game.Explosions
             float x = i * SCALE;
             transform.localPosition = new Vector3(x, 0, -1);
             // A column has 8 cells, so the line spans cells 0 to 7.
-            RotateAndExpand(-90.0f, 0, 8);
+            RotateAndExpand(-90.0f, 0, Constants.FIELD_HEIGHT);
             gameObject.SetActive(true);
             WaitForTheEnd(callback);
         }
@@ -60,7 +60,7 @@ namespace ValviNia.Game.Explosions
             float y = -j * SCALE;
             transform.localPosition = new Vector3(0, y, -1);
             // A row has 7 cells, so the line spans cells 0 to 6.
-            RotateAndExpand(0.0f, 0, 7);
+            RotateAndExpand(0.0f, 0, Constants.FIELD_WIDTH);
             gameObject.SetActive(true);
             WaitForTheEnd(callback);
         }
@@ -116,9 +116,9 @@ namespace ValviNia.Game.Explosions
             _middle.localScale = new Vector3(f, 1, 1);
             // The middle starts half a cell in, right after the left end. For f = 6 it sits at 6 ×
             // 0.9 / 2 + 0.45 = 3.15.
-            _middle.localPosition = new Vector3(f * 0.9f / 2 + 0.45f, 0, 0);
-            _leftEnd.localPosition = new Vector3(-min * 0.9f, 0, 0);
-            _rightEnd.localPosition = new Vector3((max - 1) * 0.9f, 0, 0);
+            _middle.localPosition = new Vector3(f * SCALE / 2 + 0.45f, 0, 0);
+            _leftEnd.localPosition = new Vector3(-min * SCALE, 0, 0);
+            _rightEnd.localPosition = new Vector3((max - 1) * SCALE, 0, 0);
         }
         
         private void WaitForTheEnd(System.Action callback)

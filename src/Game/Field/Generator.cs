@@ -156,7 +156,7 @@ namespace ValviNia.Game.Field
 
                     // This is the spawn offset above the board. With 3 gaps, row 0 starts at y = 3
                     // and row 2 at y = 3 - 1.8 = 1.2, so the items keep their order as they fall.
-                    gapIndexes[coords] = new Vector3(column * 0.9f, gapsCount - i * 0.9f);
+                    gapIndexes[coords] = new Vector3(column * Constants.CELL_SIZE, gapsCount - i * Constants.CELL_SIZE);
                 }
             }
 

@@ -21,7 +21,7 @@ namespace ValviNia.Game.Destructions.Patterns
         protected override void FindSteps(DestroyNode node)
         {
             var offset = node.CachedCell.Position.I;
-            for (var step = 0; step < 7; step++)
+            for (var step = 0; step < Constants.FIELD_WIDTH; step++)
             {
                 var stepNodes = new List<DestroyNode>();
                 foreach (var n in node.Nodes)

@@ -25,7 +25,7 @@ namespace ValviNia.Game.Destructions.Patterns
         protected override void FindSteps(DestroyNode node)
         {
             var offset = node.CachedCell.Position.J;
-            for (var step = 0; step < 8; step++)
+            for (var step = 0; step < Constants.FIELD_HEIGHT; step++)
             {
                 var stepNodes = new List<DestroyNode>();
                 foreach (var n in node.Nodes)

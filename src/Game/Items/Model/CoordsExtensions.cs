@@ -7,7 +7,7 @@ namespace ValviNia.Game.Items.Model
 	{
 		public static Vector3 GetLocalPosition(this Coords coords)
 		{
-			return new Vector3(coords.I * 0.9f, coords.J * -0.9f);
+			return new Vector3(coords.I * Constants.CELL_SIZE, coords.J * -Constants.CELL_SIZE);
 		}
 
 		public static bool IsNearby(this Coords coords, Coords other)

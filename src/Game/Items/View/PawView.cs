@@ -46,7 +46,7 @@ namespace ValviNia.Game.Items.View
         {
             var destination = target.GetLocalPosition();
             // Speed is constant: 0.9 units per 0.1 s. Example: a distance of 1.8 takes 0.2 s.
-            transform.DOLocalMove(destination, Vector3.Distance(transform.localPosition, destination) / 0.9f * 0.1f).OnComplete(() =>
+            transform.DOLocalMove(destination, Vector3.Distance(transform.localPosition, destination) / Constants.CELL_SIZE * 0.1f).OnComplete(() =>
             {
                 if (!playOutBack)
                 {

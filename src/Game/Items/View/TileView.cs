@@ -56,7 +56,7 @@ namespace ValviNia.Game.Items.View
         public void Move(Coords target, bool playOutBack, Action callback)
         {
             var destination = target.GetLocalPosition();
-            transform.DOLocalMove(destination, Vector3.Distance(transform.localPosition, destination) / 0.9f * 0.1f).OnComplete(() =>
+            transform.DOLocalMove(destination, Vector3.Distance(transform.localPosition, destination) / Constants.CELL_SIZE * 0.1f).OnComplete(() =>
             {
                 if (!playOutBack)
                 {
