@@ -386,13 +386,13 @@ namespace ValviNia.Game.Combinations
                         // cross, unless an earlier cross took it.
                         foreach (var cellInCrossCombination in crossCombination)
                         {
-                            var cells = horizontalLists.Where(combination => combination.Contains(cellInCrossCombination) && combination.Count < Constants.SUPER_LONG_COUNT);
-                            foreach (var verticalList in cells)
+                            var crossingRuns = horizontalLists.Where(combination => combination.Contains(cellInCrossCombination) && combination.Count < Constants.SUPER_LONG_COUNT);
+                            foreach (var crossingRun in crossingRuns)
                             {
-                                if (!addedToCrossCombinations.Contains(verticalList))
+                                if (!addedToCrossCombinations.Contains(crossingRun))
                                 {
-                                    addedToCrossCombinations.Add(verticalList);
-                                    toRemove.Add(verticalList);
+                                    addedToCrossCombinations.Add(crossingRun);
+                                    toRemove.Add(crossingRun);
                                 }
                             }
                         }

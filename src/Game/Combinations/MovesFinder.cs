@@ -31,13 +31,13 @@ namespace ValviNia.Game.Combinations
             var items = _field.GetAllItems();
             foreach (var item in items)
             {
-                var item2 = CheckMovesForItem(item);
-                if (item2 == null)
+                var partner = CheckMovesForItem(item);
+                if (partner == null)
                     continue;
                 return new List<Coords>
                 {
                     item.Position,
-                    item2.Position
+                    partner.Position
                 };
             }
             return null;
