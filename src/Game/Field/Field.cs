@@ -113,9 +113,9 @@ namespace ValviNia.Game.Field
 
         public IEnumerable<Cell> GetSameColor(Cell cell)
         {
-            var i = cell.Item.As<IColorable>();
+            var colorable = cell.Item.As<IColorable>();
 
-            return i == null ? new List<Cell>() : GetSameColor(i.Color);
+            return colorable == null ? new List<Cell>() : GetSameColor(colorable.Color);
         }
 
         public IEnumerable<Cell> GetSameColor(ItemColor color) => _cells.Where(cell => cell.Item.As<IColorable>().With(c => (ItemColor?) c.Color) == color);
@@ -287,8 +287,8 @@ namespace ValviNia.Game.Field
                 return false;
             }
 
-            var same = 0;
-            var samePair = 0;
+            var sameUp = 0;
+            var sameLeft = 0;
 
             for (var n = 0; n < 3; n++)
             {
@@ -298,7 +298,7 @@ namespace ValviNia.Game.Field
                     // scanned. Matching is checked both ways, because CanMatch may not be symmetric.
                     if (this[i, j - n].Item is IMatchable next && matchable.CanMatch(next) && next.CanMatch(matchable))
                     {
-                        same++;
+                        sameUp++;
                     }
                 }
 
@@ -306,11 +306,11 @@ namespace ValviNia.Game.Field
                 {
                     if (this[i - n, j].Item is IMatchable next && matchable.CanMatch(next) && next.CanMatch(matchable))
                     {
-                        samePair++;
+                        sameLeft++;
                     }
                 }
                 
-                if (samePair >= 3 || same >= 3)
+                if (sameLeft >= 3 || sameUp >= 3)
                 {
                     return true;
                 }
