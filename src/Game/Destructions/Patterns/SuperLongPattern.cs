@@ -45,12 +45,12 @@ namespace ValviNia.Game.Destructions.Patterns
             }
             foreach (var n in nodes)
             {
-                var cell2 = n.GetCachedCell();
-                var item2 = _view[cell2.Item];
+                var childCell = n.GetCachedCell();
+                var childItem = _view[childCell.Item];
 
                 var explosion = _explosionLines.Spawn();
-                explosion.transform.SetParent(item2.transform.parent);
-                explosion.Launch(item.Position, item2.Position);
+                explosion.transform.SetParent(childItem.transform.parent);
+                explosion.Launch(item.Position, childItem.Position);
                 _damageVisualizer.SelectPatternAndDamage(n, () =>
                 {
                     // The callback waits for every child, the last one included.
