@@ -84,10 +84,10 @@ namespace ValviNia.Game.Explosions
             transform.localPosition = delta / 2 - Vector3.forward + from.GetLocalPosition();
 
             
-            float xMinus = 0.45f;
+            float halfCell = 0.45f;
             // Each end is placed half a cell beyond its endpoint. For a delta of length 1.8, x =
             // 1.8 × 0.45 + 0.45 = 1.26.
-            float x = delta.magnitude * xMinus + xMinus;
+            float x = delta.magnitude * halfCell + halfCell;
             
             _middle.localScale = new Vector3(delta.magnitude, 1, 1);
             _middle.localPosition = Vector3.zero;
@@ -106,17 +106,17 @@ namespace ValviNia.Game.Explosions
 
             // The middle covers every cell except the two end cells. For min 0 and max 8 this
             // gives 6, and it is clamped at 0 for spans of two cells or fewer.
-            float f = max - min - 2.0f;
+            float middleWidth = max - min - 2.0f;
 
-            if (f <= 0)
+            if (middleWidth <= 0)
             {
-                f = 0;
+                middleWidth = 0;
             }
             
-            _middle.localScale = new Vector3(f, 1, 1);
-            // The middle starts half a cell in, right after the left end. For f = 6 it sits at 6 ×
+            _middle.localScale = new Vector3(middleWidth, 1, 1);
+            // The middle starts half a cell in, right after the left end. For width 6 it sits at 6 ×
             // 0.9 / 2 + 0.45 = 3.15.
-            _middle.localPosition = new Vector3(f * SCALE / 2 + 0.45f, 0, 0);
+            _middle.localPosition = new Vector3(middleWidth * SCALE / 2 + 0.45f, 0, 0);
             _leftEnd.localPosition = new Vector3(-min * SCALE, 0, 0);
             _rightEnd.localPosition = new Vector3((max - 1) * SCALE, 0, 0);
         }
