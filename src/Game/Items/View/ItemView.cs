@@ -90,11 +90,11 @@ namespace ValviNia.Game.Items.View
                 if (Animator.IsInTransition(0))
                     continue;
 
-                var currentFrame = Animator.GetCurrentAnimatorStateInfo(0).normalizedTime;
+                var normalizedTime = Animator.GetCurrentAnimatorStateInfo(0).normalizedTime;
 
                 // The fired flag keeps the callback to a single call, because normalized time
                 // stays above the threshold on every later frame.
-                if (currentFrame >= breakAnimationOn && callback != null && !fired)
+                if (normalizedTime >= breakAnimationOn && callback != null && !fired)
                 {
                     fired = true;
                     callback(this);
@@ -103,7 +103,7 @@ namespace ValviNia.Game.Items.View
                 // Normalized time of at least 1 means the clip has played through once. With
                 // breakAnimationOn above 1 and a clip that does not loop, the loop can release the
                 // view before the callback fires.
-                if (currentFrame < 1.0f)
+                if (normalizedTime < 1.0f)
                     continue;
 
                 RequestRelease();
