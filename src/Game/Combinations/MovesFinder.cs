@@ -31,13 +31,13 @@ namespace ValviNia.Game.Combinations
             var items = _field.GetAllItems();
             foreach (var item in items)
             {
-                var item2 = CheckMovesForItem(item);
-                if (item2 == null)
+                var partner = CheckMovesForItem(item);
+                if (partner == null)
                     continue;
                 return new List<Coords>
                 {
                     item.Position,
-                    item2.Position
+                    partner.Position
                 };
             }
             return null;
@@ -48,10 +48,9 @@ namespace ValviNia.Game.Combinations
 
         private Item CheckMovesForItem(Items.Model.Item item)
         {
-            var result =
+            return
                 CheckSuperMovesForItem(item) ??
                 CheckSimpleMovesForItem(item);
-            return result;
         }
 
         private Items.Model.Item CheckSimpleMovesForItem(Items.Model.Item item)

@@ -48,7 +48,7 @@ namespace ValviNia.Game.Explosions
             float x = i * SCALE;
             transform.localPosition = new Vector3(x, 0, -1);
             // A column has 8 cells, so the line spans cells 0 to 7.
-            RotateAndExpand(-90.0f, 0, 8);
+            RotateAndExpand(-90.0f, 0, Constants.FIELD_HEIGHT);
             gameObject.SetActive(true);
             WaitForTheEnd(callback);
         }
@@ -60,7 +60,7 @@ namespace ValviNia.Game.Explosions
             float y = -j * SCALE;
             transform.localPosition = new Vector3(0, y, -1);
             // A row has 7 cells, so the line spans cells 0 to 6.
-            RotateAndExpand(0.0f, 0, 7);
+            RotateAndExpand(0.0f, 0, Constants.FIELD_WIDTH);
             gameObject.SetActive(true);
             WaitForTheEnd(callback);
         }
@@ -84,10 +84,10 @@ namespace ValviNia.Game.Explosions
             transform.localPosition = delta / 2 - Vector3.forward + from.GetLocalPosition();
 
             
-            float xMinus = 0.45f;
+            float halfCell = 0.45f;
             // Each end is placed half a cell beyond its endpoint. For a delta of length 1.8, x =
             // 1.8 × 0.45 + 0.45 = 1.26.
-            float x = delta.magnitude * xMinus + xMinus;
+            float x = delta.magnitude * halfCell + halfCell;
             
             _middle.localScale = new Vector3(delta.magnitude, 1, 1);
             _middle.localPosition = Vector3.zero;
@@ -106,19 +106,19 @@ namespace ValviNia.Game.Explosions
 
             // The middle covers every cell except the two end cells. For min 0 and max 8 this
             // gives 6, and it is clamped at 0 for spans of two cells or fewer.
-            float f = max - min - 2.0f;
+            float middleWidth = max - min - 2.0f;
 
-            if (f <= 0)
+            if (middleWidth <= 0)
             {
-                f = 0;
+                middleWidth = 0;
             }
             
-            _middle.localScale = new Vector3(f, 1, 1);
-            // The middle starts half a cell in, right after the left end. For f = 6 it sits at 6 ×
+            _middle.localScale = new Vector3(middleWidth, 1, 1);
+            // The middle starts half a cell in, right after the left end. For width 6 it sits at 6 ×
             // 0.9 / 2 + 0.45 = 3.15.
-            _middle.localPosition = new Vector3(f * 0.9f / 2 + 0.45f, 0, 0);
-            _leftEnd.localPosition = new Vector3(-min * 0.9f, 0, 0);
-            _rightEnd.localPosition = new Vector3((max - 1) * 0.9f, 0, 0);
+            _middle.localPosition = new Vector3(middleWidth * SCALE / 2 + 0.45f, 0, 0);
+            _leftEnd.localPosition = new Vector3(-min * SCALE, 0, 0);
+            _rightEnd.localPosition = new Vector3((max - 1) * SCALE, 0, 0);
         }
         
         private void WaitForTheEnd(System.Action callback)
