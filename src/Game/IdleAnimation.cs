@@ -36,7 +36,7 @@ namespace ValviNia.Game
 			_elapsedTime = 0f;
 			if (_operator.Visualizing || !_operator.Empty)
 				return;
-			var cell = _field[UnityEngine.Random.Range(0, 7), UnityEngine.Random.Range(0, 8)];
+			var cell = _field[UnityEngine.Random.Range(0, Constants.FIELD_WIDTH), UnityEngine.Random.Range(0, Constants.FIELD_HEIGHT)];
 			cell
 				.Item
 				.With(i => _view[i])

@@ -22,7 +22,7 @@ namespace ValviNia.Game.Operations
         /// Board is 7 columns by 8 rows, 56 cells in total. Completion counts item disappearances
         /// against this total.
         /// </summary>
-        private const int ITEMS_COUNT = 7 * 8;
+        private const int ITEMS_COUNT = Constants.FIELD_WIDTH * Constants.FIELD_HEIGHT;
 
         private readonly Field.Field.View _view;
         private readonly Field.Field _model;
@@ -59,7 +59,7 @@ namespace ValviNia.Game.Operations
                 foreach (var coords in diagonal)
                 {
                     // Row-major index with 7 columns. Example: coords (3,2) give 2·7+3 = 17.
-                    var cell = _cachedModel[coords.J * 7 + coords.I];
+                    var cell = _cachedModel[coords.J * Constants.FIELD_WIDTH + coords.I];
                     cell.Bottom.IfNotNull(i => Disappear(_view[i]));
                     Disappear(_view[cell.Item], () =>
                     {
@@ -101,7 +101,7 @@ namespace ValviNia.Game.Operations
         /// </summary>
         private void PrepareDiagonals()
         {
-            var perimeter = Math.Max(7, 8);
+            var perimeter = Math.Max(Constants.FIELD_WIDTH, Constants.FIELD_HEIGHT);
 
             for (var i = 0; i < perimeter; i++)
             {

@@ -63,7 +63,7 @@ namespace ValviNia.Game.Operations
 
         private void PrepareDiagonals()
         {
-            var perimeter = Math.Max(7, 8);
+            var perimeter = Math.Max(Constants.FIELD_WIDTH, Constants.FIELD_HEIGHT);
 
             for (var i = 0; i < perimeter; i++)
             {

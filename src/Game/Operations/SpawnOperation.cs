@@ -43,7 +43,7 @@ namespace ValviNia.Game.Operations
             // the third column plays at 0.2 s.
             var j = 0;
             // Assumes column indices 0 to 7; a higher J would throw here.
-            var jays = new bool[8];
+            var jays = new bool[Constants.FIELD_HEIGHT];
             foreach (var pair in _spawnedItems)
             {
                 var x = pair.Value.Position.J;
