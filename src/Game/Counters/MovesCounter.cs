@@ -17,7 +17,7 @@ namespace ValviNia.Game.Counters
 		private readonly SetMoves _setMoves;
 		private readonly FieldGenerateComplete _generateComplete;
 		private readonly SwapComplete _swapComplete;
-		private int _movesRemaining = 35;
+		private int _movesRemaining = Constants.START_MOVES;
 
 		public MovesCounter(SwapComplete swapComplete, FieldGenerateComplete generateComplete, AddMoves addMoves, SetMoves setMoves)
 		{
@@ -69,7 +69,7 @@ namespace ValviNia.Game.Counters
 		{
 			// The start is 35 moves minus the multiplier, for example multiplier 5 gives 30. At
 			// zero or below it is clamped to 0 without a change event or a loss.
-			Amount = 35 - GameParameters.Multiplier;
+			Amount = Constants.START_MOVES - GameParameters.Multiplier;
 			if (Amount <= 0)
 				Amount = 0;
 			else

@@ -20,7 +20,7 @@ namespace ValviNia.Game.Counters
 		private float _oneSecondTimer;
 		private bool _enabled;
 		private bool _swapped;
-		private float _timeRemaining = 60;
+		private float _timeRemaining = Constants.START_SECONDS;
 
 		public TimeCounter(DamageDealt damageDealt, FieldGenerateComplete generateComplete, IWinDetector winDetector, ItemModelChanged itemModelChanged, SettingsWindow settings)
 		{
