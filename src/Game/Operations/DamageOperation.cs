@@ -41,7 +41,7 @@ namespace ValviNia.Game.Operations
 
             // The score is read after damage is applied, so the view signal reports the total
             // including this damage.
-            _scores = _scoresCounter.Amount.ToInt();
+            _scores = _scoresCounter.Amount;
             _dealt.Fire();
         }
 
