@@ -30,7 +30,7 @@ namespace ValviNia.Game.Approval
         private void Animate(TextMeshProUGUI text)
         {
             var transform = text.transform;
-            var mask = DOTween.Sequence()
+            var sequence = DOTween.Sequence()
                 .Append(transform.DOLocalRotate(new Vector3(0, 0, 10), 8f/30f, RotateMode.Fast))
                 .Append(transform.DOLocalRotate(new Vector3(0, 0, -1.5f), 6f/30f, RotateMode.Fast))
                 .Append(transform.DOLocalRotate(Vector3.zero, 4f/30f, RotateMode.Fast))
@@ -50,7 +50,7 @@ namespace ValviNia.Game.Approval
                     .Append(text.DoOutlineFade(0, 4f/30f)));
 
             // The item goes back to the pool only after every nested track has finished.
-            mask.AppendCallback(() =>
+            sequence.AppendCallback(() =>
             {
                 _pool.Despawn(text);
             });
