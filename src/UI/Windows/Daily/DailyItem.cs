@@ -97,10 +97,10 @@ namespace ValviNia.UI.Windows.Daily
         private void Start() {
             foreach (Transform child in _rewardsParent) {
                 child.gameObject.SetActive(false);
-                var type = child.GetComponent<DailyRewardIcon>();
+                var icon = child.GetComponent<DailyRewardIcon>();
                 // Every child must carry a DailyRewardIcon. If two share a Type, the later one
                 // wins.
-                _icons[type.Type] = type;
+                _icons[icon.Type] = icon;
             }
 
             if (_config.SelectedPlatform != Config.Platform.GameRoomPaid) return;
