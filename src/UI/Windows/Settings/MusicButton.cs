@@ -47,9 +47,7 @@ namespace ValviNia.UI.Windows.Settings
         private void OnClick()
         {
             // Only the setting is written here; the icon updates through the Changed event.
-            var value = !_settings.Music;
-
-            _settings.Music = value;
+            _settings.Music = !_settings.Music;
         }
     }
 }

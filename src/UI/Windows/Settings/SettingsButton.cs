@@ -33,9 +33,7 @@ namespace ValviNia.UI.Windows.Settings
                 return;
 
             // Only the vertical part is passed on, clamped to the range -8 to 8.
-            var vector2 = new Vector2(0, Mathf.Clamp(force.y, -8, 8));
-
-            _settingsWindow.Pull(vector2);
+            _settingsWindow.Pull(new Vector2(0, Mathf.Clamp(force.y, -8, 8)));
         }
 
         private void OnMouseUp()

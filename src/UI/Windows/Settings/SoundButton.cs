@@ -41,9 +41,7 @@ namespace ValviNia.UI.Windows.Settings
 
         private void OnClick()
         {
-            var value = !_settings.Sound;
-
-            _settings.Sound = value;
+            _settings.Sound = !_settings.Sound;
         }
     }
 }
