@@ -190,7 +190,7 @@ namespace ValviNia.UI.Windows.Rate
             {
                 // The check only runs in room 0, and only after the player has left the menu at
                 // least once since launch.
-                if (RoomManager.Current.Id != 0)
+                if (RoomManager.Current.Id != RoomId.Menu)
                     return;
 
                 if (!RoomManager.LeftMenuAfterStartAtLeastOnce)
