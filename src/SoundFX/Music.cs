@@ -39,7 +39,7 @@ namespace ValviNia.SoundFX
 
             _sequense = DOTween.Sequence().Append(SetVolume(0.5f, 0.05f))
                 .AppendInterval(duration)
-                .Append(SetVolume(1f, 0.05f));
+                .Append(SetVolume(DEFAULT_VOLUME, 0.05f));
         }
 
         /// <summary>
