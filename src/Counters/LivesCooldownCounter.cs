@@ -18,7 +18,7 @@ namespace ValviNia.Counters
 
         public void Tick()
         {
-            if (Resource.Get(Resource.Type.Lives) >= 5f)
+            if (Resource.Get(Resource.Type.Lives) >= Constants.MAX_LIVES)
             {
                 Amount = 0;
                 FireChangeEvent();
@@ -29,22 +29,22 @@ namespace ValviNia.Counters
 
             var dif = DateTime.UtcNow - lifeTimer;
 
-            if (dif.TotalSeconds >= 1800d)
+            if (dif.TotalSeconds >= Constants.SECONDS_FOR_LIFE)
             {
                 var lifesToGive = 0;
-                for (var i = 1800; i <= dif.TotalSeconds; i += 1800)
+                for (var i = Constants.SECONDS_FOR_LIFE; i <= dif.TotalSeconds; i += Constants.SECONDS_FOR_LIFE)
                 {
                     lifesToGive++;
-                    lifeTimer = lifeTimer.AddSeconds(1800d);
+                    lifeTimer = lifeTimer.AddSeconds(Constants.SECONDS_FOR_LIFE);
                 }
 
                 // Lives come back up to 5 only; the period already running is kept.
-                Resource.AddModel(Resource.Type.Lives, Math.Min(lifesToGive, 5 - Resource.Get(Resource.Type.Lives).ToInt()));
+                Resource.AddModel(Resource.Type.Lives, Math.Min(lifesToGive, Constants.MAX_LIVES - Resource.Get(Resource.Type.Lives).ToInt()));
                 Root.Player.Lives.Timer = lifeTimer;
             }
 
             // The next life lands 1800 seconds (30 minutes) after the timer.
-            dif = lifeTimer.AddSeconds(1800d) - DateTime.UtcNow;
+            dif = lifeTimer.AddSeconds(Constants.SECONDS_FOR_LIFE) - DateTime.UtcNow;
 
             Amount = dif.TotalSeconds;
 
@@ -56,7 +56,7 @@ namespace ValviNia.Counters
         /// s elapsed gives 2*1800-600 = 3000.
         /// </summary>
         public int GetFullCooldown() => 
-            ((5f - Resource.Get(Resource.Type.Lives)) * 1800f - (int)(DateTime.UtcNow - Root.Player.Lives.Timer).TotalSeconds).ToInt();
+            ((Constants.MAX_LIVES - Resource.Get(Resource.Type.Lives)) * Constants.SECONDS_FOR_LIFE - (int)(DateTime.UtcNow - Root.Player.Lives.Timer).TotalSeconds).ToInt();
 
         private void FireChangeEvent()
         {

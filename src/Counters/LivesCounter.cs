@@ -43,9 +43,9 @@ namespace ValviNia.Counters
 
         private void OnCooldownChange()
         {
-            // The cooldown also reports 0 when lives are full, so the Amount < 5 check stops that
-            // from adding lives.
-            if (_cooldown.Amount <= 0d && Amount < 5) AddLives(1);
+            // The cooldown also reports 0 when lives are full, so the Amount < MAX_LIVES check stops
+            // that from adding lives.
+            if (_cooldown.Amount <= 0d && Amount < Constants.MAX_LIVES) AddLives(1);
         }
 
         private void AddLives(int amount)
