@@ -284,8 +284,7 @@ namespace ValviNia.Achievements
         private IEnumerable<Achievement> GetAchievements(InjectContext injectContext)
         {
             var db = Container.Resolve<AchievementsDatabase>();
-            var achievenets = db.Achievements.Concat(db.Incremental.Cast<Achievement>());
-            return achievenets;
+            return db.Achievements.Concat(db.Incremental.Cast<Achievement>());
         }
     }
 }

@@ -127,9 +127,7 @@ namespace ValviNia.MetaCat
             // Every event in the dictionary has the same chance; Range with int bounds excludes
             // the upper one.
             var events = _events.Keys.ToArray();
-            var random = events[UnityEngine.Random.Range(0, events.Length)];
-            
-            SetEvent(random);
+            SetEvent(events[UnityEngine.Random.Range(0, events.Length)]);
         }
     }
 }
