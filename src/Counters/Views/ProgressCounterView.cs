@@ -113,9 +113,9 @@ namespace ValviNia.Counters.Views
             if (_updating) return;
             _updating = true;
 
-            // nextLevel is the start of the current level and toLevel is its end; the bar spans
+            // fromLevel is the start of the current level and toLevel is its end; the bar spans
             // the two.
-            var nextLevel = Levels.LevelToPoints(_currentLevel);
+            var fromLevel = Levels.LevelToPoints(_currentLevel);
 
             var toLevel = Levels.LevelToPoints(_currentLevel + 1);
 
@@ -132,7 +132,7 @@ namespace ValviNia.Counters.Views
                 levelUp = true;
             }
 
-            _progress.SetNewParams(nextLevel, toLevel, from, null);
+            _progress.SetNewParams(fromLevel, toLevel, from, null);
 
             // The loop sound plays only when the bar moves forward.
             if (toScore > from)
