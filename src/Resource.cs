@@ -92,27 +92,27 @@ namespace ValviNia
 			switch (type)
 			{
 				case Type.Coins:
-					Root.Player.Currency.Coins += ((float) amount).ToInt();
+					Root.Player.Currency.Coins += amount.ToInt();
 					break;
 
 				case Type.Lives:
-					Root.Player.Lives.Amount += ((float) amount).ToInt();
+					Root.Player.Lives.Amount += amount.ToInt();
 					break;
 
 				case Type.Pin:
-					Root.Player.Boosters.Pin.Amount += ((float) amount).ToInt();
+					Root.Player.Boosters.Pin.Amount += amount.ToInt();
 					break;
 
 				case Type.Blender:
-					Root.Player.Boosters.Blender.Amount += ((float) amount).ToInt();
+					Root.Player.Boosters.Blender.Amount += amount.ToInt();
 					break;
 
 				case Type.Turner:
-					Root.Player.Boosters.Turner.Amount += ((float) amount).ToInt();
+					Root.Player.Boosters.Turner.Amount += amount.ToInt();
 					break;
 
 				case Type.Spin:
-					Root.Player.Wheel.Spins += ((float) amount).ToInt();
+					Root.Player.Wheel.Spins += amount.ToInt();
 					break;
 
 				case Type.Moves:
@@ -121,7 +121,7 @@ namespace ValviNia
 					break;
 				
 				case Type.Paw:
-					Root.Player.Currency.Paws += (int) ((float) amount).ToInt();
+					Root.Player.Currency.Paws += amount.ToInt();
 					break;
 
 				default:
@@ -140,31 +140,31 @@ namespace ValviNia
 			switch (type)
 			{
 				case Type.Coins:
-					Root.Player.Currency.Coins = ((float) amount).ToInt();
+					Root.Player.Currency.Coins = amount.ToInt();
 					break;
 
 				case Type.Lives:
-					Root.Player.Lives.Amount = ((float) amount).ToInt();
+					Root.Player.Lives.Amount = amount.ToInt();
 					break;
 
 				case Type.Pin:
-					Root.Player.Boosters.Pin.Amount = ((float) amount).ToInt();
+					Root.Player.Boosters.Pin.Amount = amount.ToInt();
 					break;
 
 				case Type.Blender:
-					Root.Player.Boosters.Blender.Amount = ((float) amount).ToInt();
+					Root.Player.Boosters.Blender.Amount = amount.ToInt();
 					break;
 
 				case Type.Turner:
-					Root.Player.Boosters.Turner.Amount = ((float) amount).ToInt();
+					Root.Player.Boosters.Turner.Amount = amount.ToInt();
 					break;
 
 				case Type.Spin:
-					Root.Player.Wheel.Spins = ((float) amount).ToInt();
+					Root.Player.Wheel.Spins = amount.ToInt();
 					break;
 
 				case Type.Paw:
-					Root.Player.Currency.Paws = ((float) amount).ToInt();
+					Root.Player.Currency.Paws = amount.ToInt();
 					break;
 
 				default:
