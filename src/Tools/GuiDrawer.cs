@@ -37,9 +37,7 @@ namespace ValviNia.Tools
 
 		public static Message Draw(string text)
 		{
-			var message = new Message(text);
-
-			return message;
+			return new Message(text);
 		}
 
 		private static void StopInternal(Message message, float seconds)
