@@ -70,7 +70,7 @@ namespace ValviNia.Notifications
 		private bool SendLivesNotification()
 		{
 			// Five or more lives means no lives notification.
-			if (Resource.Get(Resource.Type.Lives) >= 5)
+			if (Resource.Get(Resource.Type.Lives) >= Constants.MAX_LIVES)
 			{
 				return false;
 			}
