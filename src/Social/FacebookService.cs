@@ -91,7 +91,7 @@ namespace ValviNia.Social
 
 		private IEnumerator RequestCoroutine(string request, Action<bool, string> callback)
 		{
-			var timer = (float)0.0;
+			var timer = 0f;
 			var www = new WWW(request);
 
 			while (timer < TIMEOUT && !www.isDone)
