@@ -71,7 +71,7 @@ namespace ValviNia.Social
 				});
 
 			Debug.Log(PrepareRequest("/me", "fields", PROFILE_FORMAT));
-			StartWebRequest(request, (b, s) => OnGotProfile(b, s, callback));
+			StartWebRequest(request, (success, response) => OnGotProfile(success, response, callback));
 		}
 
 		private void OnGotProfile(bool success, string response, Action<bool> callback)

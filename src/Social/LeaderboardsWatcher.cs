@@ -43,19 +43,19 @@ namespace ValviNia.Social
         {
             var scores = _scoresCounter.Amount.ToInt();
 
-            Leaderboards.Post(LeaderboardsType.Classic, scores, b => GuiDrawer.Draw((b ? "Success " : "Fail ") + "posting " + scores + " scores").DestroyAfter(10));
+            Leaderboards.Post(LeaderboardsType.Classic, scores, success => GuiDrawer.Draw((success ? "Success " : "Fail ") + "posting " + scores + " scores").DestroyAfter(10));
 
             // The total is updated before it is posted, so the Global board receives the new sum.
             // For example, a total of 1000 plus a game of 250 posts 1250.
             Root.Player.TotalPoints = (CryptedInt) ((int) Root.Player.TotalPoints + scores);
 
-            Leaderboards.Post(LeaderboardsType.Global, (int) Root.Player.TotalPoints, b => GuiDrawer.Draw((b ? "Success " : "Fail ") + "posting " + Root.Player.TotalPoints + " scores").DestroyAfter(10));
+            Leaderboards.Post(LeaderboardsType.Global, (int) Root.Player.TotalPoints, success => GuiDrawer.Draw((success ? "Success " : "Fail ") + "posting " + Root.Player.TotalPoints + " scores").DestroyAfter(10));
 
             // Modes without a timer skip the time board.
             if (_timeCounter == null)
                 return;
 
-            Leaderboards.Post(LeaderboardsType.Time, _timeCounter.TotalTime, b => GuiDrawer.Draw((b ? "Success " : "Fail ") + "posting " + _timeCounter.TotalTime + " time").DestroyAfter(10));
+            Leaderboards.Post(LeaderboardsType.Time, _timeCounter.TotalTime, success => GuiDrawer.Draw((success ? "Success " : "Fail ") + "posting " + _timeCounter.TotalTime + " time").DestroyAfter(10));
         }
     }
 }
