@@ -71,7 +71,7 @@ namespace ValviNia.Social
 				});
 
 			Debug.Log(PrepareRequest("/me", "fields", PROFILE_FORMAT));
-			StartWebRequest(request, (b, s) => OnGotProfile(b, s, callback));
+			StartWebRequest(request, (success, response) => OnGotProfile(success, response, callback));
 		}
 
 		private void OnGotProfile(bool success, string response, Action<bool> callback)
@@ -91,7 +91,7 @@ namespace ValviNia.Social
 
 		private IEnumerator RequestCoroutine(string request, Action<bool, string> callback)
 		{
-			var timer = (float)0.0;
+			var timer = 0f;
 			var www = new WWW(request);
 
 			while (timer < TIMEOUT && !www.isDone)
