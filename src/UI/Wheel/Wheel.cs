@@ -183,9 +183,9 @@ namespace ValviNia.UI.Wheel
             Resource.AddModel(resource, amount);
         }
 
-        private void OnPurchaseEnd(bool success, PurchaseId purchaseId, string storeId)
+        private void OnPurchaseEnd(bool b, PurchaseId purchaseId, string arg3)
         {
-            if (!success || purchaseId != PurchaseId.Spin)
+            if (!b || purchaseId != PurchaseId.Spin)
             {
                 return;
             }
